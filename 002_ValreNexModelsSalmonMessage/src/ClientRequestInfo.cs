@@ -152,7 +152,7 @@ namespace ValreNex.Models.SalmonMessage
         {
             bool returnVal = false;
             
-            if( headers.ContainsKey( name ) )
+            if( headers.ContainsKey( name.ToUpper() ) )
             {
                 returnVal = true;
             }

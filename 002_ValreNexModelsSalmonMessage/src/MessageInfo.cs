@@ -88,7 +88,7 @@ namespace ValreNex.Models.SalmonMessage
         {
             bool returnVal = false;
             
-            if (headers.ContainsKey(key))
+            if (headers.ContainsKey(key.ToUpper()))
             {
                 returnVal = true;
             }
@@ -102,9 +102,9 @@ namespace ValreNex.Models.SalmonMessage
         /// <param name="key">Header to remove</param>
         public void RemoveHeader(string key)
         {
-            if (headers.ContainsKey(key))
+            if (headers.ContainsKey(key.ToUpper()))
             {
-                headers.Remove(key);
+                headers.Remove(key.ToUpper());
             }
         }
         

@@ -138,6 +138,7 @@ namespace torteRex
         public virtual extern int CreateBinaryMessage([MarshalAs(UnmanagedType.Struct), In] object ToControl, [In] int MsgType, [In] int ptrMessage, [In] int nMsgLen, [In, DefaultParameterValue(0), Optional] int MsgRepliedFrom, [Optional, In, DefaultParameterValue(true)] bool bSendNow);
         [DispId(1610809400), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void Unload();
+        public virtual extern event __gdAppMail_MessageReceivedEventHandler MessageReceived;
     }
 
     [ComImport, Guid("9255EBA8-2859-4E1C-8CBA-0A9AE3A07E42"), InterfaceType(ComInterfaceType.InterfaceIsDual), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FHidden)]

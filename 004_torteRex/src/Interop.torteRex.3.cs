@@ -595,5 +595,8 @@ namespace torteRex
 		[DispId(1610809358)]
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		public extern virtual void UserControl_Click();
+		public virtual extern event __gdSelectColor_ChangedEventHandler Changed;
+		public virtual extern event __gdSelectColor_DropDownEventHandler DropDown;
+		public virtual extern event __gdSelectColor_ColorClickedEventHandler ColorClicked;
 	}
 }

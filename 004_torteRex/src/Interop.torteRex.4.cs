@@ -187,6 +187,8 @@ namespace torteRex
                 [OutAttribute()]
                 [MarshalAs(UnmanagedType.Interface)]
                 ref stdole.StdFont p0);
+        public virtual extern event __gdSelectDate_ChangedEventHandler Changed;
+        public virtual extern event __gdSelectDate_ChangingEventHandler Changing;
     }
 
     /// <summary>

@@ -217,6 +217,9 @@ namespace torteRex {
         [DispId(1610809353)]
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void UserControl_Click();
+        public virtual extern event __gdSelectIcon_ChangedEventHandler Changed;
+        public virtual extern event __gdSelectIcon_DropDownEventHandler DropDown;
+        public virtual extern event __gdSelectIcon_ClickEventHandler Click;
     }
     
     [Guid("CEB6F1AE-7D17-445F-81F3-95FB3F6D7839")]
