@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
@@ -15,7 +15,7 @@ using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.Views.WPFControls;
 using ValreNex.OptionNavigator.Views.Analyzer;
 using ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using System.Windows;
 using System.Windows.Input;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
-using ValreNex.Core.EventHelpers;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;

@@ -1,5 +1,5 @@
-using ValreNex.Core;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using System.Linq;

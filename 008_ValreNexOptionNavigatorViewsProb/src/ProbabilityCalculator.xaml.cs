@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using ValreNex.Core;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Views.MarketControls.Graphing;
 using ValreNex.OptionNavigator.Views.GenericControls.Graphing;

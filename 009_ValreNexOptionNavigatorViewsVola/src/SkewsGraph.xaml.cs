@@ -11,7 +11,7 @@ using ValreNex.OptionNavigator.Views.GenericControls.Graphing;
 using System.Windows.Media.Effects;
 using ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
 using ValreNex.OptionNavigator.Models.MarketClasses;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Views.WPFControls;
 using ValreNex.OptionNavigator.CoreResources;
 

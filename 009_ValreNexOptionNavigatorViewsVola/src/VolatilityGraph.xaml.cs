@@ -7,8 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using ValreNex.Core;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.OptionNavigator.Views.Volatility
 

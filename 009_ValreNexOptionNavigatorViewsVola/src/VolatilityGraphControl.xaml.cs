@@ -1,7 +1,7 @@
 using System.Windows.Controls;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using System;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using System.Windows.Input;
 using System.Windows;
 using System.Windows.Media.Animation;
@@ -58,7 +58,7 @@ namespace ValreNex.OptionNavigator.Views.Volatility
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
 
@@ -70,7 +70,7 @@ namespace ValreNex.OptionNavigator.Views.Volatility
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
 
@@ -116,7 +116,7 @@ namespace ValreNex.OptionNavigator.Views.Volatility
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
     }

@@ -10,7 +10,7 @@ using ValreNex.OptionNavigator.Models.MathLib;
 
 using ValreNex.OptionNavigator.CoreResources;
 
-using ValreNex.Core;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.OptionNavigator.Client.OEControl
 {	

@@ -14,7 +14,7 @@ using ValreNex.Journal.Models;
 using ValreNex.Journal.Views;
 using ValreNex.Journal.Controllers;
 using System.Windows.Threading;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
 namespace ValreNex.OptionNavigator.Client.OEControl
 {

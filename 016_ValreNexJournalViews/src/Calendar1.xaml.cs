@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 
 
 namespace ValreNex.Journal.Views

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.Journal.Views
 {
@@ -60,7 +60,7 @@ namespace ValreNex.Journal.Views
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
         /// <summary>
@@ -83,7 +83,7 @@ namespace ValreNex.Journal.Views
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
 
@@ -117,7 +117,7 @@ namespace ValreNex.Journal.Views
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
         /// <summary>
@@ -134,7 +134,7 @@ namespace ValreNex.Journal.Views
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
         /// <summary>
@@ -153,7 +153,7 @@ namespace ValreNex.Journal.Views
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
         /// <summary>
@@ -184,7 +184,7 @@ namespace ValreNex.Journal.Views
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
         #endregion

@@ -3,8 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using ValreNex.Core.TraceLogging;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
 namespace ValreNex.Journal.Views
 {
@@ -48,7 +48,7 @@ namespace ValreNex.Journal.Views
             }
             catch (Exception ex)
             {
-                ValreNex.Core.TraceLogging.Log.Error(ex);
+                ValreNex.OptionNavigator.CoreResources.Log.Error(ex);
             }
         }
         #endregion

@@ -11,9 +11,9 @@ using System.Globalization;
 
 using ValreNex.Journal.Controllers;
 using ValreNex.Journal.Models;
-using ValreNex.Core.TraceLogging;
-using ValreNex.Core.EventHelpers;
-using ValreNex.Core.Constants;
+using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources;
 
 
 namespace ValreNex.Journal.Views

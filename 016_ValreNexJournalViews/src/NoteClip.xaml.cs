@@ -12,8 +12,8 @@ using Animation = System.Windows.Media.Animation;
 
 using ValreNex.Journal.Controllers;
 using ValreNex.Journal.Models;
-using ValreNex.Core.TraceLogging;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using System.IO;
 
 namespace ValreNex.Journal.Views

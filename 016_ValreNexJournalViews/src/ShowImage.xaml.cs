@@ -1,8 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ValreNex.Core.EventHelpers;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.Journal.Views
 {

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using ValreNex.Core;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;

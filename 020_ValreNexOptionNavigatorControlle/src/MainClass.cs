@@ -1,9 +1,9 @@
 using ValreNex.OptionNavigator.Models.DataProvider;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
-using ValreNex.Core;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.OptionNavigator.Controllers.DataProvider
 {    public class MainClass

@@ -1,7 +1,7 @@
 using System.Diagnostics;
 using ValreNex.OptionNavigator.Models.DataProvider;
-using ValreNex.Core.TraceLogging;
-using ValreNex.Core ;
+using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.OptionNavigator.Controllers.DataProvider
 {

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using ValreNex.Core;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.Journal.Models;
 using ValreNex.OptionNavigator.Models.DataProvider;
 

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.Models.DataManager;
 using ValreNex.Models.DataManager.Realtime;
 using ValreNex.OptionNavigator.Models.DataProvider;
 using ValreNex.OptionNavigator.Models.MarketClasses;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using System.Windows.Forms;
 using ValreNex.OptionNavigator.Models.MarketClasses.Order;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.DataProvider;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Server.Common;

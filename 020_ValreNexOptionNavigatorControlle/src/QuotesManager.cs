@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.Models.DataManager;
 using ValreNex.OptionNavigator.Models.DataProvider;
 using ValreNex.Controllers;

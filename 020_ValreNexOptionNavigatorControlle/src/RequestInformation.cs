@@ -4,7 +4,7 @@ using System.Windows;
 using ValreNex.Models.DataManager;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.DataProvider;
-using ValreNex.Core.EventHelpers;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
 namespace ValreNex.OptionNavigator.Controllers.DataProvider
 {

@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.Models.DataManager;
 using ValreNex.Models.DataManager.Realtime;
 using ValreNex.OptionNavigator.Models.DataProvider;

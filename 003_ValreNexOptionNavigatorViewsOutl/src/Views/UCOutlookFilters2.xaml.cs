@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Controllers.Outlook;
 using ValreNex.OptionNavigator.Views.Outlook.ViewModels;
 

@@ -12,7 +12,7 @@ using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Views.Analyzer;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.OptionNavigator.Views.Outlook.Views
 {

@@ -4,11 +4,11 @@ namespace ValreNex.OptionNavigator.Views.Outlook.Views
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
-    using ValreNex.Core.EventHelpers;
+    using ValreNex.OptionNavigator.CoreResources.EventHelpers;
     using ValreNex.OptionNavigator.Views.Outlook.ViewModels;
     using ValreNex.OptionNavigator.Views.WPFControls;
     using System.Windows.Threading;
-    using ValreNex.Core;
+    using ValreNex.OptionNavigator.CoreResources;
   
 
     /// <summary>

@@ -3,7 +3,7 @@ namespace ValreNex.OptionNavigator.Client.OptionsExplorer
     using System;
     using System.Windows;
     using System.Threading;
-    using ValreNex.Core.TraceLogging;
+    using ValreNex.OptionNavigator.CoreResources;
     using ValreNex.OptionNavigator.Client.OEControl;
     using ValreNex.OptionNavigator.Controllers.ClientControllers;
     using ValreNex.OptionNavigator.CoreResources.EventHelpers;
@@ -51,7 +51,7 @@ namespace ValreNex.OptionNavigator.Client.OptionsExplorer
                     // is appended to if it already exists.
                     ValreNex.OptionNavigator.CoreResources.Log.AddListener(new TextWriterTraceListener(File.AppendText(Path.Combine("OptNavLogs", m_dtToday.ToString("yyyyMMdd") + "-DO.log"))));
 
-                    ValreNex.Core.TraceLogging.Log.AssertOnError = false;
+                    ValreNex.OptionNavigator.CoreResources.Log.AssertOnError = false;
                     ValreNex.OptionNavigator.CoreResources.Log.AssertOnError = false;
                 }
                  catch (Exception ){}

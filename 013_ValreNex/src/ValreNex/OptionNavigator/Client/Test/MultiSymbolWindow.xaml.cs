@@ -9,7 +9,7 @@ using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Controllers.TradeNavigator;
 using ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
-using ValreNex.Core.TraceLogging;
+using ValreNex.OptionNavigator.CoreResources;
 using System.Windows.Threading;
 
 namespace ValreNex.OptionNavigator.Client.Test
