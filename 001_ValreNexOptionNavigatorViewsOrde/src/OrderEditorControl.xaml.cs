@@ -486,8 +486,8 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
                 Spread s = new Spread(new SpreadNew(_order, true));
                 foreach(Leg l in s.LegsDeprecated)
                 {
-                    l.Order.LimitPrice = l.Direction == Direction.Long ? l.Security.Ask : l.Security.Bid;
-                    l.Order.StopPrice = l.Direction == Direction.Long ? l.Security.Bid : l.Security.Ask;
+                    l.Order.LimitPrice = l.Direction == Direction.Buy ? l.Security.Ask : l.Security.Bid;
+                    l.Order.StopPrice = l.Direction == Direction.Buy ? l.Security.Bid : l.Security.Ask;
                 }
                 d_analyzer.Spread = s;
             }

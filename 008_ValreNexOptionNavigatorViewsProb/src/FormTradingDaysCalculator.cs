@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using ValreNex.Journal;
 
 namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
 {

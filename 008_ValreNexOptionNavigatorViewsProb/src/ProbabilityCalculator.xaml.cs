@@ -93,8 +93,8 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
             expires = expires.AddMonths(1);
             // Expiry is the third Friday of next month. The count runs from today to the day after
             // that Friday.
-            expires = new DateTime(expires.Year, expires.Month, global::ValreNex.OptionNavigator.Views.ProbabilityCalculator.TradingDays.ThirdFriday(expires.Year, expires.Month));
-            int days = global::ValreNex.OptionNavigator.Views.ProbabilityCalculator.TradingDays.CalculateTradingDays(DateTime.Today, expires.Date.AddDays(1));
+            expires = new DateTime(expires.Year, expires.Month, global::ValreNex.Journal.TradingDays.ThirdFriday(expires.Year, expires.Month));
+            int days = global::ValreNex.Journal.TradingDays.CalculateTradingDays(DateTime.Today, expires.Date.AddDays(1));
             TradingDays = days;
         }
         #region Properties
@@ -426,8 +426,8 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
             // in the calendar.
             DateTime expires = DateTime.Now;
             expires = expires.AddMonths(1);
-            expires = new DateTime(expires.Year, expires.Month, global::ValreNex.OptionNavigator.Views.ProbabilityCalculator.TradingDays.ThirdFriday(expires.Year, expires.Month));
-            int days = global::ValreNex.OptionNavigator.Views.ProbabilityCalculator.TradingDays.CalculateTradingDays(DateTime.Today, expires.Date.AddDays(1));
+            expires = new DateTime(expires.Year, expires.Month, global::ValreNex.Journal.TradingDays.ThirdFriday(expires.Year, expires.Month));
+            int days = global::ValreNex.Journal.TradingDays.CalculateTradingDays(DateTime.Today, expires.Date.AddDays(1));
             d_txtDaysLeft.Text = days.ToString();
 
 

@@ -450,7 +450,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                 // Determine if we are dealing with Put/Call Combined securities, SPX
                 // is an example.
                 if( secs.Count > 0 )
-                    bPut = (secs[0].SecurityType == SecurityType.OptionSecurity);
+                    bPut = (secs[0].SecurityType == SecurityType.Option);
 
 
                 // Build out a data stream.  The format is:

@@ -1666,7 +1666,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                             OrderNew newOrder = new OrderNew(new List<SpreadPosition>(){ e.ArgumentT}, OrderType.Limit, OrderDuration.DAY, OrderStatus.NotPlaced);
                             foreach (OrderItem item in newOrder.OrderItems)
                             {
-                                item.Direction = (item.Direction == Direction.BUY) ? Direction.SELL : Direction.BUY;
+                                item.Direction = (item.Direction == Direction.Buy) ? Direction.Sell : Direction.Buy;
                             }
                             newOrder.OrderType = OrderType.Market;
                             m_portfolioMgr.OEDACreateUIOrder(newOrder, true);

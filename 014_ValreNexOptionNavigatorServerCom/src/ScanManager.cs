@@ -38,13 +38,13 @@ namespace ValreNex.OptionNavigator.Server.Common
             {
                 SpreadSide spreadSide;
                 // Direction and option type together choose one of four sides.
-                if (scan.Strategy.Direction == Direction.LONG)
+                if (scan.Strategy.Direction == Direction.Buy)
                 {
-                    spreadSide = scan.Strategy.OptionType == OptionType.CALL ? SpreadSide.Call : SpreadSide.Put;
+                    spreadSide = scan.Strategy.OptionType == OptionType.Call ? SpreadSide.Call : SpreadSide.Put;
                 }
                 else
                 {
-                    spreadSide = scan.Strategy.OptionType == OptionType.CALL ? SpreadSide.CallShort : SpreadSide.PutShort;
+                    spreadSide = scan.Strategy.OptionType == OptionType.Call ? SpreadSide.CallShort : SpreadSide.PutShort;
                 }
 
                 var strikeValues = new StrikeValues();
@@ -97,7 +97,7 @@ namespace ValreNex.OptionNavigator.Server.Common
                         spreadType = ScanSpreadType.Vertical;
                         break;
                     case SpreadType.Ratio:
-                        spreadType = scan.Strategy.Direction == Direction.LONG ? ScanSpreadType.Ratio : ScanSpreadType.Back;
+                        spreadType = scan.Strategy.Direction == Direction.Buy ? ScanSpreadType.Ratio : ScanSpreadType.Back;
                         break;
                     case SpreadType.Butterfly:
                         spreadType = ScanSpreadType.Butterfly;
@@ -263,7 +263,7 @@ namespace ValreNex.OptionNavigator.Server.Common
             }
             var leg = new Leg();
             leg.Order.Quantity = Math.Abs(scanLeg.Quantity);
-            leg.Direction = scanLeg.Quantity < 0 ? Direction.SHORT : Direction.LONG;
+            leg.Direction = scanLeg.Quantity < 0 ? Direction.Sell : Direction.Buy;
 
             // An equity leg reuses the shared underlying and sets its quotes on it, so several
             // equity legs would overwrite each other.
@@ -286,10 +286,10 @@ namespace ValreNex.OptionNavigator.Server.Common
                 switch (scanLeg.Type)
                 {
                     case InstrumentType.LongOption:
-                        option.OptionType = OptionType.CALL;
+                        option.OptionType = OptionType.Call;
                         break;
                     case InstrumentType.ShortOption:
-                        option.OptionType = OptionType.PUT;
+                        option.OptionType = OptionType.Put;
                         break;
                     default:
                         throw new ArgumentException("Invalid ScanLeg InstrumentType.  Cannot convert ScanLeg to Position.");

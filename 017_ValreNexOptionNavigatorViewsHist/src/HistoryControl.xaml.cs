@@ -412,8 +412,8 @@ namespace ValreNex.OptionNavigator.Views.History
               List<OrderItem> li = new List<OrderItem>();
               li.Add(oi);
               OrderNew o = new OrderNew(li, "", new Guid(),null,0.0M,0.0M,OrderType.MARKET,OrderDuration.DAY,
-                                        null,"","",new Guid(),"",OrderStatus.OPEN,1,null,BuySell.NONE,0);
-              o.BuyOrSell = e.ArgumentV == Direction.Long ? BuySell.BUY : BuySell.SELL;
+                                        null,"","",new Guid(),"",OrderStatus.OPEN,1,null,BuySell.None,0);
+              o.BuyOrSell = e.ArgumentV == Direction.Buy ? BuySell.Buy : BuySell.Sell;
               // The single-leg path passes the description date with its time stripped, while the
               // spread path below passes the full timestamp.
               d_orderControl.SetOrder(o, ctl.OptionSeries, ctl.Descriptor.DateOfDescription.Date);
@@ -426,7 +426,7 @@ namespace ValreNex.OptionNavigator.Views.History
               l.Order.Status = OrderStatus.DRAFT;
             }
             OrderNew os = Spread.ConvertToSpreadNew(spread).Orders[0];
-            os.BuyOrSell = e.ArgumentV == Direction.Long ? BuySell.BUY : BuySell.SELL;
+            os.BuyOrSell = e.ArgumentV == Direction.Buy ? BuySell.Buy : BuySell.Sell;
             d_orderControl.SetOrder(os, ctl.OptionSeries, ctl.Descriptor.DateOfDescription);
           }
 
@@ -453,7 +453,7 @@ namespace ValreNex.OptionNavigator.Views.History
           FillNew fill = new FillNew();
           // A long leg fills at the ask and a short leg at the bid. For example, a bid of 1.20 and
           // an ask of 1.30 gives a long entry at 1.30.
-          fill.EntryPrice = oi.Direction == Direction.Long ? oi.Ask : oi.Bid;
+          fill.EntryPrice = oi.Direction == Direction.Buy ? oi.Ask : oi.Bid;
           // The leg ratio times the order quantity gives the filled amount. A 2-lot leg on an
           // order of 3 fills 6.
           fill.Quantity = oi.Quantity * d_orderControl.Order.Quantity;

@@ -362,7 +362,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                         OrderNew order = new OrderNew(orderItems, "", Guid.Empty, null, 0.0m,
                             0.0m, OrderType.LIMIT, OrderDuration.GOODFORDAY, null, "", "", Guid.Empty, "",
                             OrderStatus.NEW, 1, null, BuySell.None, 0);
-                        order.BuyOrSell = e.ArgumentV == Direction.BUY ? BuySell.Buy : BuySell.Sell;
+                        order.BuyOrSell = e.ArgumentV == Direction.Buy ? BuySell.Buy : BuySell.Sell;
                         // The option series and descriptor date come from the sender, so this
                         // handler expects only an OptionSeriesControl2; any other sender causes a
                         // null dereference that is logged.
@@ -374,7 +374,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 {
                     // new order editor
                     OrderNew order = Spread.ConvertToSpreadNew(spread).Orders[0];
-                    order.BuyOrSell = e.ArgumentV == Direction.BUY ? BuySell.Buy : BuySell.Sell;
+                    order.BuyOrSell = e.ArgumentV == Direction.Buy ? BuySell.Buy : BuySell.Sell;
                     order.Quantity = this.SeriesSettings.DefaultOrderQuantity > 0 ? this.SeriesSettings.DefaultOrderQuantity : 1;
                     d_orderEditor.SetOrder(order, oscontrol.OptionSeries, oscontrol.Descriptor.DateOfDescription.Date);
                 }
@@ -425,7 +425,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 sb.Append(string.Format("You are about to:{0}{0}", Environment.NewLine));
                 foreach (OrderItem item in d_orderEditor.Order.OrderItems)
                 {
-                    sb.Append(string.Format("{0} {1} {2}{3}", item.Direction == Direction.BUY ? "Buy" : "Sell",
+                    sb.Append(string.Format("{0} {1} {2}{3}", item.Direction == Direction.Buy ? "Buy" : "Sell",
                         (item.Quantity * d_orderEditor.Order.Quantity).ToString(), item.Symbol, Environment.NewLine));
                 }
                 sb.Append(string.Format("{0}Do you wish to continue?", Environment.NewLine));
@@ -606,7 +606,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
             try
             {
                 int quantity = DefaultQuantity(e.ArgumentT);
-                OrderItem orderItem = new OrderItem(quantity, Direction.SELL, e.ArgumentT, "");
+                OrderItem orderItem = new OrderItem(quantity, Direction.Sell, e.ArgumentT, "");
                 var orderItems = new List<OrderItem>();
                 orderItems.Add(orderItem);
                 OrderNew order = new OrderNew(orderItems, "", Guid.Empty, null, 0.0m,
@@ -626,7 +626,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
             try
             {
                 int quantity = DefaultQuantity(e.ArgumentT);
-                OrderItem orderItem = new OrderItem(quantity, Direction.BUY, e.ArgumentT, "");
+                OrderItem orderItem = new OrderItem(quantity, Direction.Buy, e.ArgumentT, "");
                 var orderItems = new List<OrderItem>();
                 orderItems.Add(orderItem);
                 OrderNew order = new OrderNew(orderItems, "", Guid.Empty, null, 0.0m,
@@ -856,7 +856,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
         private int DefaultQuantity(Security security)
         {
             // Equities default to 100 shares per order; every other security type defaults to 1.
-            return security.SecurityType == SecurityType.EQUITY ? 100 : 1;
+            return security.SecurityType == SecurityType.Equity ? 100 : 1;
         }
 
         /// <summary>

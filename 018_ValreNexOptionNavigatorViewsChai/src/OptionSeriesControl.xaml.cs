@@ -142,7 +142,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 ForeColor = Brushes.White;
                 // Index underlyings always get the monthly look with no type label, before the
                 // quarterly and weekly checks run.
-                if (m_descriptor.UnderlyingType == SecurityType.Index)
+                if (m_descriptor.UnderlyingType == SecurityType.StockIndex)
                 {
                     d_bevRect.FaceBrush = ms_brushMonthly;
                     d_bevRect.EdgeColor = Color.FromRgb(22, 68, 94);

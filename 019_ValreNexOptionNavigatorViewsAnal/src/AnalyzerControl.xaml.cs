@@ -487,7 +487,7 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                         double dCostToCarry = OptionPricingModel.CalculateCostToCarry(option.Underlying.SecurityType, OptionCalculator.RiskFreeRateOfReturn, dAnnualYield);
                         double dAnswer = 0;
                         var ctFormula = OptionCalculator.CurrentCalculator;
-                        double isNegative = leg.Direction == Direction.Long ? 1.0 : -1.0;
+                        double isNegative = leg.Direction == Direction.Buy ? 1.0 : -1.0;
 
                         switch (graphType)
                         {
@@ -496,7 +496,7 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                                 // For P/L the sign and the quantity times the price multiplier
                                 // scale the model price into a position value; the Greeks use the
                                 // sign only and are not scaled by quantity.
-                                dAnswer *= leg.Direction == Direction.Long ? 1.0 : -1.0;
+                                dAnswer *= leg.Direction == Direction.Buy ? 1.0 : -1.0;
                                 dAnswer *= (double)((decimal)leg.QuantityDeprecated * ((Security)option).PricingInfo.PriceMultiplier);
                                 break;
                             case GraphType.Delta:
@@ -524,9 +524,9 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                             dictPriceValues[decPrice] += dAnswer;
                     }
                 }
-                else if (leg.Security.SecurityType == SecurityType.Stock)
+                else if (leg.Security.SecurityType == SecurityType.Equity)
                 {
-                    double isShort = (leg.Direction == Direction.Long ? 1.0 : -1.0);
+                    double isShort = (leg.Direction == Direction.Buy ? 1.0 : -1.0);
                     foreach (var decPrice in listDecPrices)
                     {
                         if (graphType == GraphType.PL)
@@ -635,7 +635,7 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                             if (Double.IsNaN(dValue))
                                 dValue = 0;
 
-                            if (leg.Direction == Direction.Long)
+                            if (leg.Direction == Direction.Buy)
                                 dValue -= (double)leg.EntryPrice;
                             else
                                 dValue = (double)leg.EntryPrice - dValue;

@@ -513,18 +513,18 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                         // Short legs subtract their model price. The value is then scaled by
                         // quantity times the price multiplier. For example, a short leg priced
                         // 2.50, quantity 2, multiplier 100, adds -500.
-                        legProfit = (leg.Direction == Direction.LONG) ? legProfit : (legProfit * -1.0);
-                        legAdjProfit = (leg.Direction == Direction.LONG) ? legAdjProfit : (legAdjProfit * -1.0);
+                        legProfit = (leg.Direction == Direction.Buy) ? legProfit : (legProfit * -1.0);
+                        legAdjProfit = (leg.Direction == Direction.Buy) ? legAdjProfit : (legAdjProfit * -1.0);
 
                         profit += legProfit * (double)(leg.QuantityDeprecated * leg.Security.PricingInfo.PriceMultiplier);
                         adjProfit += legAdjProfit * (double)(leg.QuantityDeprecated * leg.Security.PricingInfo.PriceMultiplier);
                     }
-                    else if (leg.Security.SecurityType == SecurityType.STOCK)
+                    else if (leg.Security.SecurityType == SecurityType.Equity)
                     {
                         // Stock legs add price times quantity with a sign for direction, and the
                         // same value goes to both columns because stock has no time decay. For
                         // example, 100 long shares at 50.00 add 5000.
-                        double quantityMultiplier = (leg.Direction == Direction.LONG) ? 1 : -1;
+                        double quantityMultiplier = (leg.Direction == Direction.Buy) ? 1 : -1;
 
                         profit += (double)priceLineValue * leg.QuantityDeprecated * quantityMultiplier;
                         adjProfit += (double)priceLineValue * leg.QuantityDeprecated * quantityMultiplier;

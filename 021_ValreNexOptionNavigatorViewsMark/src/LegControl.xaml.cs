@@ -690,7 +690,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 combo.Items.Add("Buy");
                 combo.Items.Add("Sell");
                 // Index 0 is "Buy" and index 1 is "Sell", matched to Long and Short.
-                combo.SelectedIndex = Leg.Direction == Models.MarketInterfaces.Direction.Long ? 0 : 1;
+                combo.SelectedIndex = Leg.Direction == Models.MarketInterfaces.Direction.Buy ? 0 : 1;
                 d_lblDirection.Content = combo;
                 if (isReverseDirection)
                 {

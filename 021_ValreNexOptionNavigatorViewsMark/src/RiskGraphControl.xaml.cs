@@ -213,7 +213,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
       m_trxOffset.Y = 0.0;
       m_transform.Children.Add(m_trxOffset);
       // A short position shows the long shape upside down.
-      if (Direction == Direction.Short)
+      if (Direction == Direction.Sell)
       {
         m_transform.Children.Add(m_trxFlipVert);
         m_trxOffset.Y = -height;
@@ -224,7 +224,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
       if (SpreadType == SpreadType.Covered && OptionType == OptionType.Call)
       {
         m_transform.Children.Add(m_trxFlipVert);
-        if (Direction == Direction.Long)
+        if (Direction == Direction.Buy)
         {
           m_trxOffset.Y = -height;
         }

@@ -10,6 +10,7 @@ using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using ValreNex.OptionNavigator.Models.MathLib;
+using ValreNex.Journal;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Server.Common;
 using ValreNex.OptionNavigator.Views.GenericControls;

@@ -351,7 +351,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
             else
                 d_cboOptionType.SelectedIndex = 1;
 
-            if (m_strategy.Direction == Direction.Long)
+            if (m_strategy.Direction == Direction.Buy)
                 d_cboDirection.SelectedIndex = 0;
             else
                 d_cboDirection.SelectedIndex = 1;
@@ -696,13 +696,13 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         private void d_cboDirection_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             try {
                 if (d_cboDirection.SelectedIndex == 0) {
-                    if (m_strategy.Direction != Direction.Long) {
-                        m_strategy.Direction = Direction.Long;
+                    if (m_strategy.Direction != Direction.Buy) {
+                        m_strategy.Direction = Direction.Buy;
                         m_strategy.IsChanged = true;
                     }
                 }
-                else if (m_strategy.Direction != Direction.Short) {
-                    m_strategy.Direction = Direction.Short;
+                else if (m_strategy.Direction != Direction.Sell) {
+                    m_strategy.Direction = Direction.Sell;
                     m_strategy.IsChanged = true;
                 }
                 DrawRiskGraph();

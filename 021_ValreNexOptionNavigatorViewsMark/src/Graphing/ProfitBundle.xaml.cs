@@ -355,7 +355,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.Graphing
                     // A long leg gains the option's value and a short leg loses it, each scaled by
                     // quantity and price multiplier.
                     decimal slope = 0;
-                    if (leg.Direction == Direction.Long)
+                    if (leg.Direction == Direction.Buy)
                     {
                         slope = theoreticalPrice;
                     }

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using ValreNex.OptionNavigator.Models.MathLib;
+using ValreNex.Journal;
 
 namespace ValreNex.OptionNavigator.Views.MarketControls.Graphing
 {

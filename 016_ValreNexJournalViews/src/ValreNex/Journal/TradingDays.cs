@@ -162,6 +162,26 @@ namespace ValreNex.Journal
             return retVal;
         }
 
+        /// <summary>
+        /// A weekday that is no exchange holiday.
+        /// </summary>
+        public static bool IsTradingDay(DateTime date)
+        {
+            return date.DayOfWeek != DayOfWeek.Saturday && date.DayOfWeek != DayOfWeek.Sunday && !IsTradingHoliday(date.Date);
+        }
+
+        /// <summary>
+        /// The first trading day on or after the date.
+        /// </summary>
+        public static DateTime NextTradingDay(DateTime date)
+        {
+            while (!IsTradingDay(date))
+            {
+                date = date.AddDays(1);
+            }
+            return date;
+        }
+
         public static DateTime RoundToWeekday(DateTime date)
         {
             if (date.DayOfWeek == DayOfWeek.Saturday)

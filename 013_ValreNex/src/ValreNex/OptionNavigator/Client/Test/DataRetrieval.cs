@@ -161,7 +161,7 @@ namespace ValreNex.OptionNavigator.Client.Test
                         DateTime expiration = DateTime.ParseExact(expirationStr, "yyyyMMdd", null);
                         
                         // parse for monthlies only
-                        if (Option.IsMonthly(expiration, SecurityType.USEquityOption) &&
+                        if (Option.IsMonthly(expiration, SecurityType.Option) &&
                             contractTokens[2][0] == 'C')
                         {
                             double bid = double.Parse(priceTokens[10]);
