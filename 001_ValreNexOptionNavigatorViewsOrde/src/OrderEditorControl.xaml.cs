@@ -48,7 +48,7 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
             ScreenShotFromOrder = "";
             InitializeComponent();
 
-            d_cboOrderType.SelectedIndex = ((int)OrderType.LimitOrder);
+            d_cboOrderType.SelectedIndex = ((int)OrderType.Limit);
             d_cmdBloombergOrder.Visibility = Visibility.Collapsed;
 
         }
@@ -249,7 +249,7 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
 
             // A market order has no set price, so no cost is shown for it. A negative cost basis
             // is shown as a credit.
-            if (_order.OrderType == ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.MarketOrder)
+            if (_order.OrderType == ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.Market)
             {
                 d_lblTotalCost.Foreground = System.Windows.Media.Brushes.Black;
                 d_lblTotalCost.Content = "Market Price";
@@ -380,7 +380,7 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
                 // stop orders only the stop box, and stop-limit orders enable both.
                 switch ((OrderType)d_cboOrderType.SelectedIndex)
                 {
-                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.MarketOrder:
+                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.Market:
                         d_txtLimitPriceComplex.IsEnabled = false;
                         d_txtLimitPriceFractional.IsEnabled = false;
                         d_lblLimitPriceWhole.IsEnabled = false;
@@ -393,7 +393,7 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
                         d_lblFormatCharacterStop.IsEnabled = false;
                         d_lblFormatCharacterStop.IsEnabled = false;
                         break;
-                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.LimitOrder:
+                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.Limit:
                         d_txtLimitPriceComplex.IsEnabled = true;
                         d_txtLimitPriceFractional.IsEnabled = true;
                         d_lblLimitPriceWhole.IsEnabled = true;
@@ -406,7 +406,7 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
                         d_lblFormatCharacterStop.IsEnabled = false;
                         d_lblFormatCharacterStop.IsEnabled = false;
                         break;
-                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.StopOrder:
+                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.Stop:
                         d_txtLimitPriceComplex.IsEnabled = false;
                         d_txtLimitPriceFractional.IsEnabled = false;
                         d_lblLimitPriceWhole.IsEnabled = false;
@@ -419,7 +419,7 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
                         d_lblFormatCharacterStop.IsEnabled = true;
                         d_lblFormatCharacterStop.IsEnabled = true;
                         break;
-                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.StopLossOrder:
+                    case ValreNex.OptionNavigator.Models.MarketInterfaces.OrderType.StopLimit:
                         d_txtLimitPriceComplex.IsEnabled = true;
                         d_txtLimitPriceFractional.IsEnabled = true;
                         d_lblLimitPriceWhole.IsEnabled = true;
@@ -447,25 +447,25 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
 
                 switch ((OrderType)d_cboOrderType.SelectedIndex)
                 {
-                    case Models.MarketInterfaces.OrderType.MarketOrder:
+                    case Models.MarketInterfaces.OrderType.Market:
                         d_txtLimitPrice.IsEnabled = false;
                         d_txtStopPrice.IsEnabled = false;
                         d_lblLimitPrice.IsEnabled = false;
                         d_lblStopPrice.IsEnabled = false;
                         break;
-                    case Models.MarketInterfaces.OrderType.LimitOrder:
+                    case Models.MarketInterfaces.OrderType.Limit:
                         d_txtLimitPrice.IsEnabled = true;
                         d_txtStopPrice.IsEnabled = false;
                         d_lblLimitPrice.IsEnabled = true;
                         d_lblStopPrice.IsEnabled = false;
                         break;
-                    case Models.MarketInterfaces.OrderType.StopOrder:
+                    case Models.MarketInterfaces.OrderType.Stop:
                         d_txtLimitPrice.IsEnabled = false;
                         d_txtStopPrice.IsEnabled = true;
                         d_lblLimitPrice.IsEnabled = false;
                         d_lblStopPrice.IsEnabled = true;
                         break;
-                    case Models.MarketInterfaces.OrderType.StopLossOrder:
+                    case Models.MarketInterfaces.OrderType.StopLimit:
                         d_txtLimitPrice.IsEnabled = true;
                         d_txtStopPrice.IsEnabled = true;
                         d_lblLimitPrice.IsEnabled = true;

@@ -1145,18 +1145,18 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                         {
                             return;
                         }
-                        OrderStatus orderStatus = OrderStatus.Suspended;
+                        OrderStatus orderStatus = OrderStatus.Parked;
                         if (results == "Place Order")
                         {
-                            orderStatus = OrderStatus.Active;
+                            orderStatus = OrderStatus.Working;
                         }
                         // Every leg is forced to Suspended whatever the choice. Place versus Park
                         // is decided only by orderStatus and the call made below it.
                         foreach (Leg leg in spread.LegsDeprecated)
                         {
-                            leg.Order.Status = OrderStatus.Suspended; // Start in Parked mode...
+                            leg.Order.Status = OrderStatus.Parked; // Start in Parked mode...
                         }
-                        if (orderStatus == OrderStatus.Suspended)
+                        if (orderStatus == OrderStatus.Parked)
                         {
                             PortfolioMgr.Instance.ParkSpread(spread);
                             WinQuery.Show("Order Parked in portfolio.");
@@ -1296,7 +1296,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                         if (ticketElement.Quantity != 0)
                         {
                             Security security = SecurityLibrary.Instance.GetSecurity(ticketElement.Symbol);
-                            Order order = new Order(ticketElement.Quantity >= 0 ? Direction.Buy : Direction.Sell, 0, 0, Math.Abs(ticketElement.Quantity), OrderStatus.Unfilled, OrderType.Limit, OrderDuration.GTC);
+                            Order order = new Order(ticketElement.Quantity >= 0 ? Direction.Buy : Direction.Sell, 0, 0, Math.Abs(ticketElement.Quantity), OrderStatus.Unfilled, OrderType.Limit, OrderDuration.GoodTillCancel);
                             order.LimitPrice = security.BestPrice;
                             Leg leg = new Leg(security, order);
                             Option option = security as Option;

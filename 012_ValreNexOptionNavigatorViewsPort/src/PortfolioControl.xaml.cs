@@ -222,7 +222,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
             try
             {
                 // Editing a position opens a new, unplaced limit day order built from it.
-                InvokeOrderControl(new OrderNew(e.ArgumentT, OrderType.Limit, OrderDuration.DAY, OrderStatus.NotPlaced),
+                InvokeOrderControl(new OrderNew(e.ArgumentT, OrderType.Limit, OrderDuration.Day, OrderStatus.NotPlaced),
                     true, true);
             }
             catch (Exception ex)
@@ -791,7 +791,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                             add = true;
                             break;
                         }
-                        if (order.Status == OrderStatus.Live && IsWorkingOrdersChecked)
+                        if (order.Status == OrderStatus.Working && IsWorkingOrdersChecked)
                         {
                             add = true; break;
                         }
@@ -877,7 +877,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
 
                 foreach (OrderNew order in view.Spread.Orders)
                 {
-                    if (portfolioFilter.chkbxWorkingOrders.IsChecked == true && order.Status == OrderStatus.Live)
+                    if (portfolioFilter.chkbxWorkingOrders.IsChecked == true && order.Status == OrderStatus.Working)
                     {
                         add = true;
                         break;
@@ -1525,7 +1525,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                 {
                     foreach (OrderNew o in e.ArgumentT.Orders)
                     {
-                        if (o.Status == OrderStatus.Parked || o.Status == OrderStatus.Live)
+                        if (o.Status == OrderStatus.Parked || o.Status == OrderStatus.Working)
                         {
                             order = new OrderNew(o);
                             found = true;
@@ -1541,7 +1541,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                         if (order == null)
                         {
                             var isComplexMarket = false;
-                            order = new OrderNew(sp, OrderType.Limit, OrderDuration.DAY, OrderStatus.NotPlaced, isComplexMarket);
+                            order = new OrderNew(sp, OrderType.Limit, OrderDuration.Day, OrderStatus.NotPlaced, isComplexMarket);
                         }
                         else
                         {
@@ -1663,7 +1663,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                         {
                             // The flatten order copies the position and then reverses every leg.
                             // It is sent as a market order so that it closes out the position.
-                            OrderNew newOrder = new OrderNew(new List<SpreadPosition>(){ e.ArgumentT}, OrderType.Limit, OrderDuration.DAY, OrderStatus.NotPlaced);
+                            OrderNew newOrder = new OrderNew(new List<SpreadPosition>(){ e.ArgumentT}, OrderType.Limit, OrderDuration.Day, OrderStatus.NotPlaced);
                             foreach (OrderItem item in newOrder.OrderItems)
                             {
                                 item.Direction = (item.Direction == Direction.Buy) ? Direction.Sell : Direction.Buy;
@@ -1698,7 +1698,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                 bool cancelableOrdersExist = false;
                 foreach (OrderNew order in spread.Orders)
                 {
-                    if (order.Status == OrderStatus.Live || order.Status == OrderStatus.Parked)
+                    if (order.Status == OrderStatus.Working || order.Status == OrderStatus.Parked)
                     {
                         cancelableOrdersExist = true;
                         break;
@@ -1809,7 +1809,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
             {
                 bool isParkVisible = true;
                 // A live order cannot be parked from this editor.
-                if (e.ArgumentT.Status == OrderStatus.Live)
+                if (e.ArgumentT.Status == OrderStatus.Working)
                     isParkVisible = false;
                 bool isNewOrder = false;
                 InvokeOrderControl(e.ArgumentT, isNewOrder, isParkVisible);
@@ -1847,7 +1847,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
             {
                 foreach (OrderNew order in spread.Orders)
                 {
-                    if(portfolioFilter.d_chkbShowWorkingOrders.IsChecked == true && order.Status == OrderStatus.Live)
+                    if(portfolioFilter.d_chkbShowWorkingOrders.IsChecked == true && order.Status == OrderStatus.Working)
                         _orders.Add(order);
 
                     if (portfolioFilter.d_chkbShowParkedOrders.IsChecked == true && order.Status == OrderStatus.Parked)

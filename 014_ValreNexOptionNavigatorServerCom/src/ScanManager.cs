@@ -102,13 +102,13 @@ namespace ValreNex.OptionNavigator.Server.Common
                     case SpreadType.Butterfly:
                         spreadType = ScanSpreadType.Butterfly;
                         break;
-                    case SpreadType.ButterflyIron:
+                    case SpreadType.IronButterfly:
                         spreadType = ScanSpreadType.ButterflyIron;
                         break;
                     case SpreadType.Condor:
                         spreadType = ScanSpreadType.Condor;
                         break;
-                    case SpreadType.CondorIron:
+                    case SpreadType.IronCondor:
                         spreadType = ScanSpreadType.CondorIron;
                         break;
                     case SpreadType.Calendar:
@@ -231,13 +231,13 @@ namespace ValreNex.OptionNavigator.Server.Common
                     break;
                 case InstrumentType.Equity:
                 case InstrumentType.ETF:
-                    underlying = new Equity(scanSpread.Ticker);
+                    underlying = new Models.MarketClasses.Equity(scanSpread.Ticker);
                     break;
                 default:
                     throw new ArgumentException("Invalid underlying type.  Could not convert ScanSpread.");
             }
             underlying.HistoricVolatility = scanSpread.HistoricalVolatility;
-            var equity = underlying as Equity;
+            var equity = underlying as Models.MarketClasses.Equity;
             if (equity != null)
             {
                 equity.NextEarnings = scanSpread.UnderlyingNextEarnings;

@@ -10,6 +10,7 @@ using ValreNex.OptionNavigator.Server.Common;
 using ValreNex.OptionNavigator.CoreResources;
 using System.Threading;
 using ValreNex.Utility.InstrumentLib.Options.Spreads;
+using Spread = ValreNex.Utility.InstrumentLib.Options.Spreads.Spread;
 
 namespace ValreNex.OptionNavigator.Server.Common
 {
@@ -66,14 +67,18 @@ namespace ValreNex.OptionNavigator.Server.Common
 
         static ServerConnection()
         {
-            m_bindingTcp.ReliableSession.Enabled = true;
+            // Mono's NetTcpBinding has no reliable session (the tests run there).
+            if (m_bindingTcp.ReliableSession != null)
+            {
+                m_bindingTcp.ReliableSession.Enabled = true;
+                m_bindingTcp.ReliableSession.InactivityTimeout = new TimeSpan(1, 0, 0, 0);
+            }
             m_bindingTcp.Security.Message.ClientCredentialType = MessageCredentialType.None;
             m_bindingTcp.Security.Transport.ClientCredentialType = TcpClientCredentialType.None;
             m_bindingTcp.Security.Mode = SecurityMode.None;
             m_bindingTcp.OpenTimeout = new TimeSpan(0, 0, 10);
             m_bindingTcp.ReceiveTimeout = new TimeSpan(0, 0, 30);
             m_bindingTcp.SendTimeout = new TimeSpan(0, 0, 30);
-            m_bindingTcp.ReliableSession.InactivityTimeout = new TimeSpan(1, 0, 0, 0);
             m_bindingTcp.MaxReceivedMessageSize = int.MaxValue;
             m_bindingTcp.MaxBufferSize = int.MaxValue;
             m_bindingTcp.MaxBufferPoolSize = int.MaxValue;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ValreNex.Models.SharedModels;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.Utility.InstrumentLib.Options.Spreads;
+using Spread = ValreNex.Utility.InstrumentLib.Options.Spreads.Spread;
 
 namespace ValreNex.OptionNavigator.Server.Common
 {

@@ -398,7 +398,7 @@ namespace ValreNex.OptionNavigator.Views.History
           Spread spread = new Spread(e.ArgumentT);
           // In single-leg mode a clicked option is added to the current draft if one exists.
           // Otherwise a new market day order is started whose side follows the clicked direction.
-          if (d_spreadSelector.CurrentStrategy == SpreadType.SingleLeg && spread.LegsDeprecated.Count > 0)
+          if (d_spreadSelector.CurrentStrategy == SpreadType.Single && spread.LegsDeprecated.Count > 0)
           {
             Leg leg = spread.LegsDeprecated[0];
             OrderItem oi = new OrderItem(1, leg.Direction, leg.Security, "");
@@ -411,8 +411,8 @@ namespace ValreNex.OptionNavigator.Views.History
             {
               List<OrderItem> li = new List<OrderItem>();
               li.Add(oi);
-              OrderNew o = new OrderNew(li, "", new Guid(),null,0.0M,0.0M,OrderType.MARKET,OrderDuration.DAY,
-                                        null,"","",new Guid(),"",OrderStatus.OPEN,1,null,BuySell.None,0);
+              OrderNew o = new OrderNew(li, "", new Guid(),null,0.0M,0.0M,OrderType.Market,OrderDuration.Day,
+                                        null,"","",new Guid(),"",OrderStatus.Open,1,null,BuySell.None,0);
               o.BuyOrSell = e.ArgumentV == Direction.Buy ? BuySell.Buy : BuySell.Sell;
               // The single-leg path passes the description date with its time stripped, while the
               // spread path below passes the full timestamp.

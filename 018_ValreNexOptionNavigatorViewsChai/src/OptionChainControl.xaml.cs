@@ -341,7 +341,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 // Standard strategy picks add the first leg as a single item to the open order, so
                 // repeated clicks build a multi-leg order; other strategies replace the order with
                 // the whole clicked spread.
-                if (d_spreadSelector.CurrentStrategy == SpreadType.STANDARD && spread.LegsDeprecated.Count > 0)
+                if (d_spreadSelector.CurrentStrategy == SpreadType.Single && spread.LegsDeprecated.Count > 0)
                 {
                     Leg leg = spread.LegsDeprecated[0];
                     // A default quantity of zero or less falls back to 1.
@@ -360,7 +360,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                         var orderItems = new List<OrderItem>();
                         orderItems.Add(orderItem);
                         OrderNew order = new OrderNew(orderItems, "", Guid.Empty, null, 0.0m,
-                            0.0m, OrderType.LIMIT, OrderDuration.GOODFORDAY, null, "", "", Guid.Empty, "",
+                            0.0m, OrderType.Limit, OrderDuration.Day, null, "", "", Guid.Empty, "",
                             OrderStatus.NEW, 1, null, BuySell.None, 0);
                         order.BuyOrSell = e.ArgumentV == Direction.Buy ? BuySell.Buy : BuySell.Sell;
                         // The option series and descriptor date come from the sender, so this
@@ -610,7 +610,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 var orderItems = new List<OrderItem>();
                 orderItems.Add(orderItem);
                 OrderNew order = new OrderNew(orderItems, "", Guid.Empty, null, 0.0m,
-                    0.0m, OrderType.LIMIT, OrderDuration.GOODFORDAY, null, "", "", Guid.Empty, "",
+                    0.0m, OrderType.Limit, OrderDuration.Day, null, "", "", Guid.Empty, "",
                     OrderStatus.NEW, 1, null, BuySell.None, 0);
                 d_orderEditor.SetOrder(order, null, DateTime.Now);
                 this.ExpandOrderBar();
@@ -630,7 +630,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 var orderItems = new List<OrderItem>();
                 orderItems.Add(orderItem);
                 OrderNew order = new OrderNew(orderItems, "", Guid.Empty, null, 0.0m,
-                    0.0m, OrderType.LIMIT, OrderDuration.GOODFORDAY, null, "", "", Guid.Empty, "",
+                    0.0m, OrderType.Limit, OrderDuration.Day, null, "", "", Guid.Empty, "",
                     OrderStatus.NEW, 1, null, BuySell.None, 0);
                 d_orderEditor.SetOrder(order, null, DateTime.Now);
                 this.ExpandOrderBar();

@@ -203,19 +203,19 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 }
                 switch (m_leg.Order.OrderType)
                 {
-                    case (OrderType.Mkt):
+                    case (OrderType.Market):
                         // Inserting at Count - 1 places each price input just before d_lblCost, so
                         // the cost always stays the last column. For StopLmt the limit spinner
                         // goes in first and the stop spinner after it, ahead of the cost.
                         d_stkMain.Children.Insert(d_stkMain.Children.Count - 1, d_lblPrice);
                         break;
-                    case (OrderType.Lmt):
+                    case (OrderType.Limit):
                         d_stkMain.Children.Insert(d_stkMain.Children.Count - 1, d_spnLimitPrice);
                         break;
                     case (OrderType.Stop):
                         d_stkMain.Children.Insert(d_stkMain.Children.Count - 1, d_spnStopPrice);
                         break;
-                    case (OrderType.StopLmt):
+                    case (OrderType.StopLimit):
                         d_stkMain.Children.Insert(d_stkMain.Children.Count - 1, d_spnLimitPrice);
                         d_stkMain.Children.Insert(d_stkMain.Children.Count - 1, d_spnStopPrice);
                         break;

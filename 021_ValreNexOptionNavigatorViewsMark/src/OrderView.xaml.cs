@@ -110,7 +110,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             d_lblStatus.Content = OrderNewViewModel.Status + " Order";
             d_lblDuration.Content = OrderNewViewModel.Duration;
             // A good-for-day order ends with the session, so no expiry date is shown for it.
-            if (OrderNewViewModel.Duration == OrderDuration.GoodForDay)
+            if (OrderNewViewModel.Duration == OrderDuration.Day)
             {
                 d_lblOrderExpiration.Content = "N/A";
             }
@@ -127,15 +127,15 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             // stop-limit orders show both. Every other type shows the limit price only.
             switch (OrderNewViewModel.OrderType)
             {
-                case OrderType.MarketOrder:
+                case OrderType.Market:
                     d_lblLimitPrice.Visibility = Visibility.Collapsed;
                     d_lblStopPrice.Visibility = Visibility.Collapsed;
                     break;
-                case OrderType.StopOrder:
+                case OrderType.Stop:
                     d_lblLimitPrice.Visibility = Visibility.Collapsed;
                     d_lblStopPrice.Visibility = Visibility.Visible;
                     break;
-                case OrderType.StopLimitOrder:
+                case OrderType.StopLimit:
                     d_lblLimitPrice.Visibility = Visibility.Visible;
                     d_lblStopPrice.Visibility = Visibility.Visible;
                     break;
@@ -183,7 +183,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             d_cmdSubmit.Visibility = Visibility.Collapsed;
             switch (OrderNewViewModel.Order.Status)
             {
-                case OrderStatus.New:
+                case OrderStatus.NEW:
                     d_cmdDelete.Visibility = Visibility.Visible;
                     d_cmdModify.Visibility = Visibility.Visible;
                     d_cmdParkOrder.Visibility = Visibility.Visible;

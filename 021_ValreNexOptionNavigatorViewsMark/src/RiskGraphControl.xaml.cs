@@ -177,7 +177,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         case SpreadType.IronCondor:
           CreateIronCondor(m_geometry, width, height);
           break;
-        case SpreadType.RatioSpread:
+        case SpreadType.Ratio:
           CreateRatio(m_geometry, width, height);
           break;
         case SpreadType.Single:

@@ -692,7 +692,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 m_spread.LegCount == 2 &&
                 m_spread.GetLegOption(0).StrikePrice == m_spread.GetLegOption(1).StrikePrice)
             {
-                RiskGraphControl chart = new RiskGraphControl(SpreadType.NearFar);
+                RiskGraphControl chart = new RiskGraphControl(SpreadType.Calendar);
                 chart.Stroke = System.Windows.Media.Brushes.White;
                 chart.Width = 66;
                 chart.Height = 24;

@@ -722,7 +722,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                 if (this.MouseInSection != null)
                 {
-                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Call, Direction.Ask));
+                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Call, Direction.Buy));
                     e.Handled = true;
                 }
             }
@@ -756,7 +756,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                 if (this.MouseInSection != null)
                 {
-                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Call, Direction.Bid));
+                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Call, Direction.Sell));
                     e.Handled = true;
                 }
             }
@@ -790,7 +790,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                 if (this.MouseInSection != null)
                 {
-                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Put, Direction.Ask));
+                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Put, Direction.Buy));
                     e.Handled = true;
                 }
             }
@@ -824,7 +824,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                 if (this.MouseInSection != null)
                 {
-                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Put, Direction.Bid));
+                    this.MouseInSection(this, new DoubleArgEvent<OptionType, Direction>(OptionType.Put, Direction.Sell));
                     e.Handled = true;
                 }
             }

@@ -35,7 +35,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
             // The default before the combo selects its first item. The selection handler
             // overwrites it.
-            this.CurrentStrategy = SpreadType.Simple;
+            this.CurrentStrategy = SpreadType.Single;
 
             Security security = new Equity("TEST");
 
@@ -341,7 +341,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                 // Remember where Simple landed so it becomes the initial selection wherever it
                 // sits in the list.
-                if (spread.SpreadType == SpreadType.Simple)
+                if (spread.SpreadType == SpreadType.Single)
                 {
                     nIndex = nListIndex;
                 }
@@ -464,7 +464,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 {
                     switch (spread.SpreadType)
                     {
-                        case SpreadType.Simple:
+                        case SpreadType.Single:
                         case SpreadType.Covered:
                         case SpreadType.Married:
                             {

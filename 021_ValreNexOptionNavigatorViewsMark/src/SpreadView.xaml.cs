@@ -937,7 +937,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         {
             // A position's order request always starts as a pending good-till-cancelled limit
             // order.
-            OrderNew order = new OrderNew(e.ArgumentT, OrderType.Limit, OrderDuration.GoodTillCancelled, OrderStatus.Pending, false);
+            OrderNew order = new OrderNew(e.ArgumentT, OrderType.Limit, OrderDuration.GoodTillCancel, OrderStatus.Pending, false);
             FireEvent.FireSingleEventArg(m_onCreateOrderRequest, this, order);
         }
 

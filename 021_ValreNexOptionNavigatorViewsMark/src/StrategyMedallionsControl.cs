@@ -20,7 +20,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             InitializeComponent();
 
             // add this to see plat in designer
-            SetStrategy(SpreadType.VerticalSpread, Direction.Debit, OptionType.Call);
+            SetStrategy(SpreadType.Vertical, Direction.Buy, OptionType.Call);
         }
 
         // Properties
@@ -180,11 +180,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             {
                 // This runs before the spread switch so that every spread, including unhandled
                 // ones, gets a Return. Branches below may assign it again.
-                case Direction.Debit:
+                case Direction.Buy:
                     category.Return = StrategyReturn.Debit;
                     break;
 
-                case Direction.Credit:
+                case Direction.Sell:
                     category.Return = StrategyReturn.Credit;
                     break;
             }
@@ -193,7 +193,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             // taken path keeps the default described above.
             switch (spreadType)
             {
-                case SpreadType.SyntheticLongStock:
+                case SpreadType.SyntheticStock:
                     category.Level = StrategyLevel.Advanced;
 
                     // Call and Put produce identical values here.
@@ -225,11 +225,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Volatility = StrategyVolatility.Bearish;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Volatility = StrategyVolatility.Bullish;
                             category.Return = StrategyReturn.Credit;
                             // A credit calendar is Intermediate only for calls, and any other
@@ -240,7 +240,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     }
                     break;
 
-                case SpreadType.Condors:
+                case SpreadType.Condor:
                     category.Level = StrategyLevel.Advanced;
                     category.Volatility = StrategyVolatility.Neutral;
                     category.Risk = StrategyRisk.Capped;
@@ -260,19 +260,19 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     }
                     break;
 
-                case SpreadType.Butterflies:
+                case SpreadType.Butterfly:
                     category.Level = StrategyLevel.Intermediate;
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Outlook = StrategyOutlook.Bullish;
                             category.Volatility = StrategyVolatility.Bullish;
                             category.Risk = StrategyRisk.Capped;
                             category.Reward = StrategyReward.UnCapped;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Outlook = StrategyOutlook.Bearish;
                             category.Volatility = StrategyVolatility.Bearish;
                             category.Risk = StrategyRisk.UnCapped;
@@ -289,13 +289,13 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Level = StrategyLevel.Intermediate;
                             category.Outlook = StrategyOutlook.Neutral;
                             category.Volatility = StrategyVolatility.Bearish;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Level = StrategyLevel.Advanced;
                             category.Outlook = StrategyOutlook.Neutral;
                             category.Volatility = StrategyVolatility.Bullish;
@@ -308,14 +308,14 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Level = StrategyLevel.Intermediate;
                             category.Volatility = StrategyVolatility.Bullish;
                             category.Risk = StrategyRisk.Capped;
                             category.Reward = StrategyReward.UnCapped;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Level = StrategyLevel.Advanced;
                             category.Volatility = StrategyVolatility.Bearish;
                             category.Risk = StrategyRisk.UnCapped;
@@ -328,7 +328,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     // This branch ignores optionType.
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Level = StrategyLevel.Intermediate;
                             category.Outlook = StrategyOutlook.Neutral;
                             category.Volatility = StrategyVolatility.Bullish;
@@ -336,7 +336,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                             category.Reward = StrategyReward.Capped;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Level = StrategyLevel.Advanced;
                             category.Outlook = StrategyOutlook.Neutral;
                             category.Volatility = StrategyVolatility.Bearish;
@@ -353,7 +353,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             switch (optionType)
                             {
                                 // A debit call is Bullish while a credit call is Bearish. The put
@@ -374,7 +374,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                             }
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             switch (optionType)
                             {
                                 case OptionType.Call:
@@ -395,21 +395,21 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     }
                     break;
 
-                case SpreadType.Ratios:
+                case SpreadType.Ratio:
                     // Ratios use direction only. Debit is Bearish with uncapped risk, and Credit
                     // is Bullish with uncapped reward.
                     category.Level = StrategyLevel.Advanced;
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Outlook = StrategyOutlook.Bearish;
                             category.Volatility = StrategyVolatility.Neutral;
                             category.Risk = StrategyRisk.UnCapped;
                             category.Reward = StrategyReward.Capped;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Outlook = StrategyOutlook.Bullish;
                             category.Volatility = StrategyVolatility.Neutral;
                             category.Risk = StrategyRisk.Capped;
@@ -418,12 +418,12 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     }
                     break;
 
-                case SpreadType.Straddles:
+                case SpreadType.Straddle:
                     // Both directions show capped risk and reward here. Only level and volatility
                     // differ between them.
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Level = StrategyLevel.Intermediate;
                             category.Outlook = StrategyOutlook.Neutral;
                             category.Volatility = StrategyVolatility.Bullish;
@@ -431,7 +431,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                             category.Reward = StrategyReward.Capped;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Level = StrategyLevel.Advanced;
                             category.Outlook = StrategyOutlook.Neutral;
                             category.Volatility = StrategyVolatility.Bearish;
@@ -441,10 +441,10 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     }
                     break;
 
-                case SpreadType.Strangles:
+                case SpreadType.Strangle:
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Level = StrategyLevel.Novice;
                             category.Outlook = StrategyOutlook.Bullish;
                             category.Volatility = StrategyVolatility.Neutral;
@@ -452,7 +452,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                             category.Reward = StrategyReward.UnCapped;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Level = StrategyLevel.Intermediate;
                             category.Outlook = StrategyOutlook.Bearish;
                             category.Volatility = StrategyVolatility.Neutral;
@@ -467,7 +467,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     // outlook by optionType, while the two credit cases are identical.
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             switch (optionType)
                             {
                                 case OptionType.Call:
@@ -488,7 +488,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                             }
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             switch (optionType)
                             {
                                 case OptionType.Call:
@@ -511,13 +511,13 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     }
                     break;
 
-                case SpreadType.VerticalSpread:
+                case SpreadType.Vertical:
                     // For verticals, direction sets the level, volatility, risk and reward. Within
                     // that, optionType chooses the outlook, and the two directions give opposite
                     // outlooks for the same option type.
                     switch (direction)
                     {
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Level = StrategyLevel.Intermediate;
                             category.Reward = StrategyReward.Capped;
                             category.Risk = StrategyRisk.UnCapped;
@@ -535,7 +535,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                             }
                             break;
 
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Level = StrategyLevel.Novice;
                             category.Volatility = StrategyVolatility.Bullish;
                             category.Risk = StrategyRisk.Capped;
@@ -561,14 +561,14 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             category.Level = StrategyLevel.Intermediate;
                             category.Volatility = StrategyVolatility.Bullish;
                             category.Risk = StrategyRisk.Capped;
                             category.Reward = StrategyReward.UnCapped;
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             category.Level = StrategyLevel.Advanced;
                             category.Volatility = StrategyVolatility.Bearish;
                             category.Risk = StrategyRisk.UnCapped;
@@ -577,7 +577,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     }
                     break;
 
-                case SpreadType.Collars:
+                case SpreadType.Collar:
                     // Collars always show Intermediate level, capped risk and reward, and neutral
                     // volatility. Return is assigned again here with the same value direction
                     // already gave it.
@@ -588,7 +588,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
                     switch (direction)
                     {
-                        case Direction.Debit:
+                        case Direction.Buy:
                             switch (optionType)
                             {
                                 // The outlook is Bullish for a debit call and Bearish for a credit
@@ -605,7 +605,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                             }
                             break;
 
-                        case Direction.Credit:
+                        case Direction.Sell:
                             switch (optionType)
                             {
                                 case OptionType.Call:

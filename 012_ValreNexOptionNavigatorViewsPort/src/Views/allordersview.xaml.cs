@@ -173,7 +173,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
                 // Only New and Parked orders show actions. A New order can be parked but not
                 // submitted; a Parked order can be submitted but not parked again. Every other
                 // status hides the whole panel.
-                if (or.Status == OrderStatus.New)
+                if (or.Status == OrderStatus.NEW)
                 {
                     d_stpActions.Visibility = Visibility.Visible;
                     d_btnCancel.Visibility = Visibility.Visible;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using ValreNex.Models.SharedModels;
 
@@ -70,11 +71,23 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
             get { return Bid > 0 && Ask > 0 ? (Bid + Ask) / 2 : Last; }
         }
 
-        public Security Clone()
+        /// <summary>
+        /// Takes over every value of a security of this kind (or of a kind this one derives from).
+        /// </summary>
+        public void Clone(Security source)
         {
-            Security copy = (Security)MemberwiseClone();
-            copy.HistoricVolatility = new SortedDictionary<double, double>(HistoricVolatility);
-            return copy;
+            for (Type type = source.GetType(); type != null && type != typeof(object); type = type.BaseType)
+            {
+                if (!type.IsInstanceOfType(this))
+                {
+                    continue;
+                }
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    field.SetValue(this, field.GetValue(source));
+                }
+            }
+            HistoricVolatility = new SortedDictionary<double, double>(source.HistoricVolatility);
         }
 
         public string ToAllPricesString(bool withTime)
