@@ -9,6 +9,10 @@ namespace ValreNex.OptionNavigator.CoreResources.EventHelpers
     /// </summary>
     public class SingleEventArg<T> : EventArgs
     {
+        public SingleEventArg()
+        {
+        }
+
         public SingleEventArg(T argument)
         {
             ArgumentT = argument;

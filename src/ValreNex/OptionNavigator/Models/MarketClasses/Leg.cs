@@ -39,6 +39,16 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
         public Order Order { get; set; }
         public List<OrderFill> Fills { get; set; }
 
+        /// <summary>
+        /// Takes over another leg's security, order and fills.
+        /// </summary>
+        public void CopyLegData(Leg leg)
+        {
+            Security = leg.Security;
+            Order = new Order(leg.Order);
+            Fills = new List<OrderFill>(leg.Fills);
+        }
+
         public Direction Direction
         {
             get { return Order.Direction; }
