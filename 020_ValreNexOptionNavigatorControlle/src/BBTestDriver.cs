@@ -396,7 +396,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
             ITrading tradingInterface;
 
             tradingInterface = svc.TradingInterface;
-            tradingInterface.GetAccounts(null);
+            tradingInterface.GetAccounts((Broker)null);
         }
 
         private void CompareDataStructs()
@@ -450,7 +450,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
 
             var undSecurity = svc.OptionMetaDataInterface.GetUnderlying(symbol);
 
-            svc.QuotingInterface.SubscribeSymbol(null, undSecurity.Symbol, OnInitialQuoteAvailable);
+            svc.QuotingInterface.SubscribeSymbol(undSecurity.Symbol, null, OnInitialQuoteAvailable);
         }
 
         int _symbolIndex;

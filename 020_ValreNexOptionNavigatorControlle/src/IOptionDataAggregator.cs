@@ -25,7 +25,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
     /// <summary>
     /// The service passed in here is supplied by the caller.
     /// </summary>
-    void Start(DataProviderConfig config, OptionDataSvc svc);
+    void Start(DataProviderConfig config, IOptionDataSvc svc);
     void Stop();
   }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
-using ValreNex.OptionNavigator.Common.Controllers;
 using ValreNex.OptionNavigator.Models;
 using ValreNex.OptionNavigator.Models.DataProvider;
-using ValreNex.OptionNavigator.Models.XMLSettings;
 
 
 namespace ValreNex.OptionNavigator.Controllers.DataProvider
@@ -473,8 +471,8 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
                 if (string.IsNullOrEmpty(val))
                 {
                     // The default is the enum member's name as text, so renaming
-                    // FilterLevel.Beginner changes what a fresh store receives.
-                    val = FilterLevel.Beginner.ToString();
+                    // OutlookFilterLevel.Beginner changes what a fresh store receives.
+                    val = Views.Outlook.Views.OutlookFilterLevel.Beginner.ToString();
                     IOptApp.SetKeyValue("OutlookFilterLevel", val);
                 }
 
@@ -1467,8 +1465,8 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
                 if (string.IsNullOrEmpty(val))
                 {
                     // The default is stored as the enum's integer value, so reordering or
-                    // renumbering MessageTypeEnum changes what existing stored numbers mean.
-                    _traceLogLevel = (int)MessageTypeEnum.Info;
+                    // renumbering TraceLevel changes what existing stored numbers mean.
+                    _traceLogLevel = (int)System.Diagnostics.TraceLevel.Info;
                     IOptApp.SetKeyValue("TraceLogLevel", _traceLogLevel.ToString());
                 }
                 else
@@ -1524,9 +1522,9 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
                 Int32.TryParse(val, out _viewIndex);
                 if (string.IsNullOrEmpty(val))
                 {
-                    // The view is persisted as the ViewType integer, so the enum's numbering has
+                    // The view is persisted as the ViewChoice integer, so the enum's numbering has
                     // to stay stable for stored settings to keep their meaning.
-                    _viewIndex = (int)ViewType.ClassicalView;
+                    _viewIndex = (int)ViewChoice.Classic;
                     IOptApp.SetKeyValue("ViewIndex", _viewIndex.ToString());
                 }
 

@@ -9,7 +9,6 @@ using ValreNex.OptionNavigator.Models.DataProvider;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using System.Windows.Forms;
-using ValreNex.OptionNavigator.Models.MarketClasses.Order;
 
 
 namespace ValreNex.OptionNavigator.Controllers.DataProvider
@@ -18,7 +17,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
     /// Process-wide singleton that wires one IOptionDataSvc to the trading, quoting, chain,
     /// scanner, metadata and application interfaces, and polls quotes on a one-shot timer.
     /// </summary>
-    public class OptionDataAggregator
+    public class OptionDataAggregator : IOptionDataAggregator
     {
         bool _highTrust = false;
         DataProviderConfig _config;
@@ -185,7 +184,6 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
         /// </summary>
         public void Start(DataProviderConfig config, IOptionDataSvc svc)
         {
-            SymbolNeedsSelected = null;
             _inTick = false;
             _serviceReady = false;
             _config = config;
@@ -514,7 +512,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
             _optionProviderInterface.TicketProcessedResponse(windowID);
         }
 
-        public OnSymbolSelectionNeeded SymbolNeedsSelected;
+        public OnSymbolSelectionNeeded SymbolNeedsSelected { get; set; }
 
         public List<string> GetGroupSymbols(string groupId)
         {

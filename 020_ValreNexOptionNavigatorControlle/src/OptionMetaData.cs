@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.DataProvider;
 using ValreNex.OptionNavigator.Models.MarketClasses;
-using ValreNex.OptionNavigator.Server.Common;
 
 namespace ValreNex.OptionNavigator.Controllers.DataProvider
 {

@@ -10,9 +10,9 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
   /// </summary>
   public class OptionScanner : IOptionScanner
 	{
-    private OptionDataSvc _svc;
+    private IOptionDataSvc _svc;
 
-    public OptionScanner(OptionDataSvc svc)
+    public OptionScanner(IOptionDataSvc svc)
     {
       _svc = svc;
     }

@@ -4,7 +4,6 @@ using ValreNex.Models.DataManager;
 using ValreNex.Models.DataManager.Realtime;
 using ValreNex.OptionNavigator.Models.DataProvider;
 using ValreNex.OptionNavigator.Models.MarketClasses;
-using ValreNex.OptionNavigator.Models.MarketClasses.Order;
 
 namespace ValreNex.OptionNavigator.Controllers.DataProvider
 {

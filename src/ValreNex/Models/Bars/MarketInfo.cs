@@ -1,0 +1,10 @@
+namespace ValreNex.Models.Bars
+{
+    /// <summary>
+    /// What a set of bars is of.
+    /// </summary>
+    public class MarketInfo
+    {
+        public string Symbol { get; set; }
+    }
+}
