@@ -6,7 +6,7 @@ namespace torteRex
     using System.Runtime.InteropServices;
 
     [ComImport, Guid("061BC574-DE54-11D5-B285-0080C7A5F099"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FHidden)]
-    public interface _gdAppMailMsg
+    public interface _gdAppMailMsg : gdAppMailMsg___v0
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), 
         DispId(1610809358)]
@@ -14,7 +14,7 @@ namespace torteRex
     }
 
     [ComImport, Guid("3EB63B64-CAD6-4E02-A7AB-2FE25F37ECBA"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FHidden)]
-    public interface _gdAppMail
+    public interface _gdAppMail : gdAppMail___v4
     {
         [DispId(1610809357), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void ClearOutbox();
@@ -102,6 +102,30 @@ namespace torteRex
     [ComImport, Guid("CBCAF8A1-A343-11D4-B284-0080C7A5F099"), ClassInterface(ClassInterfaceType.None)]
     public class gdAppMailMsgClass : _gdAppMailMsg, gdAppMailMsg
     {
+        [DispId(1745027082)]
+        public virtual extern int ToControlID { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027082)] get; }
+        [DispId(1745027081)]
+        public virtual extern int FromControlID { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027081)] get; }
+        [DispId(1745027080)]
+        public virtual extern string ToControlName { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027080)] get; }
+        [DispId(1745027079)]
+        public virtual extern string FromControlName { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027079)] get; }
+        [DispId(1745027078)]
+        public virtual extern string Message { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027078)] get; }
+        [DispId(1745027077)]
+        public virtual extern int MsgLength { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027077)] get; }
+        [DispId(1745027076)]
+        public virtual extern int MsgType { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027076)] get; }
+        [DispId(1745027075)]
+        public virtual extern int MsgNumber { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027075)] get; }
+        [DispId(1745027074)]
+        public virtual extern int MsgRepliedFrom { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027074)] get; }
+        [DispId(1745027073)]
+        public virtual extern System.DateTime WhenSent { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027073)] get; }
+        [DispId(1745027072)]
+        public virtual extern System.DateTime WhenReceived { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027072)] get; }
+        [DispId(1745027087)]
+        public virtual extern int MsgPtr { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027087)] get; }
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), 
         DispId(1610809358)]
         public virtual extern bool Create();
@@ -114,6 +138,24 @@ namespace torteRex
     [ComImport, ClassInterface(ClassInterfaceType.None), Guid("CBCAF8A3-A343-11D4-B284-0080C7A5F099"), TypeLibType(TypeLibTypeFlags.FCanCreate), ComSourceInterfaces("torteRex.__gdAppMail\0\0")]
     public class gdAppMailClass : _gdAppMail, gdAppMail, __gdAppMail_Event
     {
+        [DispId(1745027078)]
+        public virtual extern int ControlID { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027078)] get; }
+        [DispId(1745027077)]
+        public virtual extern bool Active { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027077)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027077)] [param: In] set; }
+        [DispId(1745027076)]
+        public virtual extern DateTime WhenActivated { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027076)] get; }
+        [DispId(1745027075)]
+        public virtual extern string ControlName { [return: MarshalAs(UnmanagedType.BStr)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027075)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027075)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(1745027074)]
+        public virtual extern int ChildWindow { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027074)] get; }
+        [DispId(1745027073)]
+        public virtual extern int InboxCount { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027073)] get; }
+        [DispId(1745027072)]
+        public virtual extern int OutboxCount { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027072)] get; }
+        [DispId(1745027099)]
+        public virtual extern int AutoSendInterval { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027099)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027099)] [param: In] set; }
+        [DispId(1745027100)]
+        public virtual extern bool RunTime { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027100)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027100)] [param: In] set; }
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), 
         DispId(1610809357)]
         public virtual extern void ClearOutbox();
@@ -167,7 +209,7 @@ namespace torteRex
     }
 
     [ComImport, Guid("5EF0C44C-B065-4C62-A8D7-26AD14FFE3F3"), TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FHidden), InterfaceType(ComInterfaceType.InterfaceIsDual)]
-    public interface _gdSelectIcon
+    public interface _gdSelectIcon : gdSelectIcon___v0
     {
         [DispId(1610809353), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void UserControl_Click();

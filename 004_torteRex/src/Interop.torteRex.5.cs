@@ -209,6 +209,16 @@ namespace torteRex {
     [ClassInterface(ClassInterfaceType.None)]
     [ComImport()]
     public class gdSelectIconClass : _gdSelectIcon, gdSelectIcon, __gdSelectIcon_Event {
+        [DispId(1745027073)]
+        public virtual extern object Icon { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027073)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027073)] [param: In] set; }
+        [DispId(1745027072)]
+        public virtual extern bool Enabled { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027072)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027072)] [param: In] set; }
+        [DispId(1745027084)]
+        public virtual extern object Ascii { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027084)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027084)] [param: In] set; }
+        [DispId(1745027083)]
+        public virtual extern bool AllowCustom { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027083)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027083)] [param: In] set; }
+        [DispId(1745027082)]
+        public virtual extern int MaxIndex { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1745027082)] get; }
         
         /// <summary>
         /// Shares DispId 1610809353 with the same method on the interface below, so both
