@@ -154,11 +154,15 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
 		}
 
 		/// <summary>
-		/// The stream comes from the service; the caller owns it and must dispose it.
+		/// The bitmap encoded into a new stream; the caller owns it and must dispose it.
 		/// </summary>
 		public Stream StreamBitmapSource( BitmapSource source, BitmapEncoder encoder )
 		{
-			return _optionApplication.StreamBitmapSource(source, encoder );
+			MemoryStream stream = new MemoryStream();
+			encoder.Frames.Add( BitmapFrame.Create( source ) );
+			encoder.Save( stream );
+			stream.Position = 0;
+			return stream;
 		}
 
 		#endregion // IOptionApplication Members

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Windows.Media.Imaging;
 using ValreNex.Journal.Models;
 
 namespace ValreNex.OptionNavigator.Models.DataProvider
 {
     /// <summary>
     /// The application's services: settings key/values, journal notes, start and shutdown, the current server.
+    /// (OptionApplication also streams a bitmap itself, which keeps the interface free of WPF types.)
     /// </summary>
     public interface IOptionApplication
     {
@@ -29,6 +28,5 @@ namespace ValreNex.OptionNavigator.Models.DataProvider
         void LoadNotes(DateTime dateStart, DateTime dateEnd);
         event Action<OrderNote> OrderNoteRetrieved;
         void LoadNoteByOrderId(Guid orderId);
-        Stream StreamBitmapSource(BitmapSource source, BitmapEncoder encoder);
     }
 }
