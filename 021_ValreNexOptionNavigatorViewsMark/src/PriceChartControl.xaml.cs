@@ -160,7 +160,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                         m_strOldSymbol = underlyingList[0].Symbol;
                     }
                     m_histogramGraph.Points = new List<System.Windows.Point>();
-                    ChainMgr.GetVolatilitiesAsync( m_spread.Symbol, m_chainMgr_VolatilitiesReturned );
+                    ChainMgr.GetVolatilities( m_spread.Symbol, history => m_chainMgr_VolatilitiesReturned( this, new SingleEventArg<VolatilityHistory>( history ) ) );
                     m_lineUpperProb.Visibility = Visibility.Hidden;
                     m_lineLowerProb.Visibility = Visibility.Hidden;
                     m_graphComment.ClearComments();

@@ -649,7 +649,7 @@ namespace ValreNex.OptionNavigator.Controllers.TradeNavigator
             List<Account> accounts;
             lock (m_lock)
             {
-                accounts = m_accounts.Where(a => CurrentBroker == null || a.BrokerNumber == CurrentBroker.BrokerNumber).ToList();
+                accounts = m_accounts.Where(a => CurrentBroker == null || a.BrokerNumber.ToString(CultureInfo.InvariantCulture) == CurrentBroker.BrokerNumber).ToList();
             }
             FireEvent.FireSingleEventArg(callback, this, accounts);
         }

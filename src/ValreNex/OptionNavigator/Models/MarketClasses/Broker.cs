@@ -10,14 +10,14 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
     {
         public Broker(int brokerNumber, string name, string expireDate, int port, int accountMake)
         {
-            BrokerNumber = brokerNumber;
+            BrokerNumber = brokerNumber.ToString(System.Globalization.CultureInfo.InvariantCulture);
             Name = name;
             ExpireDate = expireDate;
             Port = port;
             AccountMake = accountMake;
         }
 
-        public int BrokerNumber { get; private set; }
+        public string BrokerNumber { get; private set; }
         public string Name { get; private set; }
         public string ExpireDate { get; private set; }
         public int Port { get; private set; }

@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using System.Threading;
+using OptionsNavigator.Tests.DataService;
+using ValreNex.OptionNavigator.Controllers.ClientControllers;
+using ValreNex.OptionNavigator.Controllers.DataProvider;
+using ValreNex.OptionNavigator.Controllers.TradeNavigator;
+using ValreNex.OptionNavigator.Models.MarketClasses;
+using ValreNex.OptionNavigator.Models.MarketClasses.Options;
+using ValreNex.OptionNavigator.Models.MarketInterfaces;
+using Xunit;
+
+namespace OptionsNavigator.Tests.Controllers
+{
+    /// <summary>J3, J4, J6, J12: the client controllers over the data service, as MainControl creates them.</summary>
+    public class ControllerTests
+    {
+        private static TradeNavigatorSvc StartControllers(AccountMgr accountMgr)
+        {
+            TradeNavigatorSvc service = DataServiceTests.StartAggregator();
+            SecurityLibrary.CreateInstance(OptionDataAggregator.Instance);
+            ChainMgr.CreateInstance(OptionDataAggregator.Instance, accountMgr);
+            var changed = new ManualResetEvent(false);
+            ChainMgr.Instance().SetCurrentUnderlyingAsync("XYZ", (s, e) => { if (e.ArgumentT) changed.Set(); });
+            Assert.True(changed.WaitOne(10000));
+            return service;
+        }
+
+        [Fact]
+        public void CurrentUnderlyingBringsItsExpirationsAndSeries()
+        {
+            StartControllers(new AccountMgr());
+
+            Assert.Equal("XYZ", ChainMgr.Instance().GetCurrentUnderlying().Single().Symbol);
+            OptionSeriesDescriptor first = ChainMgr.Instance().GetCurrentDescriptors().First();
+            OptionSeries series = ChainMgr.Instance().GetCurrentSeries(first);
+            Assert.Equal(first.Expiration, series.Expiration);
+            Assert.Equal(100m, series.CallPutQuotes[series.IndexOfATM].StrikePrice);
+        }
+
+        [Fact]
+        public void SubmittedSpreadReachesTheHostAndItsFillBecomesAPosition()
+        {
+            var accountMgr = new AccountMgr();
+            accountMgr.Accounts.Add("SIM0001", new Account("SIM0001", "Sim", 1, 0m, AccountType.Real, AccountStatus.Active, FillMatchMode.FillSeries));
+            TradeNavigatorSvc service = StartControllers(accountMgr);
+            var channel = new ChannelFake();
+            service.Channel = channel;
+            PortfolioMgr.Instance.InitializePortfolioMgr(accountMgr, null);
+            OptionSeries series = ChainMgr.Instance().GetCurrentSeries(ChainMgr.Instance().GetCurrentDescriptors().First());
+            Option call = series.CallPutQuotes[series.IndexOfATM].Call;
+
+            PortfolioMgr.Instance.SubmitSpread(SpreadFactory.CreateSingle(Direction.Buy, call));
+
+            var posted = channel.Posted.Single();
+            Assert.Equal(TradeNavMessages.SubmitOrder, posted.Key);
+            string brokerOrderId = posted.Value.Split(';')[0];
+            channel.Receive(TradeNavMessages.OrderFilled, brokerOrderId + ";" + call.Symbol + ";1;2.50");
+
+            SpreadPosition position = PortfolioMgr.Instance.Spreads.Single().SpreadPositions.Single();
+            Assert.Equal(call.Symbol, position.Symbol);
+            Assert.Equal(1, position.Quantity);
+            Assert.Equal(OrderStatus.Filled, PortfolioMgr.Instance.Spreads.Single().Orders.Single().Status);
+        }
+
+        [Fact]
+        public void SecurityAlertFiresWhenThePriceCrossesAndNotBefore()
+        {
+            var stock = new Equity("XYZ") { Last = 99m };
+            var alert = new SecurityAlert(stock, 100m, MetricAlert.MetricType.Price, CompareAlert.ComparerType.GreaterThan);
+            int fired = 0;
+            alert.AlertOccurred += (s, e) => fired++;
+
+            alert.Check();
+            stock.Last = 100m;
+            alert.Check();
+            Assert.Equal(0, fired);
+            stock.Last = 100.5m;
+            alert.Check();
+            alert.Check();
+            Assert.Equal(1, fired);
+        }
+
+        [Fact]
+        public void LogicalAndNeedsBothAlerts()
+        {
+            var stock = new Equity("XYZ") { Last = 101m, Bid = 100m, Ask = 102m };
+            var above = new SecurityAlert(stock, 100m, MetricAlert.MetricType.Price, CompareAlert.ComparerType.GreaterThan);
+            var narrow = new SecurityAlert(stock, 1m, MetricAlert.MetricType.Ask, CompareAlert.ComparerType.LessThan);
+            var both = new LogicalAlert(above, narrow, LogicalAlert.LogicalOperation.And);
+
+            Assert.False(both.Check());
+            stock.Ask = 0.5m;
+            Assert.True(both.Check());
+            stock.Last = 99m;
+            Assert.False(both.Check());
+        }
+    }
+}
