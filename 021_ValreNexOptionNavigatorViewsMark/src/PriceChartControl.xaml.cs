@@ -17,6 +17,7 @@ using ValreNex.OptionNavigator.Views.GenericControls.Graphing;
 using ValreNex.OptionNavigator.Views.MarketControls.Graphing;
 using ValreNex.OptionNavigator.Models.MathLib;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
+using VolatilityHistory = ValreNex.OptionNavigator.Models.MarketClasses.VolatilityHistory;
 
 namespace ValreNex.OptionNavigator.Views.MarketControls
 {

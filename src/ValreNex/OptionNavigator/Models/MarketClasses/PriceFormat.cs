@@ -11,6 +11,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
     public class PriceFormat
     {
         private string m_formatString;
+        private int m_digits;
 
         public PriceFormat()
             : this("0N2")
@@ -28,7 +29,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
             set
             {
                 m_formatString = value;
-                Fraction = int.Parse(value.Substring(2), CultureInfo.InvariantCulture);
+                m_digits = int.Parse(value.Substring(2), CultureInfo.InvariantCulture);
                 FractionString = value.Substring(1, 1);
             }
         }
@@ -42,9 +43,12 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
         }
 
         /// <summary>
-        /// The denominator of a fractional format, or the decimals of a decimal one.
+        /// The denominator of a fractional format; 1 for a decimal one.
         /// </summary>
-        public int Fraction { get; private set; }
+        public int Fraction
+        {
+            get { return PriceComplex ? m_digits : 1; }
+        }
 
         /// <summary>
         /// The separator between the whole number and the fraction.
@@ -60,7 +64,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
         {
             if (!PriceComplex)
             {
-                return price.ToString("F" + Fraction, CultureInfo.CurrentCulture);
+                return price.ToString("F" + m_digits, CultureInfo.CurrentCulture);
             }
             string sign = price < 0 ? "-" : "";
             price = Math.Abs(price);
