@@ -96,10 +96,9 @@ namespace VelbeRa
             }
             else
             {
-                // Create the configuration files with default values if the INI file doesn't exist
-                SaveValuesToFiles("$10000", "2%", "true", "10:30", "16:45");
-                this.acctVal = "$10000";
-                this.riskVal = "1%";
+                // Create the configuration files, keeping the account and risk values already read
+                // and the default shutdown times, if the INI file doesn't exist
+                SaveValuesToFiles(this.acctVal, this.riskVal, "true", "10:30", "16:45");
                 this.startShut = DateTime.Parse("10:30");
                 this.endShut = DateTime.Parse("16:45");
                 this.useShutTime = "true";

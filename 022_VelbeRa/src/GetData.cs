@@ -39,7 +39,7 @@ namespace VelbeRa
         /// </summary>
         public dataready dr;
         /// <summary>
-        /// Raised after the GetDCGmajTrades batch is converted, under the same dcconfig.ini check.
+        /// Raised after the GetDCGmajTrades batch is converted, under the same dcConfig.ini check.
         /// </summary>
         public dataready gmajDr;
         /// <summary>
@@ -48,12 +48,12 @@ namespace VelbeRa
         string _enablement;
 
         /// <summary>
-        /// Starts the asynchronous fetch. The result arrives in client_GetDCTradesAllCompleted. The
-        /// date and enable arguments are not read here, so filtering uses whatever _enablement
-        /// already holds.
+        /// Stores the edition and starts the asynchronous fetch. The result arrives in
+        /// client_GetDCTradesAllCompleted. The date argument is not read here.
         /// </summary>
         public void GenerateTrades(DateTime date, string enable)
         { 
+            _enablement = enable;
             // Each call adds one more handler to the same client. A later call therefore runs the
             // converter once per subscription.
             client.GetDCTradesAllCompleted += new EventHandler<GetDCTradesAllCompletedEventArgs>(client_GetDCTradesAllCompleted);
@@ -508,7 +508,7 @@ namespace VelbeRa
                 // The config file is looked up in the current directory, not the program
                 // directory. That can differ depending on how the program is launched.
                 string ExecutePath = System.IO.Directory.GetCurrentDirectory();
-                string tradinFilePath = ExecutePath + "\\dcconfig.ini";
+                string tradinFilePath = ExecutePath + "\\dcConfig.ini";
 
                 // The callback is raised only when the config file is present. Without it, the
                 // data is still stored but nobody is notified. If gmajDr is unassigned, the call

@@ -10,7 +10,6 @@ namespace VelbeRa
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using Microsoft.Windows.Controls;
     using System.IO;
     using System.Net.NetworkInformation;
     using System.Security.Cryptography;
