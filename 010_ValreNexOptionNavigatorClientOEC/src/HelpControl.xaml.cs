@@ -5,6 +5,7 @@ using System.Reflection;
 
 using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.CoreResources;
+using EventHelpers = ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
 namespace ValreNex.OptionNavigator.Client.OEControl
 {

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 
 using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.CoreResources;
+using EventHelpers = ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
 namespace ValreNex.OptionNavigator.Client.OEControl
 {

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using ValreNex.OptionNavigator.Views.Chain;
 using ValreNex.OptionNavigator.Views.MarketControls;
-using ValreNex.OptionNavigator.Views.MarketControls.Base;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Views.WPFControls;
@@ -25,6 +24,7 @@ using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
 using ValreNex.OptionNavigator.Views.History.Views;
 using ValreNex.OptionNavigator.Views.Analyzer;
+using ValreNex.Journal;
 
 namespace ValreNex.OptionNavigator.Views.History
 {
@@ -803,7 +803,7 @@ namespace ValreNex.OptionNavigator.Views.History
             Log.Info("OnLoadChainForDate: non null series");
             d_underlyingSelector.Underlying = listUnderlyings;
 
-            int calls_max = os.ATMStrikeDistance;
+            int calls_max = (int)os.ATMStrikeDistance;
 
             // Every strike distance is set to 1, whatever the chain's ATM distance is. The spread
             // selector and the series manager are given the same list instance.

@@ -1232,7 +1232,7 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
 
         public enum GraphType
         {
-            Delta, Gamma, PL, Rho, Theta, Vega, Dynamic_Model, Price_Chart
+            PL, Delta, Gamma, Theta, Vega, Rho, DynamicChart, PriceChart
         }
 	}
 }

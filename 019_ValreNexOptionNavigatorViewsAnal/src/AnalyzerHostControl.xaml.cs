@@ -13,6 +13,7 @@ using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using ValreNex.OptionNavigator.Models.MathLib;
 using ValreNex.OptionNavigator.Views.MarketControls;
+using OptionFormulas = ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
 
 namespace ValreNex.OptionNavigator.Views.Analyzer
 {

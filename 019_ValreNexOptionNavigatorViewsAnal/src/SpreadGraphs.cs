@@ -7,6 +7,7 @@ using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using System.Windows;
 using System.Windows.Media;
 using ValreNex.OptionNavigator.Views.GenericControls.Graphing;
+using OptionFormulas = ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
 
 namespace ValreNex.OptionNavigator.Views.Analyzer
 {

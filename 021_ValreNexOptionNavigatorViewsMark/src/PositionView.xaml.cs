@@ -10,7 +10,6 @@ using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
-using ValreNex.OptionNavigator.Models.MarketInterfaces.Options;
 using ValreNex.OptionNavigator.Models.MathLib;
 using ValreNex.OptionNavigator.ViewModels.MarketViewModels;
 using ValreNex.OptionNavigator.Views.GenericControls;

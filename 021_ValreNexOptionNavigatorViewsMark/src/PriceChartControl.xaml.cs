@@ -18,6 +18,12 @@ using ValreNex.OptionNavigator.Views.MarketControls.Graphing;
 using ValreNex.OptionNavigator.Models.MathLib;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using VolatilityHistory = ValreNex.OptionNavigator.Models.MarketClasses.VolatilityHistory;
+using Equity = ValreNex.OptionNavigator.Models.MarketClasses.Equity;
+using HVHistory = ValreNex.OptionNavigator.Models.MarketClasses.HVHistory;
+using IVHistory = ValreNex.OptionNavigator.Models.MarketClasses.IVHistory;
+using HVEntry = ValreNex.OptionNavigator.Models.MarketClasses.HVEntry;
+using IVEntry = ValreNex.OptionNavigator.Models.MarketClasses.IVEntry;
+using IVolatilities = ValreNex.OptionNavigator.Models.MarketInterfaces.IVolatilities;
 
 namespace ValreNex.OptionNavigator.Views.MarketControls
 {
@@ -766,7 +772,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 List<Point> overs = new List<Point> ();
 
                 for( int i = 0; i < days; i += 5 ) {
-                    MonteCarloCalc.RangeResult res = calc.CalculateRange( (double) ( Probability / 100 ), 10000, (double) spread.Underlying.BestPrice, i, v, MonteCarloDistribution.Distribution.Lognormal );
+                    MonteCarloCalc.RangeResult res = calc.CalculateRange( (double) ( Probability / 100 ), 10000, (double) spread.Underlying.BestPrice, i, v, 4 );
                     if( res.AtExpiration.LowerBound > 0 && res.AtExpiration.UpperBound > 0 ) {
                         unders.Add( new Point( DateTime.Today.AddDays( i ).Ticks, (double) res.AtExpiration.LowerBound ) );
                         overs.Add( new Point( DateTime.Today.AddDays( i ).Ticks, (double) res.AtExpiration.UpperBound ) );

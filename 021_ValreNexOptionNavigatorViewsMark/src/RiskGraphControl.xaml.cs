@@ -12,6 +12,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
   using ValreNex.OptionNavigator.CoreResources;
     using ValreNex.OptionNavigator.Models.MarketInterfaces;
     using ValreNex.OptionNavigator.Models.MarketClasses.Options;
+    using EventHelpers = ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
   public partial class RiskGraphControl : UserControl
   {

@@ -12,14 +12,15 @@ using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using Security = ValreNex.OptionNavigator.Models.MarketClasses.Security;
 using Option = ValreNex.OptionNavigator.Models.MarketClasses.Option;
+using Equity = ValreNex.OptionNavigator.Models.MarketClasses.Equity;
 
-using ValreNex.OptionNavigator.Controllers.Extenders;
 using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Models.MathLib;
 using ValreNex.OptionNavigator.Server.Common;
 using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.Views.WPFControls;
 using ValreNex.OptionNavigator.ViewModels.MarketViewModels;
+using EventHelpers = ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
 namespace ValreNex.OptionNavigator.Views.MarketControls
 {

@@ -17,6 +17,7 @@ using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using ValreNex.OptionNavigator.Models;
 using ValreNex.OptionNavigator.Views.WPFControls;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
+using ValreNex.OptionNavigator.Controllers.DataProvider;
 
 namespace ValreNex.OptionNavigator.Views.MarketControls
 {
@@ -384,7 +385,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
             this.ColorSpreadControlByStatus();
 
-            if (Controller.Instance.IsConnected)
+            if (OptionDataAggregator.Instance.OptionApplication.StreamingOn)
             {
                 lblValue.Content = "Last: " + Math.Abs(CurrentValue).ToString("C");
             }

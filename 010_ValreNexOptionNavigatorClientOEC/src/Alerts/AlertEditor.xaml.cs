@@ -11,6 +11,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl.Alerts
     using ValreNex.OptionNavigator.Models.MarketClasses;
     using ValreNex.OptionNavigator.Models.MarketClasses.Options;
     using ValreNex.OptionNavigator.Views.GenericControls;
+    using EventHelpers = ValreNex.OptionNavigator.CoreResources.EventHelpers;
 
     //*****************************************************************
     public partial class AlertEditor : UserControl, IWindowContent

@@ -48,6 +48,14 @@ public SpreadOrderControl()
     #region Properties
 
     /// <summary>
+    /// The view model, which the XAML keeps as the resource d_vmMain.
+    /// </summary>
+private ViewModels.SpreadOrderControl_VM d_vmMain
+    {
+        get { return (ViewModels.SpreadOrderControl_VM)Resources["d_vmMain"]; }
+    }
+
+    /// <summary>
     /// Gets or sets the background of the rows of the position display.
     /// </summary>
 public Brush GridRowBackground
