@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Data;
 using ValreNex.OptionNavigator.Models.MarketClasses;
+using FilterType = ValreNex.OptionNavigator.Server.Common.FilterType;
 
 
 namespace ValreNex.OptionNavigator.Views.Scanner.Models
@@ -26,54 +27,54 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Models
 
             switch (bindIntType)
             {
-                case FilterType.DisplayCardRevenue:
+                case FilterType.ExpectedProfit:
                     selectedFilterType = "Expected Profit";
                     break;
-                case FilterType.DaysToExpiration:
+                case FilterType.Expiration:
                     selectedFilterType = "Days to Expiration";
                     break;
-                case FilterType.DaysToExpirationLongTerm:
+                case FilterType.ExpirationLong:
                     selectedFilterType = "Days - Long Term";
                     break;
-                case FilterType.DaysToExpirationShortTerm:
+                case FilterType.ExpirationShort:
                     selectedFilterType = "Days - Short Term";
                     break;
-                case FilterType.DisplayCardHistoricalVolatility:
+                case FilterType.HistoricalVolatility:
                     // Volatility titles are short because the card presumably groups them; these
                     // two must stay distinct from each other.
                     selectedFilterType = "Historical";
                     break;
-                case FilterType.DisplayCardImpliedVolatility:
+                case FilterType.ImpliedVolatility:
                     selectedFilterType = "Implied";
                     break;
-                case FilterType.DisplayCardOpenInterestCount:
+                case FilterType.LiquidOpenInterest:
                     selectedFilterType = "Open Interest";
                     break;
-                case FilterType.DisplayCardVolumeCount:
+                case FilterType.LiquidVolume:
                     selectedFilterType = "Volume";
                     break;
-                case FilterType.DisplayCardAskPrice:
+                case FilterType.OptionAsk:
                     selectedFilterType = "Ask Price";
                     break;
-                case FilterType.DisplayCardBidPrice:
+                case FilterType.OptionBid:
                     selectedFilterType = "Bid Price";
                     break;
-                case FilterType.DisplayCardChanceOfProfit:
+                case FilterType.ProbabilityProfit:
                     selectedFilterType = "Probability of Profit";
                     break;
-                case FilterType.DisplayCardSDAway:
+                case FilterType.StandardDeviation:
                     selectedFilterType = "Number of Std. Deviations";
                     break;
-                case FilterType.DisplayCardDynamicCost:
+                case FilterType.TradeCost:
                     selectedFilterType = "Trade Cost";
                     break;
-                case FilterType.DisplayCardDynamicReward:
+                case FilterType.TradeMaxReward:
                     selectedFilterType = "Trade Maximum Reward";
                     break;
-                case FilterType.DisplayCardDynamicRisk:
+                case FilterType.TradeRisk:
                     selectedFilterType = "Trade Risk";
                     break;
-                case FilterType.DisplayCardRiskRewardRatio :
+                case FilterType.TradeRiskRewardRatio:
                     selectedFilterType = "Risk to Reward Ratio";
                     break;
             }

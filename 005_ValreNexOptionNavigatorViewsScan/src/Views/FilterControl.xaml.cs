@@ -14,7 +14,7 @@ using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.Views.MarketControls;
 using ValreNex.OptionNavigator.Views.OrderControls;
-using ValreNex.OptionNavigator.Views.Analyzer.Controls;
+using FilterType = ValreNex.OptionNavigator.Server.Common.FilterType;
 
 
 namespace ValreNex.OptionNavigator.Views.Scanner.Views
@@ -27,7 +27,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         #region Member Variables //////////////////////////////////////////////
         //----------------------------------------------------------------------
 
-        private Filter m_filter = new Filter(FilterType.Unknown, -0, 100); //default filter with some arbitrary bounds
+        private Filter m_filter = new Filter(default(FilterType), -0, 100); //default filter with some arbitrary bounds
         /// <summary>
         /// These replace the filter's bounds each time the bound mode changes. The parameterized
         /// constructor overwrites both.
@@ -87,57 +87,57 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         {
             // This starting value is always replaced, because every branch, including default,
             // assigns filterType.
-            FilterType filterType = FilterType.Unknown;
+            FilterType filterType = default(FilterType);
 
             switch (filterName)
             {
                 case "Days to Expiration":
-                    filterType   = FilterType.Days_to_Expiration;
+                    filterType   = FilterType.Expiration;
                     break;
 
                 case "Days to Next Earnings":
-                    filterType   = FilterType.Days_to_Earnings;
+                    filterType   = FilterType.DaysToEarnings;
                     break;
 
                 case "Days - Short Term":
-                    filterType   = FilterType.Days_to_Expiration_Short_Term;
+                    filterType   = FilterType.ExpirationShort;
                     break;
 
                 case "Days - Long Term":
-                    filterType   = FilterType.Days_to_Expiration_Long_Term;
+                    filterType   = FilterType.ExpirationLong;
                     break;
 
                 case "Trade Cost":
-                    filterType   = FilterType.Trade_Cost;
+                    filterType   = FilterType.TradeCost;
                     break;
 
                 case "Trade Risk":
-                    filterType   = FilterType.Trade_Risk;
+                    filterType   = FilterType.TradeRisk;
                     break;
 
                 case "Trade Maximum Reward":
-                    filterType   = FilterType.Trade_Reward;
+                    filterType   = FilterType.TradeMaxReward;
                     break;
 
                 case "Risk to Reward Ratio":
-                    filterType   = FilterType.Trade_Risk_to_Reward;
+                    filterType   = FilterType.TradeRiskRewardRatio;
                     break;
 
                 case "Bid Price":
-                    filterType   = FilterType.Price_of_Bid;
+                    filterType   = FilterType.OptionBid;
                     break;
 
                 case "Ask Price":
-                    filterType   = FilterType.Price_of_Ask;
+                    filterType   = FilterType.OptionAsk;
                     break;
 
                 case "Number of Std. Deviations":
-                    filterType = FilterType.Number_of_Std_Deviations;
+                    filterType = FilterType.StandardDeviation;
                     break;
 
                 default:
                     // Names outside the readable table go through ConvertToEnum, so an enum member
-                    // name such as "Trade_Cost" also converts.
+                    // name such as "TradeCost" also converts.
                     filterType   = filterName.ConvertToEnum<FilterType>();
                     break;
             }
@@ -157,16 +157,16 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                 // These names must match the case labels in ConvertToFilterType, or a name will
                 // not convert back. Days_to_Earnings has no entry here, so it comes back as
                 // ConvertToString gives it and not as "Days to Next Earnings".
-                case FilterType.Days_to_Expiration:                strName = "Days to Expiration";           break;
-                case FilterType.Days_to_Expiration_Short_Term:     strName = "Days - Short Term";            break;
-                case FilterType.Days_to_Expiration_Long_Term:      strName = "Days - Long Term";             break;
-                case FilterType.Trade_Cost:                        strName = "Trade Cost";                   break;
-                case FilterType.Trade_Risk:                        strName = "Trade Risk";                   break;
-                case FilterType.Trade_Reward:                      strName = "Trade Maximum Reward";         break;
-                case FilterType.Trade_Risk_to_Reward:              strName = "Risk to Reward Ratio";         break;
-                case FilterType.Price_of_Bid:                      strName = "Bid Price";                    break;
-                case FilterType.Price_of_Ask:                      strName = "Ask Price";                    break;
-                case FilterType.Number_of_Std_Deviations:          strName = "Number of Std. Deviations";    break;
+                case FilterType.Expiration:                strName = "Days to Expiration";           break;
+                case FilterType.ExpirationShort:     strName = "Days - Short Term";            break;
+                case FilterType.ExpirationLong:      strName = "Days - Long Term";             break;
+                case FilterType.TradeCost:                        strName = "Trade Cost";                   break;
+                case FilterType.TradeRisk:                        strName = "Trade Risk";                   break;
+                case FilterType.TradeMaxReward:                      strName = "Trade Maximum Reward";         break;
+                case FilterType.TradeRiskRewardRatio:              strName = "Risk to Reward Ratio";         break;
+                case FilterType.OptionBid:                      strName = "Bid Price";                    break;
+                case FilterType.OptionAsk:                      strName = "Ask Price";                    break;
+                case FilterType.StandardDeviation:          strName = "Number of Std. Deviations";    break;
 
                 default:
                     strName                                        = filterType.ConvertToString();

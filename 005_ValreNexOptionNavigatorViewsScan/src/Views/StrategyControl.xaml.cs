@@ -537,7 +537,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                 }
 
                 // clear values
-                var incrementValue = ExtensionMethodsTryParse.SafeParseDecimal(
+                var incrementValue = ExtensionMethods.SafeParseDecimal(
                     ((ComboBoxItem) d_cboDefaultIncrement.SelectedItem).Content as string);
                 m_spnLeft.Value = incrementValue;
                 m_spnMid.Value = incrementValue;
@@ -596,7 +596,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         private void d_cboDefaultIncrement_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             try {
                 var item = d_cboDefaultIncrement.SelectedItem as ComboBoxItem;
-                var value = ExtensionMethodsTryParse.SafeParseDecimal(item.Content as string);
+                var value = ExtensionMethods.SafeParseDecimal(item.Content as string);
                 if (value != m_strategy.DefaultIncrement) {
                     m_strategy.DefaultIncrement = value;
                     m_strategy.IsChanged = true;

@@ -8,8 +8,10 @@ using System.Windows.Input;
 
 using System.IO;
 using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Views.WPFControls;
+using FilterType = ValreNex.OptionNavigator.Server.Common.FilterType;
 
 
 namespace ValreNex.OptionNavigator.Views.Scanner.Views
@@ -416,59 +418,32 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                     round = 0;
                     break;
 
-                case FilterType.DaysToExchCloseOff:
-                case FilterType.DaysToNextEarningsOff:
+                case FilterType.DaysToEarnings:
                     filter = new Filter(filterType, new decimal(0), new decimal(1));
                     round = 2;
                     increment = new decimal(.1);
                     break;
 
-                case FilterType.HistoricVolatilityOff:
-                case FilterType.ImpliedVolatilityOff:
-                case FilterType.ProbabilityOfItmLevel:
-                case FilterType.ProbabilityOfProfitLevel:
+                case FilterType.HistoricalVolatility:
+                case FilterType.ImpliedVolatility:
+                case FilterType.ProbabilityProfit:
                     filter = new Filter(filterType, new decimal(0), new decimal(100));
                     break;
 
-                case FilterType.InTheMoneyProbabilityOff:
-                case FilterType.OutTheMoneyProbabilityOff:
-                    filter = new Filter(filterType, new decimal(0), new decimal(100));
-                    break;
-
-                case FilterType.TradeCostOff:
-                case FilterType.TradeRiskOff:
+                case FilterType.TradeCost:
+                case FilterType.TradeRisk:
                     filter = new Filter(filterType, new decimal(0), new decimal(1000));
                     round = 0;
                     increment = new decimal(100);
                     break;
 
-                case FilterType.TradeMaxRewardOff:
+                case FilterType.TradeMaxReward:
                     filter = new Filter(filterType, new decimal(1), new decimal(5));
                     round = 0;
                     break;
 
-                case FilterType.TradeRiskToRewardRatio:
+                case FilterType.TradeRiskRewardRatio:
                     filter = new Filter(filterType, new decimal(0), new decimal(1));
-                    increment = new decimal(.1);
-                    break;
-
-                case FilterType.TradeTargetAPROff:
-                    filter = new Filter(filterType, new decimal(0), new decimal(100));
-                    break;
-
-                case FilterType.TradeTargetTotalReturnOff:
-                    filter = new Filter(filterType, new decimal(0), new decimal(1));
-                    increment = new decimal(.1);
-                    break;
-
-                case FilterType.QuoteAskServerZScore:
-                    // The ask z-score default range is negative, from -1 to 0, with 0.1 steps.
-                    filter = new Filter(filterType, new decimal(-1), new decimal(0));
-                    increment = new decimal(.1);
-                    break;
-
-                case FilterType.QuoteBidServerZScore:
-                    filter = new Filter(filterType, new decimal(0), new decimal(.5));
                     increment = new decimal(.1);
                     break;
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using ValreNex.OptionNavigator.CoreResources;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Views.WPFControls;
 using ValreNex.OptionNavigator.Views.Scanner.ViewModels;

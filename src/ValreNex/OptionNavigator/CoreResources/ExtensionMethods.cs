@@ -61,7 +61,7 @@ namespace ValreNex.OptionNavigator.CoreResources
         /// The text as a decimal, rounded to the given decimals unless they are negative; the default
         /// where the text is no number.
         /// </summary>
-        public static decimal SafeParseDecimal(this string text, decimal defaultValue, int decimals = -1, NumberStyles styles = NumberStyles.Number, IFormatProvider provider = null)
+        public static decimal SafeParseDecimal(this string text, decimal defaultValue = 0, int decimals = -1, NumberStyles styles = NumberStyles.Number, IFormatProvider provider = null)
         {
             decimal value;
             if (!decimal.TryParse(text, styles, provider ?? CultureInfo.CurrentCulture, out value))
