@@ -1414,9 +1414,9 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                 OrderEditorControl orderEditor = (OrderEditorControl)sender;
                 switch (orderEditor.ClosedBy)
                 {
-                    case OrderEditorControl.ClosedFlag.CloseType1:
+                    case OrderEditorControl.ClosedFlag.PlaceOrder:
                         bool isComplexMarket = false;
-                        // Close type 1 submits: a parked order goes through SubmitParkedOrder as a
+                        // PlaceOrder submits: a parked order goes through SubmitParkedOrder as a
                         // complex order, and any other order is created through OEDACreateUIOrder
                         // as non-complex. The editor's screenshot goes with OrderSubmitted.
                         if (orderNew.Status == OrderStatus.Parked)
@@ -1428,10 +1428,10 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                             m_portfolioMgr.OEDACreateUIOrder(orderNew, isComplexMarket);
                         FireEvent.FireDoubleEventArg(OrderSubmitted, this, orderNew, orderEditor.CaptureScreenShot());
                         break;
-                    case OrderEditorControl.ClosedFlag.CloseType2:
+                    case OrderEditorControl.ClosedFlag.Park:
                         m_portfolioMgr.ParkSpreadOrder(orderNew);
                         break;
-                    case OrderEditorControl.ClosedFlag.CloseType3:
+                    case OrderEditorControl.ClosedFlag.Cancel:
                         break;
                     default:
                         break;
@@ -1456,8 +1456,8 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                     OrderEditorControl orderEditor = (OrderEditorControl)sender;
                     switch (orderEditor.ClosedBy)
                     {
-                        case OrderEditorControl.ClosedFlag.CloseType3: break;
-                        case OrderEditorControl.ClosedFlag.CloseType1:
+                        case OrderEditorControl.ClosedFlag.Cancel: break;
+                        case OrderEditorControl.ClosedFlag.PlaceOrder:
                             // For new orders both branches pass true as the complex flag.
                             bool isComplexMarket = true;
                             if (orderNew.Status == OrderStatus.Parked)
@@ -1469,7 +1469,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                                 m_portfolioMgr.OEDACreateUIOrder(orderNew, isComplexMarket);
                             FireEvent.FireDoubleEventArg(OrderSubmitted, this, orderNew, orderEditor.CaptureScreenShot());
                             break;
-                        case OrderEditorControl.ClosedFlag.CloseType2:
+                        case OrderEditorControl.ClosedFlag.Park:
                             m_portfolioMgr.ParkSpreadOrder(orderNew);
                             break;
                         default:

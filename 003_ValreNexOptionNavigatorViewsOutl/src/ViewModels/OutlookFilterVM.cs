@@ -1,6 +1,7 @@
 using System.Linq;
 using ValreNex.OptionNavigator.Controllers.Outlook;
 using ValreNex.OptionNavigator.Controllers.DataProvider;
+using ValreNex.OptionNavigator.Views.MarketControls.ViewModels;
 
 namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
 {
@@ -40,7 +41,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.Commissions = value;
                 OESettings.OutlookIncludeTotalCommissions = value;
-                OnNotifyPropertyChanged("Commissions");
+                OnPropertyChanged("Commissions");
             }
         }
 
@@ -51,7 +52,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsIncludeCommissions = value;
                 OESettings.OutlookIsIncludeTotalCommissionsChecked = value;
-                OnNotifyPropertyChanged("IsIncludeCommissions"); 
+                OnPropertyChanged("IsIncludeCommissions"); 
             }
         }
 
@@ -62,7 +63,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsExcludeATM = value;
                 OESettings.OutlookIsExcludeATMChecked = value;
-                OnNotifyPropertyChanged("IsExcludeATM"); 
+                OnPropertyChanged("IsExcludeATM"); 
             }
         }
 
@@ -73,7 +74,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsExcludeITM = value;
                 OESettings.OutlookIsExcludeITMChecked = value;
-                OnNotifyPropertyChanged("IsExcludeITM");
+                OnPropertyChanged("IsExcludeITM");
             }
         }
 
@@ -84,7 +85,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsExcludeOTM = value;
                 OESettings.OutlookIsExcludeOTMChecked = value;
-                OnNotifyPropertyChanged("IsExcludeOTM");
+                OnPropertyChanged("IsExcludeOTM");
             }
         }
 
@@ -95,7 +96,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMaxDaysUntilExpiration = value;
                 OESettings.OutlookIsMaxDaysUntilExpirationChecked = value;
-                OnNotifyPropertyChanged("IsMaxDaysUntilExpiration");
+                OnPropertyChanged("IsMaxDaysUntilExpiration");
             }
         }
 
@@ -106,7 +107,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMaxProbabilityProfit = value;
                 OESettings.OutlookIsMaxProbabilityOfProfitChecked = value;
-                OnNotifyPropertyChanged("IsMaxProbabilityProfit");
+                OnPropertyChanged("IsMaxProbabilityProfit");
             }
         }
 
@@ -117,7 +118,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMaxIV = value;
                 OESettings.OutlookIsMaxIVChecked = value;
-                OnNotifyPropertyChanged("IsMaxIV");
+                OnPropertyChanged("IsMaxIV");
             }
         }
 
@@ -128,7 +129,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMaxSpreadBodyWidth = value;
                 OESettings.OutlookIsMaxSpreadBodyWidthChecked = value;
-                OnNotifyPropertyChanged("IsMaxSpreadBodyWidth");
+                OnPropertyChanged("IsMaxSpreadBodyWidth");
             }
         }
 
@@ -139,7 +140,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMaxWingWidth = value;
                 OESettings.OutlookIsMaxWingWidthChecked = value;
-                OnNotifyPropertyChanged("IsMaxWingWidth");
+                OnPropertyChanged("IsMaxWingWidth");
             }
         }
         /// <summary>
@@ -152,7 +153,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             get { return outlookFilter.IsFilterEarningsBeforeExpiration; }
             set { outlookFilter.IsFilterEarningsBeforeExpiration = value;
                 OESettings.OutlookIsFilterEarningsBeforeExpiration = value;
-                OnNotifyPropertyChanged("IsFilterEarningsBeforeExpiration");
+                OnPropertyChanged("IsFilterEarningsBeforeExpiration");
             }
         }
 
@@ -163,7 +164,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMinDaysTilExpiration = value;
                 OESettings.OutlookIsMinDaysUntilExpirationChecked = value;
-                OnNotifyPropertyChanged("IsMinDaysUntilExpiration");
+                OnPropertyChanged("IsMinDaysUntilExpiration");
             }
         }
 
@@ -174,7 +175,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMinDelta = value;
                 OESettings.OutlookIsMinDeltaChecked = value;
-                OnNotifyPropertyChanged("IsMinDelta");
+                OnPropertyChanged("IsMinDelta");
             }
         }
 
@@ -185,7 +186,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMinIV = value;
                 OESettings.OutlookIsMinIVChecked = value;
-                OnNotifyPropertyChanged("IsMinIV");
+                OnPropertyChanged("IsMinIV");
             }
         }
 
@@ -194,7 +195,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             get { return outlookFilter.IsMinProfit; }
             set { outlookFilter.IsMinProfit = value;
             OESettings.OutlookIsMinProfit = value;
-            OnNotifyPropertyChanged("IsMinProfit");
+            OnPropertyChanged("IsMinProfit");
             }
         }
 
@@ -205,7 +206,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMinVolume = value;
                 OESettings.OutlookIsMinVolumeChecked = value;
-                OnNotifyPropertyChanged("IsMinVolume");
+                OnPropertyChanged("IsMinVolume");
             }
         }
 
@@ -216,7 +217,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsMinProbabilityProfit = value;
                 OESettings.OutlookIsMinProbabilityOfProfitChecked = value;
-                OnNotifyPropertyChanged("IsMinProbabilityProfit");
+                OnPropertyChanged("IsMinProbabilityProfit");
             }
         }
 
@@ -227,7 +228,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.IsStrikesAroundMoney = value;
                 OESettings.OutlookIsStrikesAroundMoneyChecked = value;
-                OnNotifyPropertyChanged("IsStrikesAroundMoney");
+                OnPropertyChanged("IsStrikesAroundMoney");
             }
         }
 
@@ -238,7 +239,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MaxDaysUntilExpiration = value;
                 OESettings.OutlookMaxDaysUntilExpiration = value;
-                OnNotifyPropertyChanged("MaxDaysUntilExpiration");
+                OnPropertyChanged("MaxDaysUntilExpiration");
             }
         }
 
@@ -249,7 +250,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MaxSpreadBodyWidth = value;
                 OESettings.OutlookMaxSpreadBodyWidth = value;
-                OnNotifyPropertyChanged("MaxSpreadBodyWidth");
+                OnPropertyChanged("MaxSpreadBodyWidth");
             }
         }
 
@@ -262,7 +263,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
                 if (value < 1) value = 1;
                 outlookFilter.MaxWingWidth = value;
                 OESettings.OutlookMaxWingWidth = value;
-                OnNotifyPropertyChanged("MaxWingWidth");
+                OnPropertyChanged("MaxWingWidth");
             }
         }
 
@@ -276,7 +277,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MaxIV = value / 100.0;
                 OESettings.OutlookMaxIV = value;
-                OnNotifyPropertyChanged("MaxIV");
+                OnPropertyChanged("MaxIV");
             }
         }
 
@@ -287,7 +288,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MaxProbabilityProfit = value;
                 OESettings.OutlookMaxProbabilityOfProfit = value;
-                OnNotifyPropertyChanged("MaxProbabilityProfit");
+                OnPropertyChanged("MaxProbabilityProfit");
             }
         }
 
@@ -298,7 +299,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MinDaysUntilExpiration = value;
                 OESettings.OutlookMinDaysUntilExpiration = value;
-                OnNotifyPropertyChanged("MinDaysUntilExpiration");
+                OnPropertyChanged("MinDaysUntilExpiration");
             }
         }
 
@@ -309,7 +310,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MinDelta = value;
                 OESettings.OutlookMinDelta = value;
-                OnNotifyPropertyChanged("MinDelta");
+                OnPropertyChanged("MinDelta");
             }
         }
 
@@ -321,7 +322,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MinIV = value / 100.0;
                 OESettings.OutlookMinIV = value;
-                OnNotifyPropertyChanged("MinIV");
+                OnPropertyChanged("MinIV");
             }
         }
 
@@ -330,7 +331,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             get { return outlookFilter.MinProfit; }
             set { outlookFilter.MinProfit = value;
             OESettings.OutlookMinProfit = value;
-            OnNotifyPropertyChanged("MinProfit");
+            OnPropertyChanged("MinProfit");
             }
         }
 
@@ -341,7 +342,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MinVolume = value;
                 OESettings.OutlookMinVolume = value;
-                OnNotifyPropertyChanged("MinVolume");
+                OnPropertyChanged("MinVolume");
             }
         }
 
@@ -352,7 +353,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             {
                 outlookFilter.MinProbabilityProfit = value;
                 OESettings.OutlookMinProbabilityOfProfit = value;
-                OnNotifyPropertyChanged("MinProbabilityProfit");
+                OnPropertyChanged("MinProbabilityProfit");
             }
         }
 
@@ -369,7 +370,7 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             get { return outlookFilter.StrikesAroundMoney; }
             set { outlookFilter.StrikesAroundMoney = value;
             OESettings.OutlookStrikesAroundMoney = value;
-            OnNotifyPropertyChanged("StrikesAroundMoney");
+            OnPropertyChanged("StrikesAroundMoney");
             }
         }
         #endregion Properties
@@ -417,13 +418,13 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
             // Re-raises notifications for these seven values after the filter was changed
             // directly, e.g. by the wing-width adjustment before an analysis; other properties are
             // not refreshed.
-            OnNotifyPropertyChanged("MaxSpreadBodyWidth");
-            OnNotifyPropertyChanged("MaxDaysUntilExpiration");
-            OnNotifyPropertyChanged("MaxIV");
-            OnNotifyPropertyChanged("MinVolume");
-            OnNotifyPropertyChanged("MinDaysUntilExpiration");
-            OnNotifyPropertyChanged("MinIV");
-            OnNotifyPropertyChanged("StrikesAroundMoney");
+            OnPropertyChanged("MaxSpreadBodyWidth");
+            OnPropertyChanged("MaxDaysUntilExpiration");
+            OnPropertyChanged("MaxIV");
+            OnPropertyChanged("MinVolume");
+            OnPropertyChanged("MinDaysUntilExpiration");
+            OnPropertyChanged("MinIV");
+            OnPropertyChanged("StrikesAroundMoney");
 
         }
 

@@ -13,16 +13,8 @@ using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.Views.Outlook.ViewModels;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Controllers.DataProvider;
-using ValreNex.OptionNavigator.Views.Analyzer.AnalyzerControls.APortfolioControls;
-using ValreNex.OptionNavigator.Views.Analyzer.AnalyzerControllers;
-using ValreNex.OptionNavigator.Views.Analyzer.AnalyzerControllers.APortfolioControllers;
-using ValreNex.OptionNavigator.Views.Analyzer.AnalyzerContracts;
-using ValreNex.OptionNavigator.Views.Analyzer.AnalyzerModules.DataValues;
-using ValreNex.OptionNavigator.Views.Analyzer.AnalyzerModules.Interfaces;
-using ValreNex.OptionNavigator.Views.Analyzer.ViewModels;
 using ValreNex.OptionNavigator.Views.MarketControls;
 using ValreNex.OptionNavigator.Views.WPFControls;
-using ValreNex.OptionNavigator.Views.Analyzer.AnalyzerControllers.Events;
 
 namespace ValreNex.OptionNavigator.Views.Outlook.Views
 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
-using ValreNex.OptionNavigator.Models.MarketClasses.Bases;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
-using ValreNex.OptionNavigator.Models.MarketInterfaces.Execution;
-using ValreNex.OptionNavigator.Models.MarketInterfaces.Reference;
 using ValreNex.OptionNavigator.Views.MarketControls.ViewModels;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using ValreNex.OptionNavigator.Models.MarketClasses.Bases;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
-using ValreNex.OptionNavigator.Models.MarketInterfaces.Reference;
 using ValreNex.OptionNavigator.Views.MarketControls.ViewModels;
 using System.Collections.ObjectModel;
 

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using ValreNex.OptionNavigator.Views.Portfolio.ViewModels;
+using ValreNex.OptionNavigator.Views.Outlook.Views;
 
 namespace ValreNex.OptionNavigator.Views.Portfolio.Views
 {

@@ -161,20 +161,20 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
         {
             switch (_viewChoice)
             {
-                case ViewChoice.ClassicView:
+                case ViewChoice.Classic:
                     // user choose the classic view
                     d_MainLabel.Content = "Set these filtering controls as desired";
                     d_HistoryGrid.Visibility = Visibility.Hidden;
                     d_SpreadsGrid.Visibility = Visibility.Hidden;
                     d_ClassicViewGrid.Visibility = Visibility.Visible;
                     break;
-                case ViewChoice.SpreadView:
+                case ViewChoice.Marquee:
                     d_MainLabel.Content = "Set these filtering controls as desired";
                     d_HistoryGrid.Visibility = Visibility.Hidden;
                     d_SpreadsGrid.Visibility = Visibility.Visible;
                     d_ClassicViewGrid.Visibility = Visibility.Hidden;
                     break;
-                case ViewChoice.FillHistoryView:
+                case ViewChoice.History:
                 default:
                     // user choose the history view
                     d_MainLabel.Content = "Set these filtering controls as desired";
@@ -209,7 +209,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
             lblOutput.Content = null;
             switch (viewChoice)
             {
-                case ViewChoice.SpreadView:
+                case ViewChoice.Marquee:
                     // The literal is used instead of spreadPositions, whose value has a leading
                     // space.
                     if (spreadPositions != null)
@@ -221,7 +221,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
                     if (fillHistory != null)
                         lblOutput.Content += (AddComma() + fillHistory);
                     break;
-                case ViewChoice.FillHistoryView:
+                case ViewChoice.History:
                     // History example: spinner at 5 and All unchecked gives "Now Showing 5 Days of
                     // History".
                     if (chkbxShowAllHistory.IsChecked == true)
@@ -246,7 +246,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
             try
             {
                 SetParkedOrdersLabel();
-                GenerateLabel(ViewChoice.SpreadView);
+                GenerateLabel(ViewChoice.Marquee);
                 if (OnParkedOrders != null)
                     OnParkedOrders(sender, null);
             }
@@ -267,7 +267,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
                 else
                     EnableAllHistory(false);
 
-                GenerateLabel(ViewChoice.FillHistoryView);
+                GenerateLabel(ViewChoice.History);
 
                 // Raised before OESettings.IsAllHistoryChecked is updated, so a handler reading
                 // the setting sees the previous value.
@@ -302,7 +302,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
             {
                 OESettings.IsSpreadPositionsChecked = ((CheckBox) sender).IsChecked == true;
                 SetSpreadPositionLabel();
-                GenerateLabel(ViewChoice.SpreadView);
+                GenerateLabel(ViewChoice.Marquee);
                 if (OnSpreadPositions != null)
                 OnSpreadPositions(sender, null);
             }
@@ -421,7 +421,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
                 {
                     daysOfHistory = spDaysFillHistory.Value;
 
-                    GenerateLabel(ViewChoice.FillHistoryView);
+                    GenerateLabel(ViewChoice.History);
                     if (OnFillHistoryControlChange != null)
                         OnFillHistoryControlChange(this, null);
                 }

@@ -6,6 +6,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using ValreNex.OptionNavigator.Views.Portfolio.ViewModels;
+using ValreNex.OptionNavigator.Views.Outlook.Views;
 using ValreNex.OptionNavigator.Views.MarketControls.ViewModels;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Views.MarketControls;

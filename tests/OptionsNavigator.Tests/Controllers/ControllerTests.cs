@@ -15,7 +15,7 @@ namespace OptionsNavigator.Tests.Controllers
     /// <summary>J3, J4, J6, J12: the client controllers over the data service, as MainControl creates them.</summary>
     public class ControllerTests
     {
-        private static TradeNavigatorSvc StartControllers(AccountMgr accountMgr)
+        internal static TradeNavigatorSvc StartControllers(AccountMgr accountMgr)
         {
             TradeNavigatorSvc service = DataServiceTests.StartAggregator();
             SecurityLibrary.CreateInstance(OptionDataAggregator.Instance);

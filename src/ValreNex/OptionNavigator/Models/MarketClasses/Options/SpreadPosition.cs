@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
 
 namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
@@ -133,6 +134,17 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
             if (updateTime)
             {
                 LastModifiedTime = fill.EntryTime;
+            }
+        }
+    
+        /// <summary>
+        /// Books the fills of another position of the same security into this one.
+        /// </summary>
+        public void AddSpreadPosition(SpreadPosition position)
+        {
+            foreach (FillNew fill in position.Fills.ToList())
+            {
+                AddFill(fill, true);
             }
         }
     }
