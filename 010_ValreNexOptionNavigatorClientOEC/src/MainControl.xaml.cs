@@ -99,10 +99,10 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                 m_settings.VersionClicked += new EventHandler(m_settings_VersionClicked);
 
                 // Customize the Main Toolbar
-                d_mainMenu.SetButtonVisibility(MainMenuButtonType.Scanner, false);              // Scanner needs attached
+                d_mainMenu.SetButtonVisibility(MainMenuButtonType.Filter, false);              // Scanner needs attached
                 d_mainMenu.CurrentMainMenuButton = MainMenuButtonType.Chain;
                 d_mainMenu.SetButtonVisibility(MainMenuButtonType.Settings, false);
-                d_mainMenu.SetButtonVisibility(MainMenuButtonType.MarketsView, true);
+                d_mainMenu.SetButtonVisibility(MainMenuButtonType.Outlook, true);
                 d_mainMenu.SetButtonVisibility(MainMenuButtonType.Volatility, false);                   // Volatility hasn't been built yet
 
                 // Setup the Host panel.
@@ -124,7 +124,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                 m_ctrlOutlook.Width = Double.NaN;
                 m_ctrlOutlook.Height = Double.NaN;
                 m_ctrlOutlook.Visibility = Visibility.Collapsed;
-                m_ctrlOutlook.Tag = MainMenuButtonType.MarketsView;
+                m_ctrlOutlook.Tag = MainMenuButtonType.Outlook;
                 m_ctrlOutlook.SelectPortfolio += new EventHandler(m_ctrlChain_SelectPortfolio);
                 d_gridHost.Children.Add(m_ctrlOutlook);
 
@@ -178,7 +178,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
         public bool ForceShutdown { get; set; }
         public IHostForm HostForm   { get; set; }
 
-        public OptionDataSvc MyOptionDataSvc { get; set; }
+        public IOptionDataSvc MyOptionDataSvc { get; set; }
 
         /// <summary>
         /// Only contains the enumerated selection from the Loader.Xaml.
@@ -202,16 +202,16 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                 // Customize the Main Toolbar
                 if (m_ctrlScanner != null)
                 {
-                    d_mainMenu.SetButtonVisibility(MainMenuButtonType.Scanner, true);
+                    d_mainMenu.SetButtonVisibility(MainMenuButtonType.Filter, true);
                     m_ctrlScanner.Width = Double.NaN;
                     m_ctrlScanner.Height = Double.NaN;
                     m_ctrlScanner.Visibility = Visibility.Collapsed;
-                    m_ctrlScanner.Tag = MainMenuButtonType.Scanner;
+                    m_ctrlScanner.Tag = MainMenuButtonType.Filter;
                     d_gridHost.Children.Add(m_ctrlScanner);
                 }
                 else
                 {
-                    d_mainMenu.SetButtonVisibility(MainMenuButtonType.Scanner, false);
+                    d_mainMenu.SetButtonVisibility(MainMenuButtonType.Filter, false);
                 }
             }
         }
@@ -585,7 +585,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                         note.Price = e.ArgumentT.CostBasis.ToString("F2");
                         note.Shares = e.ArgumentT.Quantity;
                         note.NoteDate = DateTime.Now;
-                        note.OrderID = e.ArgumentT.GuidID;
+                        note.OrderID = e.ArgumentT.OrderID;
                         note.ImageSource = e.ArgumentV;
                         note.NoteTitle = e.ArgumentT.SpreadName;
                         foreach (OrderItem oi in e.ArgumentT.OrderItems)
@@ -1188,7 +1188,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
         {
             try
             {
-                AnalyzerCalculator.CalculationType type = e.Type;
+                AnalyzerCalculator.CalculationType type = (AnalyzerCalculator.CalculationType)e.Type;
                 DateTime latestExpiration = DateTime.Today;
                 int nroop = 0;
 
@@ -1240,7 +1240,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                 // The header is switched on e.Type, but the branch is chosen by type, which is the
                 // same value seen as AnalyzerCalculator.CalculationType. Both enums must keep
                 // matching members for the two to agree.
-                if (type == AnalyzerCalculator.CalculationType.ProbabilityChart)
+                if (type == AnalyzerCalculator.CalculationType.Probability)
                 {
                     // Only the first element's symbol is used for the probability chart, and an
                     // empty Elements list throws here. The outer catch logs that and sends no
@@ -1254,7 +1254,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                         // all; for others nothing is sent.
                         float avgDailym = underlying.StatisticalVol.HV20;
 
-                        if (type == AnalyzerCalculator.CalculationType.ProbabilityChart && e.Days > 0)
+                        if (type == AnalyzerCalculator.CalculationType.Probability && e.Days > 0)
                         {
                             stream.Append(avgDailym.ToString(System.Globalization.CultureInfo.InvariantCulture.NumberFormat));
                             stream.Append( ";0");

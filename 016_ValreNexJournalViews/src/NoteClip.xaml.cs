@@ -422,7 +422,7 @@ namespace ValreNex.Journal.Views
                 // The category is set before the rating is parsed. A blank or non-numeric rating
                 // then throws, leaving earlier fields updated, and SaveNoteHandler logs the error
                 // without raising the save event.
-                thisOrderType.NoteCategory = noteCategory.Order;
+                thisOrderType.NoteCategory = noteCategory.OrderNote;
                 thisOrderType.FeelingNum = int.Parse(thisOrderNote.cmbRateFeeling.Text);
                 thisOrderType.FeelingString = thisOrderNote.cmbFeelingDescript.Text;
                 thisOrderType.WhyString = thisOrderNote.cmbWhyDescript.Text;

@@ -7,7 +7,6 @@ using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Models.DataProvider;
-using ValreNex.OptionNavigator.Client.OEControl.Chain;
 using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.Views.WPFControls;
 

@@ -6,7 +6,6 @@ using ValreNex.OptionNavigator.Views.GenericControls;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.Models.DataProvider;
-using ValreNex.OptionNavigator.Client.OEControl.Chain;
 using System.Windows.Threading;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Views.WPFControls;

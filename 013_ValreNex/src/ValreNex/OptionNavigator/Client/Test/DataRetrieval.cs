@@ -276,7 +276,7 @@ namespace ValreNex.OptionNavigator.Client.Test
             }
             catch(Exception err)
             {
-                Core.TraceLogging.Log.Error(err);
+                CoreResources.Log.Error(err);
             }
 
             return composite;

@@ -41,8 +41,9 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
         }
 
         public OrderNew(List<OrderItem> orderItems, string accountNumber, Guid orderID, List<FillNew> fills, decimal limitPrice, decimal stopPrice,
-            OrderType orderType, OrderDuration duration, DateTime? orderExpiration, string brokerOrderID, string genesisID, Guid spreadID,
-            string spreadName, OrderStatus status, int quantity, DateTime? lastModifiedTime, BuySell buyOrSell, int groupId)
+            OrderType orderType, OrderDuration duration, DateTime? orderExpiration = null, string brokerOrderID = null, string genesisID = null,
+            Guid spreadID = default(Guid), string spreadName = "", OrderStatus status = OrderStatus.NEW, int quantity = 1, DateTime? lastModifiedTime = null,
+            BuySell buyOrSell = BuySell.None, int groupId = 0)
             : this()
         {
             OrderItems.AddRange(orderItems);
