@@ -229,12 +229,15 @@ namespace ValreNex.OptionNavigator.Client.OEControl
       {
         //we need to serialize our data source so that we can 
         //ship this to the server to 
-        BitmapFrame frame = BitmapFrame.Create(e.ArgumentT.ImageSource);
-        Stream stream = new MemoryStream();
-        JpegBitmapEncoder encoder = new JpegBitmapEncoder();
-        encoder.Frames.Add(frame);
-        encoder.Save(stream);
-        e.ArgumentT.ImageData = stream;
+        if (e.ArgumentT.ImageSource != null)
+        {
+          BitmapFrame frame = BitmapFrame.Create(e.ArgumentT.ImageSource);
+          Stream stream = new MemoryStream();
+          JpegBitmapEncoder encoder = new JpegBitmapEncoder();
+          encoder.Frames.Add(frame);
+          encoder.Save(stream);
+          e.ArgumentT.ImageData = stream;
+        }
 
         m_optionApplication.SaveJournalNote(e.ArgumentT);
       } 

@@ -97,6 +97,11 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                 m_animFade.Duration = new Duration(new TimeSpan(0,0,0,0,300));
                 m_alertManager.NeedsDisplayed += new EventHandler(m_alertManager_NeedsDisplayed);
                 m_settings.VersionClicked += new EventHandler(m_settings_VersionClicked);
+                d_mainMenu.MainMenuButtonClicked += new SingleEventArgHandler<MainMenuButtonType>(d_mainMenu_MainMenuButtonClicked);
+                d_mainMenu.AlertsClicked += new EventHandler(d_mainMenu_AlertsClicked);
+                d_mainMenu.JournalClicked += new EventHandler(d_mainMenu_JournalClicked);
+                d_mainMenu.HelpClicked += new EventHandler(d_mainMenu_HelpClicked);
+                d_mainMenu.SettingsClicked += new EventHandler(d_mainMenu_SettingsClicked);
 
                 // Customize the Main Toolbar
                 d_mainMenu.SetButtonVisibility(MainMenuButtonType.Filter, false);              // Scanner needs attached

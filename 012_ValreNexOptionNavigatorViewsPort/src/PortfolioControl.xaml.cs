@@ -75,14 +75,14 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
             // The spread stack starts transparent so that the fade-in in
             // UserControl_IsVisibleChanged runs from 0 the first time the control is shown.
             d_stkSpreadViews.Opacity = 0;
-            m_bmpProbCalc = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/CALCULATOR-x-51.png"));
-            m_bmpSubmit = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/Calculator_16x16.png"));
-            m_bmpAnalyze = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/Analyze-x-40.png"));
-            m_bmpStainless = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/StainlessLightSquare.png"));
-            m_bmpEdit = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/EditOutPur.png"));
-            m_bmpPark = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/Park.png"));
-            m_bmpDelete = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/DeleteRed.png"));
-            m_bmpFlatten = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/stopsign.png"));
+            m_bmpProbCalc = new BitmapImage(new Uri("pack://application:,,,/Images/CALCULATOR-x-51.png"));
+            m_bmpSubmit = new BitmapImage(new Uri("pack://application:,,,/Images/Calculator_16x16.png"));
+            m_bmpAnalyze = new BitmapImage(new Uri("pack://application:,,,/Images/Analyze-x-40.png"));
+            m_bmpStainless = new BitmapImage(new Uri("pack://application:,,,/Images/StainlessLightSquare.png"));
+            m_bmpEdit = new BitmapImage(new Uri("pack://application:,,,/Images/EditOutPur.png"));
+            m_bmpPark = new BitmapImage(new Uri("pack://application:,,,/Images/Park.png"));
+            m_bmpDelete = new BitmapImage(new Uri("pack://application:,,,/Images/DeleteRed.png"));
+            m_bmpFlatten = new BitmapImage(new Uri("pack://application:,,,/Images/stopsign.png"));
 
             portfolioFilter = (PortfolioFilter)portfolioDrawer.DrawerContent;
             portfolioDrawer.SummaryControl = portfolioFilter.LblOutput;

@@ -294,7 +294,7 @@ namespace ValreNex.Journal.Views
                         editStoryboard.Begin();
                         editExpanded = true;
 
-                        Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Down.png", System.UriKind.Relative);
+                        Uri resourceUri = new Uri("/Images/Arrows3Down.png", System.UriKind.Relative);
                         image1.Source = new BitmapImage(resourceUri);
                     }
                     else
@@ -303,7 +303,7 @@ namespace ValreNex.Journal.Views
                         editStoryboard.Begin();
                         editExpanded = false;
 
-                        Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Up.png", System.UriKind.Relative);
+                        Uri resourceUri = new Uri("/Images/Arrows3Up.png", System.UriKind.Relative);
                         image1.Source = new BitmapImage(resourceUri);
                     }
                 }
@@ -315,7 +315,7 @@ namespace ValreNex.Journal.Views
                         editStoryboard.Begin();
                         editExpanded = true;
 
-                        Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Down.png", System.UriKind.Relative);
+                        Uri resourceUri = new Uri("/Images/Arrows3Down.png", System.UriKind.Relative);
                         image1.Source = new BitmapImage(resourceUri);
                     }
                     else
@@ -324,7 +324,7 @@ namespace ValreNex.Journal.Views
                         editStoryboard.Begin();
                         editExpanded = false;
 
-                        Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Up.png", System.UriKind.Relative);
+                        Uri resourceUri = new Uri("/Images/Arrows3Up.png", System.UriKind.Relative);
                         image1.Source = new BitmapImage(resourceUri);
                     }
                 }
@@ -461,7 +461,7 @@ namespace ValreNex.Journal.Views
                 editStoryboard.Begin();
                 editExpanded = true;
 
-                Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Down.png", System.UriKind.Relative);
+                Uri resourceUri = new Uri("/Images/Arrows3Down.png", System.UriKind.Relative);
                 image1.Source = new BitmapImage(resourceUri);
             }
             else
@@ -470,7 +470,7 @@ namespace ValreNex.Journal.Views
                 editStoryboard.Begin();
                 editExpanded = true;
 
-                Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Down.png", System.UriKind.Relative);
+                Uri resourceUri = new Uri("/Images/Arrows3Down.png", System.UriKind.Relative);
                 image1.Source = new BitmapImage(resourceUri);
             }
         }
@@ -483,7 +483,7 @@ namespace ValreNex.Journal.Views
                 editStoryboard.Begin();
                 editExpanded = false;
 
-                Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Up.png", System.UriKind.Relative);
+                Uri resourceUri = new Uri("/Images/Arrows3Up.png", System.UriKind.Relative);
                 image1.Source = new BitmapImage(resourceUri);
             }
             else
@@ -492,7 +492,7 @@ namespace ValreNex.Journal.Views
                 editStoryboard.Begin();
                 editExpanded = false;
 
-                Uri resourceUri = new Uri("/ValreNex.Journal.Views;component/Images/Arrows3Up.png", System.UriKind.Relative);
+                Uri resourceUri = new Uri("/Images/Arrows3Up.png", System.UriKind.Relative);
                 image1.Source = new BitmapImage(resourceUri);
             }
         }

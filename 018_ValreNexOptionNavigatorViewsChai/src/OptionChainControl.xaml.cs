@@ -127,7 +127,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
 
             BitmapImage watermark = new BitmapImage();
             watermark.BeginInit();
-            watermark.UriSource = new Uri("pack://application:,,,/ValreNex.OptionNavigator.Views.Styles;component/Images/Sextant-options-tinted.png");
+            watermark.UriSource = new Uri("pack://application:,,,/Images/Sextant-options-tinted.png");
             watermark.EndInit();
 
             Image img = new Image();

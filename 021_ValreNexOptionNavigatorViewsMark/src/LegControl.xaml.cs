@@ -55,11 +55,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             ImageSourceConverter imgSourceConv = new ImageSourceConverter();
             // The exit image is used on the exit button when the leg is an open position. The
             // delete image below is used for parked and working orders.
-            m_positionButtonImage.Source = (ImageSource)imgSourceConv.ConvertFromString(String.Format("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/ExitOut.png"));
+            m_positionButtonImage.Source = (ImageSource)imgSourceConv.ConvertFromString(String.Format("pack://application:,,,/Images/ExitOut.png"));
             m_positionButtonImage.Stretch = Stretch.Fill;
             m_orderButtonImage = new Image();
             imgSourceConv = new ImageSourceConverter();
-            m_orderButtonImage.Source = (ImageSource)imgSourceConv.ConvertFromString(String.Format("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/DeleteRed.png"));
+            m_orderButtonImage.Source = (ImageSource)imgSourceConv.ConvertFromString(String.Format("pack://application:,,,/Images/DeleteRed.png"));
             m_orderButtonImage.Stretch = Stretch.Fill;
             // The control starts with no buttons. The state-specific button sets are applied once
             // a leg is assigned and UpdateView runs.

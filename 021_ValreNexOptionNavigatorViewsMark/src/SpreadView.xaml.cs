@@ -64,7 +64,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         public SpreadView()
         {
             InitializeComponent();
-            m_bmpDollar = new BitmapImage(new Uri("pack://application:,,/ValreNex.OptionNavigator.Views.Styles;component/Images/Dollar_16x16.png"));
+            m_bmpDollar = new BitmapImage(new Uri("pack://application:,,,/Images/Dollar_16x16.png"));
             // The view starts collapsed. Because m_bCollapsed is false at this point, this call
             // always runs.
             Collapse();
