@@ -235,6 +235,10 @@ namespace ValreNex.Journal.Views
 
             tjControl.iHaveSearchResults += new EventHandler(tjControl_iHaveSearchResults);
             tjControl.iHaveNotesForDate += new SingleEventArgHandler<List<JournalNote>>(tjControl_iHaveNotesForDate);
+            foreach (Expander month in stkMonths.Children)
+            {
+                ((Calendar1)month.Content).DateSelected += Calendar1_DateSelected;
+            }
         }
 
         private void SubscribeToNoteClipEvents(NoteClip clip)

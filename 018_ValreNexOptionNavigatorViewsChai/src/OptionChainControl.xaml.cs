@@ -40,7 +40,10 @@ namespace ValreNex.OptionNavigator.Views.Chain
         {
             InitializeComponent();
             d_seriesMgr.IsHistory = false;
+            d_seriesMgr.IsLive = true;
             d_seriesMgr.ColumnSettingsChanged += d_seriesMgr_ColumnSettingsChanged;
+            d_seriesMgr.SpreadSelected += d_seriesMgr_SpreadSelected;
+            d_seriesMgr.MouseInBidAsk += d_seriesMgr_MouseInBidAsk;
             d_underlyingSelector.SelectDone += d_underlyingSelector_SelectDone;
             _isBloomberg = true;
         }

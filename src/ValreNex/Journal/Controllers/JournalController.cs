@@ -132,17 +132,19 @@ namespace ValreNex.Journal.Controllers
             }
             if (parameters.TryGetValue("dates", out values))
             {
-                DateTime from = DateTime.Parse(values[0], CultureInfo.CurrentCulture);
-                DateTime to = DateTime.Parse(values[1], CultureInfo.CurrentCulture);
-                found = found.Where(n => n.NoteDate.Date >= from.Date && n.NoteDate.Date <= to.Date);
+                DateTime from = DateTime.Parse(values[0], CultureInfo.CurrentCulture).Date;
+                DateTime to = DateTime.Parse(values[1], CultureInfo.CurrentCulture).Date;
+                found = found.Where(n => n.NoteDate.Date >= from && n.NoteDate.Date <= to);
             }
             if (parameters.TryGetValue("account", out values))
             {
-                found = found.Where(n => n is OrderNote && ((OrderNote)n).Account == values[0]);
+                string account = values[0];
+                found = found.Where(n => n is OrderNote && ((OrderNote)n).Account == account);
             }
             if (parameters.TryGetValue("tradeType", out values))
             {
-                found = found.Where(n => n is OrderNote && ((OrderNote)n).TradeType.ToString() == values[0]);
+                string type = values[0];
+                found = found.Where(n => n is OrderNote && ((OrderNote)n).TradeType.ToString() == type);
             }
             searchResults = found.ToList();
             FireEvent.FireEventHandler(iHaveSearchResults, this, EventArgs.Empty);

@@ -11,6 +11,10 @@ namespace ValreNex.Journal.Models
     [Serializable]
     public class JournalNote
     {
+        // Kept as an object so that a note can be made where WPF is not loaded (the store, the tests).
+        [NonSerialized]
+        private object m_imageSource;
+
         public JournalNote()
         {
             NoteID = Guid.NewGuid();
@@ -29,6 +33,10 @@ namespace ValreNex.Journal.Models
         public Stream ImageData { get; set; }
 
         [XmlIgnore]
-        public BitmapSource ImageSource { get; set; }
+        public BitmapSource ImageSource
+        {
+            get { return (BitmapSource)m_imageSource; }
+            set { m_imageSource = value; }
+        }
     }
 }

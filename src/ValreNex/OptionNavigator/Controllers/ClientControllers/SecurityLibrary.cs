@@ -131,7 +131,7 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
         }
 
         /// <summary>
-        /// The symbol's chain at a date; its underlyings become the library's.
+        /// The symbol's chain at a date; today's underlyings become the library's (a past date's stay apart).
         /// </summary>
         public OptionChain GetOptionChain(string symbol, DateTime date)
         {
@@ -139,7 +139,7 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
             ManualResetEvent done = new ManualResetEvent(false);
             m_aggregator.OptionMetaDataInterface.GetOptionSeriesDescriptors(symbol, date, null, (state, e) =>
             {
-                chain = new OptionChain { Underlyings = e.Underlyings.Select(Remember).ToList(), Descriptors = e.Descriptors };
+                chain = new OptionChain { Underlyings = date.Date >= DateTime.Today ? e.Underlyings.Select(Remember).ToList() : e.Underlyings, Descriptors = e.Descriptors };
                 done.Set();
             });
             if (!done.WaitOne(30000))

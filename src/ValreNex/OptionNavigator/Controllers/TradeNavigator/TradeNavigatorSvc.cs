@@ -931,7 +931,7 @@ namespace ValreNex.OptionNavigator.Controllers.TradeNavigator
 
         public void LoadNotes(DateTime dateStart, DateTime dateEnd)
         {
-            JournalNotesRetrieved?.Invoke(m_journal.Load(note => note.NoteDate >= dateStart && note.NoteDate <= dateEnd));
+            JournalNotesRetrieved?.Invoke(m_journal.Load(note => note.NoteDate.Date >= dateStart.Date && note.NoteDate.Date <= dateEnd.Date));
         }
 
         public void LoadNoteByOrderId(Guid orderId)
