@@ -125,14 +125,12 @@ namespace ValreNex.OptionNavigator.Views.History
     private void UpdateCalculatedValues()
     {
       int nTotalTrades = TotalWinners + TotalLosers;
-      decimal dcTotalNetProfit = GrossProfit - GrossLoss;
+      decimal dcTotalNetProfit = GrossProfit + GrossLoss;
 
       d_lblAverageTrade.Content = ((nTotalTrades > 0) ? (dcTotalNetProfit / nTotalTrades) : 0).ToString("C");
       d_lblWinningPct.Content = (((nTotalTrades > 0) ? ((decimal)TotalWinners / nTotalTrades) * 100 : 0).ToString("F2") + "%");
       d_lblAverageWin.Content = ((TotalWinners > 0) ? (GrossProfit / TotalWinners) : 0).ToString("C");
       d_lblAverageLoss.Content = ((TotalLosers > 0) ? (GrossLoss / TotalLosers) : 0).ToString("C");
-      // This label adds gross loss while average trade subtracts it, so the two agree only for one
-      // sign convention of gross loss.
       d_lblTotalNetProfit.Content = (GrossProfit + GrossLoss).ToString("C");
       d_lblTotalTrades.Content = nTotalTrades.ToString();
 

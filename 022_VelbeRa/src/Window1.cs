@@ -1263,9 +1263,8 @@ namespace VelbeRa
             this.btnCalculate.IsTabStop = true;
             this.txtTotRiskVal.Clear();
             this.txtTotRiskPerc.Clear();
-            // Only renderList is cleared here, while gmajRenderList keeps its rows; RenderGMAJGrid
-            // appends to it on recalculation.
             this.renderList.Clear();
+            this.gmajRenderList.Clear();
         }
 
         private void Grid_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
