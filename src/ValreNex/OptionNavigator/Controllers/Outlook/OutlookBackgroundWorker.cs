@@ -58,15 +58,22 @@ namespace ValreNex.OptionNavigator.Controllers.Outlook
             List<OptionSeriesDescriptor> allowed = descriptors.Where(d => Allowed(filter, (d.Expiration.Date - today).Days) && d.Expiration.Date < earnings).ToList();
             int steps = Math.Max(1, allowed.Count * strategies.Count);
             int step = 0;
+            // Each series is loaded and priced once, though a calendar also reads the next one.
+            Dictionary<OptionSeriesDescriptor, OptionSeries> loaded = new Dictionary<OptionSeriesDescriptor, OptionSeries>();
+            Func<OptionSeriesDescriptor, OptionSeries> seriesOf = d =>
+            {
+                OptionSeries known;
+                return loaded.TryGetValue(d, out known) ? known : loaded[d] = Load(chain, d, today, failed);
+            };
             foreach (OptionSeriesDescriptor descriptor in allowed)
             {
-                OptionSeries series = Load(chain, descriptor, today, failed);
+                OptionSeries series = seriesOf(descriptor);
                 OptionSeriesDescriptor next = descriptors.FirstOrDefault(d => d.Expiration > descriptor.Expiration);
                 foreach (WizardFilterData strategy in strategies)
                 {
                     if (series != null)
                     {
-                        OptionSeries far = strategy.SpreadType == SpreadType.Calendar && next != null ? Load(chain, next, today, failed) : null;
+                        OptionSeries far = strategy.SpreadType == SpreadType.Calendar && next != null ? seriesOf(next) : null;
                         foreach (Spread spread in Build(strategy, filter, series, far))
                         {
                             OutlookResult result = Measure(spread, strategy, filter, series, today);
