@@ -27,12 +27,28 @@ namespace ValreNex.OptionNavigator.Views.GenericControls.Graphing
             m_listAreas.Clear();
         }
 
+        /// <summary>
+        /// The points of each area, in the panel's units.
+        /// </summary>
+        protected IEnumerable<List<Point>> Areas
+        {
+            get { return m_listAreas.Select(area => area.Value); }
+        }
+
         protected override void UpdateScaling()
         {
             foreach (KeyValuePair<Path, List<Point>> area in m_listAreas)
             {
-                area.Key.Data = Polygon(area.Value.Select(Scale).ToList());
+                area.Key.Data = Polygon(Outline(area.Value).Select(Scale).ToList());
             }
+        }
+
+        /// <summary>
+        /// The polygon drawn for an area's points (the points themselves).
+        /// </summary>
+        protected virtual List<Point> Outline(List<Point> points)
+        {
+            return points;
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 
@@ -8,30 +7,15 @@ namespace ValreNex.OptionNavigator.Views.GenericControls.Graphing
     /// <summary>
     /// A bar from zero up to each point, as wide as the gap to the next point allows.
     /// </summary>
-    public class HistogramGraph : Graph
+    public class HistogramGraph : LineGraph
     {
-        private List<Point> m_listPoints = new List<Point>();
-
         public HistogramGraph()
+            : base(Brushes.Yellow, 1)
         {
-            m_path.Stroke = Brushes.Yellow;
-            m_path.RenderTransform = new ScaleTransform(1, -1);
-            Children.Add(m_path);
         }
 
-        public List<Point> Points
+        protected override Geometry Geometry(List<Point> points)
         {
-            get { return m_listPoints; }
-            set
-            {
-                m_listPoints = value ?? new List<Point>();
-                UpdateScaling();
-            }
-        }
-
-        protected override void UpdateScaling()
-        {
-            List<Point> points = m_listPoints.OrderBy(p => p.X).Select(Scale).ToList();
             m_path.Fill = m_path.Stroke;
             GeometryGroup group = new GeometryGroup();
             for (int i = 0; i < points.Count; i++)
@@ -39,7 +23,7 @@ namespace ValreNex.OptionNavigator.Views.GenericControls.Graphing
                 double width = points.Count > 1 ? (points[i == 0 ? 1 : i].X - points[i == 0 ? 0 : i - 1].X) * 0.6 : 2;
                 group.Children.Add(new RectangleGeometry(new Rect(new Point(points[i].X - width / 2, 0), new Point(points[i].X + width / 2, points[i].Y))));
             }
-            m_path.Data = group;
+            return group;
         }
     }
 }

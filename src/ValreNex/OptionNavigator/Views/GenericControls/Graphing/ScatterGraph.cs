@@ -7,40 +7,26 @@ namespace ValreNex.OptionNavigator.Views.GenericControls.Graphing
     /// <summary>
     /// A dot of the given size at each point.
     /// </summary>
-    public class ScatterGraph : Graph
+    public class ScatterGraph : LineGraph
     {
         private readonly double m_dSize;
-        private List<Point> m_listPoints = new List<Point>();
 
         public ScatterGraph(List<Point> points, Brush color, double strokeWidth, double size)
+            : base(points, color, strokeWidth)
         {
             m_dSize = size;
-            m_path.Stroke = color;
             m_path.Fill = color;
-            m_path.StrokeThickness = strokeWidth;
-            m_path.RenderTransform = new ScaleTransform(1, -1);
-            Children.Add(m_path);
-            Points = points;
+            UpdateScaling();
         }
 
-        public List<Point> Points
-        {
-            get { return m_listPoints; }
-            set
-            {
-                m_listPoints = value ?? new List<Point>();
-                UpdateScaling();
-            }
-        }
-
-        protected override void UpdateScaling()
+        protected override Geometry Geometry(List<Point> points)
         {
             GeometryGroup group = new GeometryGroup();
-            foreach (Point point in m_listPoints)
+            foreach (Point point in points)
             {
-                group.Children.Add(new EllipseGeometry(Scale(point), m_dSize / 2, m_dSize / 2));
+                group.Children.Add(new EllipseGeometry(point, m_dSize / 2, m_dSize / 2));
             }
-            m_path.Data = group;
+            return group;
         }
     }
 }

@@ -10,10 +10,9 @@ namespace ValreNex.OptionNavigator.Views.GenericControls.Graphing
     /// Regions split by lines: from BoundaryMinValue to the lines' last X the panel is filled with
     /// BoundaryBackground, then each line, in the order added, fills everything above it with its brush.
     /// </summary>
-    public class VectorAreaGraph : Graph
+    public class VectorAreaGraph : AreaGraph
     {
         private readonly Path m_pathBackground = new Path { RenderTransform = new ScaleTransform(1, -1) };
-        private readonly List<KeyValuePair<Path, List<Point>>> m_listLines = new List<KeyValuePair<Path, List<Point>>>();
 
         public VectorAreaGraph()
         {
@@ -30,40 +29,50 @@ namespace ValreNex.OptionNavigator.Views.GenericControls.Graphing
 
         public void AddLine(List<Point> points, Brush fill, Brush stroke, double strokeWidth)
         {
-            Path path = new Path { Fill = fill, Stroke = stroke, StrokeThickness = strokeWidth, RenderTransform = new ScaleTransform(1, -1) };
-            m_listLines.Add(new KeyValuePair<Path, List<Point>>(path, points.OrderBy(p => p.X).ToList()));
-            Children.Add(path);
-            UpdateScaling();
+            AddArea(points.OrderBy(p => p.X).ToList(), fill, stroke, strokeWidth);
         }
 
         public void ClearLines()
         {
-            m_listLines.ForEach(line => Children.Remove(line.Key));
-            m_listLines.Clear();
+            ClearAreas();
             m_pathBackground.Data = null;
         }
 
         protected override void UpdateScaling()
         {
-            List<Point> all = m_listLines.SelectMany(line => line.Value).ToList();
+            List<Point> all = Areas.SelectMany(points => points).ToList();
             if (all.Count == 0)
             {
                 return;
             }
-            double top = -m_ptOffset.Y + (double)VerticalLength;
+            double top = Top;
             double bottom = -m_ptOffset.Y;
             double right = all.Max(p => p.X);
-            m_pathBackground.Data = AreaGraph.Polygon(new List<Point>
+            m_pathBackground.Data = Polygon(new List<Point>
             {
                 new Point(BoundaryMinValue, bottom), new Point(BoundaryMinValue, top), new Point(right, top), new Point(right, bottom)
             }.Select(Scale).ToList());
-            foreach (KeyValuePair<Path, List<Point>> line in m_listLines.Where(l => l.Value.Count > 0))
+            base.UpdateScaling();
+        }
+
+        /// <summary>
+        /// A line's area: the line, closed along the top of the panel.
+        /// </summary>
+        protected override List<Point> Outline(List<Point> points)
+        {
+            if (points.Count == 0)
             {
-                List<Point> area = line.Value.ToList();
-                area.Add(new Point(area[area.Count - 1].X, top));
-                area.Add(new Point(area[0].X, top));
-                line.Key.Data = AreaGraph.Polygon(area.Select(Scale).ToList());
+                return points;
             }
+            List<Point> area = points.ToList();
+            area.Add(new Point(points[points.Count - 1].X, Top));
+            area.Add(new Point(points[0].X, Top));
+            return area;
+        }
+
+        private double Top
+        {
+            get { return -m_ptOffset.Y + (double)VerticalLength; }
         }
     }
 }
