@@ -30,15 +30,11 @@ namespace OptionsNavigator.Tests.VelbeRaApp
         [Fact]
         public void SignalsOfAForexEditionSplitBothWaysRowsAndKeepOnlyItsType()
         {
-            new Config().SaveValuesToFiles("$10000", "1%", "false", "10:30", "16:45");
-            GetData data = NewGetData();
-            var ready = new ManualResetEvent(false);
-            data.dr = () => ready.Set();
-            using (ServiceHost host = VelbeRaService.Program.Open(8401, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "signals.txt")))
+            GetData data = Fetch((d, ready) =>
             {
-                data.GenerateTrades(DateTime.Now, "DCFOREX");
-                Assert.True(ready.WaitOne(20000));
-            }
+                d.dr = ready;
+                d.GenerateTrades(DateTime.Now, "DCFOREX");
+            });
 
             Assert.Equal(new[] { "EURUSD Buy", "EURUSD Sell", "GBPUSD Buy", "GBPUSD Sell" }, data.tradeData.Select(t => t.market + " " + t.signal));
             Assert.All(data.tradeData, t => Assert.Equal(1, t.type));
@@ -52,18 +48,31 @@ namespace OptionsNavigator.Tests.VelbeRaApp
         [Fact]
         public void SignalsOfAProForexEditionComeThroughTheGmajCall()
         {
-            new Config().SaveValuesToFiles("$10000", "1%", "false", "10:30", "16:45");
-            GetData data = NewGetData();
-            var ready = new ManualResetEvent(false);
-            data.gmajDr = () => ready.Set();
-            using (ServiceHost host = VelbeRaService.Program.Open(8401, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "signals.txt")))
+            GetData data = Fetch((d, ready) =>
             {
-                data.GenerateGmajTrades(DateTime.Now, "DCPROFX");
-                Assert.True(ready.WaitOne(20000));
-            }
+                d.gmajDr = ready;
+                d.GenerateGmajTrades(DateTime.Now, "DCPROFX");
+            });
 
             Assert.Equal(new[] { "USDJPY", "AUDUSD", "AUDUSD" }, data.gmajProTradeData.Select(t => t.Market));
             Assert.All(data.gmajProTradeData, t => Assert.Equal(1, t.type));
+        }
+
+        /// <summary>
+        /// Starts a fetch on a new GetData (its data-ready callback given to start), with the
+        /// dcConfig.ini that the callbacks need and the stand-in service open, and waits for it.
+        /// </summary>
+        private static GetData Fetch(Action<GetData, dataready> start)
+        {
+            new Config().SaveValuesToFiles("$10000", "1%", "false", "10:30", "16:45");
+            GetData data = NewGetData();
+            var ready = new ManualResetEvent(false);
+            using (ServiceHost host = VelbeRaService.Program.Open(8401, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "signals.txt")))
+            {
+                start(data, () => ready.Set());
+                Assert.True(ready.WaitOne(20000));
+            }
+            return data;
         }
 
         /// <summary>
