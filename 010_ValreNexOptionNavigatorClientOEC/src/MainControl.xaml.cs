@@ -1098,14 +1098,14 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                 
                 m_bInCreateTicket = true;
                 
-                // The account is switched by picking the combo item whose text matches. The
-                // selection side effects of the menu are left to change CurrentAccountNumber. If
-                // no item matches, the current account stays as it is.
+                // The account is switched by picking the combo item whose account number matches.
+                // The selection side effects of the menu are left to change CurrentAccountNumber.
+                // If no item matches, the current account stays as it is.
                 if (e.Account != m_accountMgr.CurrentAccountNumber)
                 {
                     foreach (ComboBoxItem item in this.d_mainMenu.d_cboAccount.Items)
                     {
-                        if (item.Content.ToString() == e.Account.ToString())
+                        if (((Account)item.Tag).AccountNumber == e.Account)
                         {
                             this.d_mainMenu.d_cboAccount.SelectedItem = item;
                         }

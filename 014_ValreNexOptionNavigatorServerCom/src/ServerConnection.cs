@@ -32,7 +32,7 @@ namespace ValreNex.OptionNavigator.Server.Common
                         if (ServerAddresses.Count > 0)
                         {
                             var rand = new Random();
-                            m_nStartAddress = rand.Next(0, ServerAddresses.Count);
+                            m_nStartAddress = StartAtFirstAddress ? 0 : rand.Next(0, ServerAddresses.Count);
                             m_nCurrentAddress = m_nStartAddress;
                             try
                             {
@@ -64,6 +64,10 @@ namespace ValreNex.OptionNavigator.Server.Common
         static private readonly int msr_CONNECT_TIMEOUT = 6; // seconds
         static private bool _haveInitialCall;
         public static List<string> ServerAddresses = new List<string>();
+        /// <summary>
+        /// True once a server was chosen (put first in ServerAddresses): connections start there, not at random.
+        /// </summary>
+        public static bool StartAtFirstAddress { get; set; }
 
         static ServerConnection()
         {

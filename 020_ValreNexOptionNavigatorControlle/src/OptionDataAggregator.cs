@@ -359,21 +359,23 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
 
         /// <summary>
         /// With queryOnly true this only looks up and may return null. With false it creates and
-        /// stores an entry on a miss. The map has no lock, so callers on different threads may
-        /// race.
+        /// stores an entry on a miss. The map is locked, as callers come from several threads.
         /// </summary>
         internal RequestInformation GetRequestInformation(string symbol, bool queryOnly)
         {
             RequestInformation ret = null;
 
-            if (_requestMap.ContainsKey(symbol))
+            lock (_requestMap)
             {
-                ret = _requestMap[symbol];
-            }
-            else if (!queryOnly)
-            {
-                ret = new RequestInformation();
-                _requestMap[symbol] = ret;
+                if (_requestMap.ContainsKey(symbol))
+                {
+                    ret = _requestMap[symbol];
+                }
+                else if (!queryOnly)
+                {
+                    ret = new RequestInformation();
+                    _requestMap[symbol] = ret;
+                }
             }
             return ret;
         }
@@ -384,11 +386,14 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
         /// </summary>
         internal void RemoveRequestInformation(List<string> symbolsToRemove)
         {
-            foreach (string symbol in symbolsToRemove)
+            lock (_requestMap)
             {
-                if (_requestMap.ContainsKey(symbol))
+                foreach (string symbol in symbolsToRemove)
                 {
-                    _requestMap.Remove(symbol);
+                    if (_requestMap.ContainsKey(symbol))
+                    {
+                        _requestMap.Remove(symbol);
+                    }
                 }
             }
         }

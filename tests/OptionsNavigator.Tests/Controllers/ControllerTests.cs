@@ -39,6 +39,46 @@ namespace OptionsNavigator.Tests.Controllers
         }
 
         [Fact]
+        public void UnderlyingPickedOnAContextIsAnnouncedOnThatContext()
+        {
+            StartControllers(new AccountMgr());
+            var context = new PoolContext();
+            bool changedThere = false, calledBackThere = false;
+            var done = new ManualResetEvent(false);
+            EventHandler changed = (s, e) => changedThere = SynchronizationContext.Current == context;
+            ChainMgr.Instance().UnderlyingChanged += changed;
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context);
+            try
+            {
+                ChainMgr.Instance().SetCurrentUnderlyingAsync("ABC", (s, e) => { calledBackThere = e.ArgumentT && SynchronizationContext.Current == context; done.Set(); });
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+
+            Assert.True(done.WaitOne(10000));
+            ChainMgr.Instance().UnderlyingChanged -= changed;
+            Assert.True(changedThere);
+            Assert.True(calledBackThere);
+        }
+
+        /// <summary>A context that runs what is posted to it on the pool, as itself.</summary>
+        private class PoolContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                ThreadPool.QueueUserWorkItem(s =>
+                {
+                    SetSynchronizationContext(this);
+                    d(state);
+                    SetSynchronizationContext(null);
+                });
+            }
+        }
+
+        [Fact]
         public void SubmittedSpreadReachesTheHostAndItsFillBecomesAPosition()
         {
             var accountMgr = new AccountMgr();

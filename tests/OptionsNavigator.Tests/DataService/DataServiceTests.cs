@@ -93,6 +93,19 @@ namespace OptionsNavigator.Tests.DataService
         }
 
         [Fact]
+        public void StopAfterStartReturnsAndTellsTheHost()
+        {
+            TradeNavigatorSvc service = StartAggregator();
+            var channel = new ChannelFake();
+            service.Channel = channel;
+
+            OptionDataAggregator.Instance.Stop();
+
+            Assert.False(service.StreamingOn);
+            Assert.Equal(TradeNavMessages.AppUnloaded, channel.Posted.Single().Key);
+        }
+
+        [Fact]
         public void RequestChainFromTheHostIsAnsweredByChainBuilt()
         {
             TradeNavigatorSvc service = NewService(NewFolder());

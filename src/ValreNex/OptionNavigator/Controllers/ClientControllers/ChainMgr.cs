@@ -82,9 +82,11 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
 
         /// <summary>
         /// Makes a symbol the current underlying on a worker thread; the callback tells whether it worked.
+        /// The events and the callback are raised on the caller's synchronization context, where it has one.
         /// </summary>
         public void SetCurrentUnderlyingAsync(string symbol, SingleEventArgHandler<bool> callback)
         {
+            SynchronizationContext context = SynchronizationContext.Current;
             ThreadPool.QueueUserWorkItem(state =>
             {
                 bool changed = false;
@@ -107,15 +109,26 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
                 {
                     Log.Error(exp);
                 }
-                if (changed)
+                SendOrPostCallback raise = unused =>
                 {
-                    FireEvent.FireEventHandler(UnderlyingChanged, this, EventArgs.Empty);
+                    if (changed)
+                    {
+                        FireEvent.FireEventHandler(UnderlyingChanged, this, EventArgs.Empty);
+                    }
+                    else
+                    {
+                        FireEvent.FireSingleEventArg(UnderlyingChangeFailed, this, symbol);
+                    }
+                    FireEvent.FireSingleEventArg(callback, this, changed);
+                };
+                if (context != null)
+                {
+                    context.Post(raise, null);
                 }
                 else
                 {
-                    FireEvent.FireSingleEventArg(UnderlyingChangeFailed, this, symbol);
+                    raise(null);
                 }
-                FireEvent.FireSingleEventArg(callback, this, changed);
             });
         }
 
@@ -147,6 +160,10 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
             if (m_aggregator.OptionMetaDataInterface.GetVolatilitiesOnly(symbol, out hv, out iv))
             {
                 callback(new VolatilityHistory { Implied = iv, Statistical = hv });
+            }
+            else
+            {
+                callback(null);
             }
         }
 

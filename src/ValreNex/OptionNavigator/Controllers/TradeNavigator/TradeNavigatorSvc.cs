@@ -170,14 +170,29 @@ namespace ValreNex.OptionNavigator.Controllers.TradeNavigator
             }
         }
 
+        /// <summary>
+        /// Reports streaming on; nothing when it is already on.
+        /// </summary>
         public void StreamingStarted()
         {
+            if (m_streaming)
+            {
+                return;
+            }
             m_streaming = true;
             FireEvent.FireSingleEventArg(StatusChange, this, true);
         }
 
+        /// <summary>
+        /// Reports streaming off; nothing when it is already off (the quote manager answers the
+        /// report by stopping again).
+        /// </summary>
         public void StreamingStopped()
         {
+            if (!m_streaming)
+            {
+                return;
+            }
             m_streaming = false;
             FireEvent.FireSingleEventArg(StatusChange, this, false);
         }
@@ -531,29 +546,57 @@ namespace ValreNex.OptionNavigator.Controllers.TradeNavigator
 
         #region Host platform
 
+        /// <summary>
+        /// A message from the host, on the Communicator's thread: the host's requests are raised on
+        /// the host form's thread where there is one.
+        /// </summary>
         private void Channel_MessageReceived(object sender, DoubleArgEvent<int, List<string>> e)
         {
             try
             {
                 string text = string.Join("\n", e.ArgumentV);
+                Action raise = null;
                 switch (e.ArgumentT)
                 {
                     case TradeNavMessages.RequestChain:
-                        RequestChain?.Invoke(this, TradeNavMessages.ParseRequestChain(text));
+                        TradeNavChannelRequestChainEventArgs chain = TradeNavMessages.ParseRequestChain(text);
+                        raise = () => RequestChain?.Invoke(this, chain);
                         break;
                     case TradeNavMessages.CreateTicket:
-                        CreateTicket?.Invoke(this, TradeNavMessages.ParseCreateTicket(text));
+                        TradeNavChannelCreateTicketEventArgs ticket = TradeNavMessages.ParseCreateTicket(text);
+                        raise = () => CreateTicket?.Invoke(this, ticket);
                         break;
                     case TradeNavMessages.RequestRiskGraph:
-                        RequestRiskGraph?.Invoke(this, TradeNavMessages.ParseRequestRiskGraph(text));
+                        TradeNavChannelRequestRiskGraphEventArgs riskGraph = TradeNavMessages.ParseRequestRiskGraph(text);
+                        raise = () => RequestRiskGraph?.Invoke(this, riskGraph);
                         break;
                     case TradeNavMessages.ShutdownRequest:
-                        ShutdownRequest?.Invoke(this, EventArgs.Empty);
+                        raise = () => ShutdownRequest?.Invoke(this, EventArgs.Empty);
                         break;
                     case TradeNavMessages.OrderFilled:
                         OrderFilled(TradeNavMessages.Lines(text)[0].Split(';'));
                         break;
                 }
+                if (raise != null && m_hostForm != null)
+                {
+                    m_hostForm.DoBeginInvoke(new Action(() => RaiseHostRequest(raise)));
+                }
+                else if (raise != null)
+                {
+                    RaiseHostRequest(raise);
+                }
+            }
+            catch (Exception exp)
+            {
+                Log.Error(exp);
+            }
+        }
+
+        private static void RaiseHostRequest(Action raise)
+        {
+            try
+            {
+                raise();
             }
             catch (Exception exp)
             {
@@ -913,6 +956,7 @@ namespace ValreNex.OptionNavigator.Controllers.TradeNavigator
             {
                 ServerConnection.ServerAddresses.Remove(value);
                 ServerConnection.ServerAddresses.Insert(0, value);
+                ServerConnection.StartAtFirstAddress = true;
                 ServerConnection.ResetConnection();
             }
         }

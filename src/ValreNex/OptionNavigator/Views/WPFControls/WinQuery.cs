@@ -40,7 +40,8 @@ namespace ValreNex.OptionNavigator.Views.WPFControls
         }
 
         /// <summary>
-        /// The message with the buttons given ("OK" when none): the first is the default, the last the cancel.
+        /// The message with the buttons given ("OK" when none): the first is the default; the cancel (Esc)
+        /// is the button that declines ("No" or "Cancel"), else the last.
         /// </summary>
         public static void Show(string message, string title, SingleEventArgHandler<object> callback, params string[] buttons)
         {
@@ -49,9 +50,14 @@ namespace ValreNex.OptionNavigator.Views.WPFControls
             {
                 buttons = new[] { "OK" };
             }
+            int cancel = System.Array.FindIndex(buttons, b => b == "No" || b == "Cancel");
+            if (cancel < 0)
+            {
+                cancel = buttons.Length - 1;
+            }
             for (int i = 0; i < buttons.Length; i++)
             {
-                query.AddButton(buttons[i], i == 0, i == buttons.Length - 1);
+                query.AddButton(buttons[i], i == 0, i == cancel);
             }
             query.ShowDialog(callback);
         }
