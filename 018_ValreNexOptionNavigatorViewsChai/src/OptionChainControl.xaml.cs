@@ -463,6 +463,8 @@ namespace ValreNex.OptionNavigator.Views.Chain
                             // selection cleared; the screenshot is taken at that point, so the
                             // editor must still hold the placed order.
                             FireEvent.FireDoubleEventArgAsync<OrderNew, BitmapSource>(OrderPlaced, this, d_orderEditor.Order, d_orderEditor.CaptureScreenShot());
+                            // The placed order leaves the editor, so the next click starts a new one.
+                            d_orderEditor.CloseContent();
                         }
                     }
                     catch (Exception ex)
@@ -499,6 +501,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                     }
                     this.CollapseOrderBar();
                     ClearSelected(null);
+                    d_orderEditor.CloseContent();
 
                     WinQuery.Show( "The order has been parked in your portfolio."
                                     , "Order Placed"

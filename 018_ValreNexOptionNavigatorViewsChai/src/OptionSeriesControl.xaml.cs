@@ -239,8 +239,8 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 {
                     Column column = m_listVisibleColumns[nColumn];
                     StackPanel stack = m_dictColumns[column];
-                    // Grid column positions follow list order. The XAML grid defines 15 columns,
-                    // so positions beyond 14 pile into the last column.
+                    // Grid column positions follow list order. The XAML grid defines a column for
+                    // each of the 46 Columns.
                     stack.SetValue(Grid.ColumnProperty, nColumn);
                     d_gridData.Children.Add(stack);
                 }
@@ -843,7 +843,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
 									spreadPut = SpreadFactory.CreateCalendar(Direction.Buy, quote.Put, quoteAlt.Put, 0);
 								}
                                 break;
-                            case SpreadType.Ladder:
+                            case SpreadType.Ratio:
                                 if (quote2 != null)
                                 {
                                     spreadCall = SpreadFactory.CreateRatioCall(quote.Call, quote2.Call, Direction.Buy, 0);

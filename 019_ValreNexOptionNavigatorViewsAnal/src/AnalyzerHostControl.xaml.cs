@@ -487,26 +487,29 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                         double yearsOTMAdj = OptionFormulas.OptionPricingModel.CalculateYearsToExpiration(d_dtpExpiration.Date, (legAsOption).Expiration);
                         double costToCarry = 0;
 
-                        // A dividend rate is used only when the underlying is an Equity. Every
+                        // A dividend yield is used only when the underlying is an Equity. Every
                         // other underlying is priced with a zero dividend.
                         Equity asEquity = legAsOption.Underlying as Equity;
                         if (asEquity != null)
                         {
-                            costToCarry = OptionFormulas.OptionPricingModel.CalculateCostToCarry(legAsOption.Underlying.SecurityType, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, (double)asEquity.DividendRate);
+                            double annualYield = OptionFormulas.OptionPricingModel.CalculateAnnualYield((double)priceLineValue, (double)asEquity.DividendRate);
+                            costToCarry = OptionFormulas.OptionPricingModel.CalculateCostToCarry(legAsOption.Underlying.SecurityType, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, annualYield);
                         }
                         else
                         {
                             costToCarry = OptionFormulas.OptionPricingModel.CalculateCostToCarry(legAsOption.Underlying.SecurityType, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, 0.0);
                         }
 
-                        delta += impliedCalculator.CalculateDelta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
-                        adjDelta += impliedCalculator.CalculateDelta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
-                        gamma += impliedCalculator.CalculateGamma(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
-                        adjGamma += impliedCalculator.CalculateGamma(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
-                        theta += impliedCalculator.CalculateTheta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
-                        adjTheta += impliedCalculator.CalculateTheta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
-                        vega += impliedCalculator.CalculateVega(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
-                        adjVega += impliedCalculator.CalculateVega(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        // The greeks take the leg's side, as the P/L does.
+                        double sign = (leg.Direction == Direction.Buy) ? 1.0 : -1.0;
+                        delta += sign * impliedCalculator.CalculateDelta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        adjDelta += sign * impliedCalculator.CalculateDelta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        gamma += sign * impliedCalculator.CalculateGamma(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        adjGamma += sign * impliedCalculator.CalculateGamma(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        theta += sign * impliedCalculator.CalculateTheta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        adjTheta += sign * impliedCalculator.CalculateTheta(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        vega += sign * impliedCalculator.CalculateVega(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
+                        adjVega += sign * impliedCalculator.CalculateVega(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
 
                         double legProfit = impliedCalculator.CalculatePrice(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTM, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
                         double legAdjProfit = impliedCalculator.CalculatePrice(legAsOption.OptionType, (double)priceLineValue, (double)legAsOption.StrikePrice, yearsOTMAdj, OptionFormulas.OptionCalculator.RiskFreeRateOfReturn, costToCarry, spreadVol);
@@ -538,8 +541,8 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                 adjProfit -= (double)this.Spread.Cost;
 
                 // The Greeks shown are the sum divided by the number of legs. For example, legs
-                // with deltas 0.6 and -0.4 sum to 0.2 and show 0.10. LegCount counts every leg,
-                // including stock legs and skipped ones.
+                // with deltas 0.6 and -0.4 sum to 0.2 and show 0.10. LegCount counts the option
+                // legs.
                 delta /= (double)this.Spread.LegCount;
                 adjDelta /= (double)this.Spread.LegCount;
                 gamma /= (double)this.Spread.LegCount;

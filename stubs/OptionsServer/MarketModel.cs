@@ -111,18 +111,34 @@ namespace OptionsServer
             return Math.Sqrt(returns.Sum(r => (r - mean) * (r - mean)) / (returns.Count - 1) * 252);
         }
 
+        /// <summary>
+        /// The implied volatility of the front month on a day: between the underlying's own and the
+        /// walk's realized volatility of the 20 trading days up to it.
+        /// </summary>
+        public double ImpliedVolatility(Underlying underlying, DateTime date)
+        {
+            return (underlying.Volatility + HistoricVolatility(underlying, date, 20)) / 2;
+        }
+
+        /// <summary>
+        /// A stock or an index at a time, with its quote and its realized and implied volatilities.
+        /// </summary>
         public Security Security(Underlying underlying, DateTime time)
         {
-            Security security = underlying.Type == SecurityType.Equity ? new Equity(underlying.Symbol) { DividendRate = (decimal)underlying.Dividend } : new Security(underlying.Symbol);
+            Equity security = new Equity(underlying.Symbol) { DividendRate = (decimal)underlying.Dividend };
             security.SecurityType = underlying.Type;
             security.Name = underlying.Name;
             Quote(security, PriceAt(underlying, time), 0.0005);
             security.QuoteTime = time;
             security.Volume = 1000000;
-            foreach (int days in new[] { 10, 20, 40, 80, 160 })
+            foreach (int days in new[] { 5, 10, 20, 40, 50, 80, 100, 160, 320 })
             {
                 security.HistoricVolatility[days] = HistoricVolatility(underlying, time, days);
             }
+            Func<int, float> hv = days => (float)security.HistoricVolatility[days];
+            security.StatisticalVol = new HVEntry(time.Date, hv(5), hv(10), hv(20), hv(40), hv(80), hv(160), hv(320), hv(20), hv(50), hv(100));
+            float iv = (float)ImpliedVolatility(underlying, time);
+            security.ImpliedVol = new IVEntry(time.Date, iv, iv * 1.02f, iv * 1.04f, iv * 1.06f, iv * 1.03f, 0, 0);
             return security;
         }
 
@@ -161,15 +177,25 @@ namespace OptionsServer
         }
 
         /// <summary>
-        /// The series of an expiration at a time: strikes within a quarter of the price.
+        /// The price that an expiration's strikes are listed around: the walk's close four months
+        /// before it, or yesterday's when that is later, so they stay the same through the day.
+        /// </summary>
+        public double ListingPrice(Underlying underlying, DateTime expiration)
+        {
+            DateTime listed = expiration.Date.AddMonths(-4);
+            return PriceAt(underlying, listed < DateTime.Today ? listed : DateTime.Today.AddDays(-1));
+        }
+
+        /// <summary>
+        /// The series of an expiration at a time: strikes within half of its listing price.
         /// </summary>
         public OptionSeries Series(Underlying underlying, OptionSeriesDescriptor descriptor, DateTime time)
         {
             Security security = Security(underlying, time);
-            double price = (double)security.Last;
+            double price = ListingPrice(underlying, descriptor.Expiration);
             decimal step = StrikeStep(price);
             OptionSeries series = new OptionSeries { Descriptor = descriptor, Underlying = security };
-            for (decimal strike = Math.Ceiling((decimal)(price * 0.75) / step) * step; strike <= (decimal)(price * 1.25); strike += step)
+            for (decimal strike = Math.Ceiling((decimal)(price * 0.5) / step) * step; strike <= (decimal)(price * 1.5); strike += step)
             {
                 series.CallPutQuotes.Add(new CallPutQuote
                 {

@@ -364,8 +364,8 @@ namespace OptionsServer
         }
 
         /// <summary>
-        /// A year of the walk's realized volatilities, and implied volatilities from the
-        /// underlying's own, a little higher for the later months.
+        /// The walk's realized and implied volatilities of each trading day from the quarter two
+        /// years back (the span of the volatility graph), the later months' implied a little higher.
         /// </summary>
         public bool GetVolatilitiesOnly(string symbol, out ValreNex.OptionNavigator.Server.Common.HVHistory hvHistory, out ValreNex.OptionNavigator.Server.Common.IVHistory ivHistory)
         {
@@ -377,7 +377,8 @@ namespace OptionsServer
             {
                 return false;
             }
-            List<DateTime> days = Enumerable.Range(0, 365).Select(i => DateTime.Today.AddDays(-i)).Where(ValreNex.Journal.TradingDays.IsTradingDay).Reverse().ToList();
+            DateTime first = DateTime.Today.AddYears(-2).AddMonths(-3);
+            List<DateTime> days = Enumerable.Range(0, (DateTime.Today - first).Days + 1).Select(i => first.AddDays(i)).Where(ValreNex.Journal.TradingDays.IsTradingDay).ToList();
             hvHistory = new ValreNex.OptionNavigator.Server.Common.HVHistory
             {
                 History = days.Select(day => new ValreNex.OptionNavigator.Server.Common.HVEntry(day,
@@ -386,10 +387,10 @@ namespace OptionsServer
                     (float)m_market.HistoricVolatility(underlying, day, 80), (float)m_market.HistoricVolatility(underlying, day, 160),
                     (float)m_market.HistoricVolatility(underlying, day, 320))).ToArray()
             };
-            float front = (float)underlying.Volatility;
             ivHistory = new ValreNex.OptionNavigator.Server.Common.IVHistory
             {
-                History = days.Select(day => new ValreNex.OptionNavigator.Server.Common.IVEntry(day, front, front * 1.02f, front * 1.04f, front * 1.06f, front * 1.03f)).ToArray()
+                History = days.Select(day => new { Day = day, Front = (float)m_market.ImpliedVolatility(underlying, day) })
+                    .Select(iv => new ValreNex.OptionNavigator.Server.Common.IVEntry(iv.Day, iv.Front, iv.Front * 1.02f, iv.Front * 1.04f, iv.Front * 1.06f, iv.Front * 1.03f)).ToArray()
             };
             return true;
         }
@@ -495,7 +496,7 @@ namespace OptionsServer
                     Security security = m_market.Security(underlying, time);
                     decimal strike = decimal.Parse(symbol.Substring(13), CultureInfo.InvariantCulture) / 1000;
                     OptionType type = symbol[12] == 'C' ? OptionType.Call : OptionType.Put;
-                    securities[symbol] = m_market.NewOption(security, type, strike, expiration, m_market.StrikeStep((double)security.Last), time);
+                    securities[symbol] = m_market.NewOption(security, type, strike, expiration, m_market.StrikeStep(m_market.ListingPrice(underlying, expiration)), time);
                 }
             }
             return securities;

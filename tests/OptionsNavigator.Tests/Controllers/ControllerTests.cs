@@ -1,13 +1,17 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using OptionsNavigator.Tests.DataService;
+using OptionsServer;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Controllers.DataProvider;
 using ValreNex.OptionNavigator.Controllers.TradeNavigator;
 using ValreNex.OptionNavigator.Models.MarketClasses;
+using ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
 using ValreNex.OptionNavigator.Models.MarketInterfaces;
+using ServerConnection = ValreNex.OptionNavigator.Server.Common.ServerConnection;
 using Xunit;
 
 namespace OptionsNavigator.Tests.Controllers
@@ -39,6 +43,35 @@ namespace OptionsNavigator.Tests.Controllers
         }
 
         [Fact]
+        public void ChainStrategiesIndexTheirOptionLegsAndAServerMoveReachesTheOptions()
+        {
+            StartControllers(new AccountMgr());
+            OptionSeries series = ChainMgr.Instance().GetCurrentSeries(ChainMgr.Instance().GetCurrentDescriptors().First());
+            ChainMgr.Instance().SubscribeOptionSeries(series);
+            CallPutQuote atm = series.CallPutQuotes[series.IndexOfATM];
+            var strategies = new[]
+            {
+                SpreadFactory.CreateCoveredCall(atm.Call.Underlying, atm.Call),
+                SpreadFactory.CreateCollar(atm.Call.Underlying, atm.Put.UnderlyingCount, atm.Put, series.CallPutQuotes[series.IndexOfATM + 1].Call)
+            };
+            Assert.Equal(new[] { 1, 2 }, strategies.Select(spread => spread.LegCount));
+            Assert.All(strategies, spread => Assert.Equal(100m, spread.GetLegOption(0).StrikePrice));
+
+            string market = Path.Combine(DataServiceTests.NewFolder(), "market.txt");
+            File.WriteAllText(market, "XYZ;Equity;97.00;1.20;0.30;XYZ Corporation");
+            ServerConnection.Proxy = new OptionNavigatorService(market);
+            for (int wait = 0; wait < 100 && atm.Call.Underlying.Last > 98; wait++)
+            {
+                Thread.Sleep(100);
+            }
+            atm.Call.CalculateDerivatives(OptionCalculator.CurrentCalculator);
+
+            Assert.Same(SecurityLibrary.Instance.GetSecurity("XYZ", false), atm.Call.Underlying);
+            Assert.InRange(atm.Call.Underlying.Last, 96m, 98m);
+            Assert.InRange(atm.Call.ImpliedVolatility, 0.29, 0.32);
+        }
+
+        [Fact]
         public void UnderlyingPickedOnAContextIsAnnouncedOnThatContext()
         {
             StartControllers(new AccountMgr());
@@ -51,7 +84,7 @@ namespace OptionsNavigator.Tests.Controllers
             SynchronizationContext.SetSynchronizationContext(context);
             try
             {
-                ChainMgr.Instance().SetCurrentUnderlyingAsync("ABC", (s, e) => { calledBackThere = e.ArgumentT && SynchronizationContext.Current == context; done.Set(); });
+                ChainMgr.Instance().SetCurrentUnderlyingAsync("QRS", (s, e) => { calledBackThere = e.ArgumentT && SynchronizationContext.Current == context; done.Set(); });
             }
             finally
             {

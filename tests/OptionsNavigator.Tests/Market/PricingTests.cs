@@ -31,6 +31,9 @@ namespace OptionsNavigator.Tests.Market
             Assert.InRange(put.Delta, -0.5, -0.4);
             Assert.Equal(call.Gamma, put.Gamma, 9);
             Assert.True(call.Gamma > 0 && call.Vega > 0 && call.Theta < 0 && put.Rho < 0);
+
+            call.CalculateCustomDerivatives(m_model, today, -1, -1, -1, -1);
+            Assert.Equal(call.TheoreticalPrice, call.CustomTheoreticalPrice);
         }
 
         [Fact]

@@ -67,6 +67,8 @@ namespace OptionsNavigator.Tests.Market
             Spread spread = SpreadFactory.CreateRatioCall(Quote(OptionType.Call, 100, 2.9m, 3.1m), Quote(OptionType.Call, 105, 0.9m, 1.1m), Direction.Buy);
             spread.GetLeg(0).Order.Quantity = 3;
             spread.GetLeg(1).Order.Quantity = 6;
+            spread.GetLeg(0).Order.LimitPrice = 3.1m;
+            spread.GetLeg(1).Order.LimitPrice = 0.9m;
 
             OrderNew order = Spread.ConvertToSpreadNew(spread).Orders[0];
 
@@ -74,6 +76,7 @@ namespace OptionsNavigator.Tests.Market
             Assert.Equal(new[] { 1, 2 }, new[] { order.OrderItems[0].Quantity, order.OrderItems[1].Quantity });
             Assert.Equal(Direction.Sell, order.OrderItems[1].Direction);
             Assert.Equal(3.1m - 2 * 0.9m, order.Ask);
+            Assert.Equal(3.1m - 2 * 0.9m, order.LimitPrice);
         }
 
         [Fact]

@@ -150,7 +150,8 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
         }
 
         /// <summary>
-        /// The series of a descriptor; today's options become the library's (a past date's stay apart).
+        /// The series of a descriptor; today's options and their underlying become the library's, so
+        /// that they price from its live underlying (a past date's stay apart).
         /// </summary>
         public OptionSeries GetOptionSeries(OptionSeriesDescriptor descriptor, bool isHistory = false)
         {
@@ -167,10 +168,13 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
             }
             if (series != null && !isHistory)
             {
+                series.Underlying = Remember(series.Underlying);
                 foreach (CallPutQuote quote in series.CallPutQuotes)
                 {
                     quote.Call = (Option)Remember(quote.Call);
                     quote.Put = (Option)Remember(quote.Put);
+                    quote.Call.Underlying = series.Underlying;
+                    quote.Put.Underlying = series.Underlying;
                 }
             }
             return series;

@@ -156,7 +156,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
 
         /// <summary>
         /// Prices the option with the user's own underlying price, dividend, volatility and rate,
-        /// into the custom values.
+        /// into the custom values; a negative input (-1) takes the live value.
         /// </summary>
         public void CalculateCustomDerivatives(OptionPricingModel model, DateTime date, double underlyingPrice, double dividend, double volatility, double riskFreeRate)
         {
@@ -164,6 +164,11 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
             {
                 return;
             }
+            Equity equity = Underlying as Equity;
+            underlyingPrice = underlyingPrice < 0 ? (double)Underlying.BestPrice : underlyingPrice;
+            dividend = dividend < 0 ? (equity != null ? (double)equity.DividendRate : 0) : dividend;
+            volatility = volatility < 0 ? ImpliedVolatility : volatility;
+            riskFreeRate = riskFreeRate < 0 ? OptionCalculator.RiskFreeRateOfReturn : riskFreeRate;
             double t = OptionPricingModel.CalculateYearsToExpiration(date, Expiration);
             double[] values = Price(model, underlyingPrice, t, riskFreeRate, CostToCarry(underlyingPrice, dividend, riskFreeRate), volatility);
             CustomIV = volatility;

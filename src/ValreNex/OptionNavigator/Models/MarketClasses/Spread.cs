@@ -59,9 +59,12 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
             get { return m_legs; }
         }
 
+        /// <summary>
+        /// The number of option legs (a stock leg stands after them and is not counted).
+        /// </summary>
         public int LegCount
         {
-            get { return m_legs.Count; }
+            get { return m_legs.Count(leg => leg.Security is Option); }
         }
 
         public Leg GetLeg(int index)
@@ -69,9 +72,12 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
             return m_legs[index];
         }
 
+        /// <summary>
+        /// The option of an option leg, by its index among the option legs.
+        /// </summary>
         public Option GetLegOption(int index)
         {
-            return m_legs[index].Security as Option;
+            return m_legs.Select(leg => leg.Security).OfType<Option>().ElementAt(index);
         }
 
         /// <summary>
@@ -245,9 +251,12 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
             }
         }
 
+        /// <summary>
+        /// Orders the option legs by strike, a stock leg after them.
+        /// </summary>
         public void SortByStrikes()
         {
-            List<Leg> sorted = m_legs.OrderBy(leg => leg.Security is Option ? ((Option)leg.Security).StrikePrice : 0m).ToList();
+            List<Leg> sorted = m_legs.OrderBy(leg => leg.Security is Option ? ((Option)leg.Security).StrikePrice : decimal.MaxValue).ToList();
             m_legs.Clear();
             m_legs.AddRange(sorted);
         }
@@ -345,14 +354,16 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
 
         /// <summary>
         /// The spread as a new spread with one order whose items are the legs, their quantities
-        /// over the common divisor and the order's quantity the divisor.
+        /// over the common divisor and the order's quantity the divisor. The order's limit is the
+        /// legs' net limit a unit.
         /// </summary>
         public static SpreadNew ConvertToSpreadNew(Spread spread)
         {
             int divisor = Math.Max(1, MathRoutines.GreatestCommonDivisor(spread.m_legs.Select(leg => leg.Order.Quantity).ToArray()));
             List<OrderItem> items = spread.m_legs.Select(leg => new OrderItem(leg.Order.Quantity / divisor, leg.Direction, leg.Security, string.Empty)).ToList();
             Order first = spread.m_legs.Count > 0 ? spread.m_legs[0].Order : new Order();
-            OrderNew order = new OrderNew(items, string.Empty, Guid.NewGuid(), null, first.LimitPrice, first.StopPrice, first.OrderType, first.OrderDuration,
+            decimal limit = spread.m_legs.Sum(leg => leg.Sign * (leg.Order.Quantity / divisor) * leg.Order.LimitPrice);
+            OrderNew order = new OrderNew(items, string.Empty, Guid.NewGuid(), null, limit, first.StopPrice, first.OrderType, first.OrderDuration,
                 null, first.BrokerOrderID, first.GenesisID, Guid.NewGuid(), spread.Name, first.Status, divisor, null, BuySell.None, 0);
             return new SpreadNew(order, true) { Name = spread.Name };
         }

@@ -5,8 +5,8 @@ using ValreNex.OptionNavigator.Models.MarketInterfaces;
 namespace ValreNex.OptionNavigator.Models.MarketClasses
 {
     /// <summary>
-    /// Builds the strategies from their options, a contract a leg (two for a ratio's short side).
-    /// Buy gives the strategy's usual long form; Sell turns every leg over. A group id above 0 is
+    /// Builds the strategies from their options, a contract a leg (two for a ratio's short side),
+    /// a stock leg after the option legs. Buy gives the strategy's usual long form; Sell turns every leg over. A group id above 0 is
     /// written on the legs' orders.
     /// </summary>
     public static class SpreadFactory
@@ -89,7 +89,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
         /// </summary>
         public static Spread CreateCoveredCall(Security underlying, Option call, int groupId = 0)
         {
-            return Create(SpreadType.CoveredCall, Direction.Buy, groupId, Leg(underlying, Direction.Buy, call.UnderlyingCount), Leg(call, Direction.Sell, 1));
+            return Create(SpreadType.CoveredCall, Direction.Buy, groupId, Leg(call, Direction.Sell, 1), Leg(underlying, Direction.Buy, call.UnderlyingCount));
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
         /// </summary>
         public static Spread CreateCoveredPut(Security underlying, Option put, int groupId = 0)
         {
-            return Create(SpreadType.CoveredPut, Direction.Buy, groupId, Leg(underlying, Direction.Sell, put.UnderlyingCount), Leg(put, Direction.Sell, 1));
+            return Create(SpreadType.CoveredPut, Direction.Buy, groupId, Leg(put, Direction.Sell, 1), Leg(underlying, Direction.Sell, put.UnderlyingCount));
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses
         /// </summary>
         public static Spread CreateCollar(Security underlying, int shares, Option put, Option call, int groupId = 0)
         {
-            return Create(SpreadType.Collar, Direction.Buy, groupId, Leg(underlying, Direction.Buy, shares), Leg(put, Direction.Buy, 1), Leg(call, Direction.Sell, 1));
+            return Create(SpreadType.Collar, Direction.Buy, groupId, Leg(put, Direction.Buy, 1), Leg(call, Direction.Sell, 1), Leg(underlying, Direction.Buy, shares));
         }
 
         private static Leg Leg(Security security, Direction direction, int quantity)

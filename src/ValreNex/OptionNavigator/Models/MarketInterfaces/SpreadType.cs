@@ -22,7 +22,6 @@ namespace ValreNex.OptionNavigator.Models.MarketInterfaces
         IronButterfly,
         Condor,
         IronCondor,
-        Ladder,
         Ratio,
         RatioPut,
         Backspreads,

@@ -89,5 +89,13 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
         {
             get { return Security is Option ? ((Option)Security).Delta : 1.0; }
         }
+
+        /// <summary>
+        /// The item as the user reads it, such as "Buy 1 XYZ".
+        /// </summary>
+        public override string ToString()
+        {
+            return Direction + " " + Quantity + " " + Symbol;
+        }
     }
 }

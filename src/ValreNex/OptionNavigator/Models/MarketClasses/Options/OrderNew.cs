@@ -221,5 +221,14 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
                 FireEvent.FireDoubleEventArg(OrderChanged, this, EventType.Modified, this);
             }
         }
+
+        /// <summary>
+        /// The order as the user reads it: its items, the units, the type and limit, and the status,
+        /// such as "Buy 1 XYZ, Sell 1 ABC x 2 Limit 3.50 Working".
+        /// </summary>
+        public override string ToString()
+        {
+            return string.Join(", ", OrderItems) + " x " + Quantity + " " + OrderType + " " + LimitPrice.ToString("F2") + " " + Status;
+        }
     }
 }

@@ -147,5 +147,13 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
                 AddFill(fill, true);
             }
         }
+
+        /// <summary>
+        /// The position as the user reads it, such as "Buy 1 XYZ".
+        /// </summary>
+        public override string ToString()
+        {
+            return Direction + " " + Quantity + " " + Symbol;
+        }
     }
 }
