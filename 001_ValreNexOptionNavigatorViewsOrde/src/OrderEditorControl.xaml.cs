@@ -784,7 +784,7 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
                 SpreadNew spread = new SpreadNew(_order, true);
                 // The alert fires when the spread's mid price goes above the order's current last
                 // price.
-                Alert alertSpread = new SpreadAlert(spread, _order.Last, MetricAlert.MetricType.MidPrice, CompareAlert.ComparerType.Above);
+                Alert alertSpread = new SpreadAlert(spread, _order.Last, MetricAlert.MetricType.Price, CompareAlert.ComparerType.GreaterThan);
 
                 // The spread's name is used when it has one, otherwise the alert's own summary
                 // text.

@@ -51,6 +51,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
       m_journalController.oJournalSaveNote += new SingleEventArgHandler<JournalNote>(m_journalController_oJournalSaveNote);
       m_journalController.oJournalDeleteNote += new SingleEventArgHandler<Guid>(m_journalController_oJournalDeleteNote);
       m_journalController.oJournalRequestNotesByDate += new SingleEventArgHandler<DateTime>(m_journalController_oJournalRequestNotesByDate);
+      m_journalController.oJournalRequestAllNotes += new EventHandler(m_journalController_oJournalRequestAllNotes);
       m_journalController.oJournalRequestUiElementForImage += new SingleEventArgHandler<System.IO.Stream>(m_journalController_oJournalRequestUiElementForImage);
       //call to get things started.
       new SingleEventArgHandler<DateTime>(m_journalController_oJournalRequestNotesByDate).BeginInvoke(this, new SingleEventArg<DateTime>(DateTime.Now), null, null);
@@ -68,6 +69,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl
         m_journalController.oJournalDeleteNote -= new SingleEventArgHandler<Guid>(m_journalController_oJournalDeleteNote);
         m_journalController.oJournalSaveNote -= new SingleEventArgHandler<JournalNote>(m_journalController_oJournalSaveNote);
         m_journalController.oJournalRequestNotesByDate -= new SingleEventArgHandler<DateTime>(m_journalController_oJournalRequestNotesByDate);     
+        m_journalController.oJournalRequestAllNotes -= new EventHandler(m_journalController_oJournalRequestAllNotes);
         m_journalController.oJournalRequestUiElementForImage -= new SingleEventArgHandler<System.IO.Stream>(m_journalController_oJournalRequestUiElementForImage);
       }
     }
@@ -87,6 +89,22 @@ namespace ValreNex.OptionNavigator.Client.OEControl
       catch (Exception ex)
       {
         //The call has failed. We need to let the UI know what happened.
+        m_journalController.RequestNotesByDateCallback(new List<JournalNote>(), false);
+        Log.Error(ex);
+      }
+    }
+
+    /// <summary>
+    /// The controller's search asks for every saved note; they come back as notes loaded.
+    /// </summary>
+    void m_journalController_oJournalRequestAllNotes(object sender, EventArgs e)
+    {
+      try
+      {
+        m_optionApplication.LoadNotes(DateTime.MinValue, DateTime.MaxValue);
+      }
+      catch (Exception ex)
+      {
         m_journalController.RequestNotesByDateCallback(new List<JournalNote>(), false);
         Log.Error(ex);
       }

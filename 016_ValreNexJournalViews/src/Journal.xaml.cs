@@ -483,9 +483,9 @@ namespace ValreNex.Journal.Views
 
         private void FillYearList()
         {
-            // The range is inclusive: four entries, 2011 to 2014. A current year outside it
-            // matches no item.
-            for (int i = 2011; i <= 2014; i++)
+            // The range is inclusive: four entries, from the year before the current one to two
+            // years after it.
+            for (int i = DateTime.Now.Year - 1; i <= DateTime.Now.Year + 2; i++)
             {
                 ComboBoxItem cbi = new ComboBoxItem();
                 cbi.Content = i.ToString();
@@ -499,8 +499,7 @@ namespace ValreNex.Journal.Views
                 yearList.Add(cbi);
             }
             this.cmbYears.ItemsSource = yearList;
-            // Index 1 is the second year in the range (2012), whatever year the loop above marked
-            // as selected.
+            // Index 1 is the second year in the range, the current year.
             this.cmbYears.SelectedItem = (ComboBoxItem)cmbYears.Items[1];
         }
 

@@ -453,7 +453,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                             m_portfolioMgr.SubmitSpread(new SpreadNew(d_orderEditor.Order, true), d_orderEditor.ScreenShotFromOrder);
                             if (d_orderEditor.IsSetAlert)
                             {
-                                Alert alert = new SpreadAlert(spreadNew, spreadNew.Last, MetricAlert.MetricType.MktVal, CompareAlert.ComparerType.GreaterThan);
+                                Alert alert = new SpreadAlert(spreadNew, spreadNew.Last, MetricAlert.MetricType.Price, CompareAlert.ComparerType.GreaterThan);
                                 alert.Description = (spreadNew.Name.Length > 0) ? spreadNew.Name :
                                     alert.AlertInfo();
                                 AlertsMgr.Instance.EditNewAlert(alert);
@@ -494,7 +494,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 {
                     if (d_orderEditor.IsSetAlert)
                     {
-                        Alert alert = new SpreadAlert(spreadNew, spreadNew.Last, MetricAlert.MetricType.MktVal, CompareAlert.ComparerType.GreaterThan);
+                        Alert alert = new SpreadAlert(spreadNew, spreadNew.Last, MetricAlert.MetricType.Price, CompareAlert.ComparerType.GreaterThan);
                         alert.Description = (spreadNew.Name.Length > 0) ? spreadNew.Name :
                             alert.AlertInfo();
                         AlertsMgr.Instance.EditNewAlert(alert);

@@ -965,7 +965,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                     var native = Spread.ConvertToSpreadNew(spread);
                     if (PortfolioMgr.Instance.ParkSpreadOrder(native))
                     {
-                        Alert alert = new SpreadAlert(native, native.Last, MetricAlert.MetricType.Equal, CompareAlert.ComparerType.Enter);
+                        Alert alert = new SpreadAlert(native, native.Last, MetricAlert.MetricType.Price, CompareAlert.ComparerType.Equal);
                         alert.Description =
                             (spread.Name.Length > 0 ?
                             spread.Name :

@@ -171,7 +171,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
         private void SetButtons()
         {
-            // Every button is hidden first, then only those that fit the status are shown. New
+            // Every button is hidden first, then only those that fit the status are shown. Working
             // orders get Delete, Modify and Park. Parked orders get Delete, Modify and Submit. Any
             // other status shows no buttons.
             d_cmdCancelEdits.Visibility = Visibility.Collapsed;
@@ -183,7 +183,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             d_cmdSubmit.Visibility = Visibility.Collapsed;
             switch (OrderNewViewModel.Order.Status)
             {
-                case OrderStatus.NEW:
+                case OrderStatus.Working:
                     d_cmdDelete.Visibility = Visibility.Visible;
                     d_cmdModify.Visibility = Visibility.Visible;
                     d_cmdParkOrder.Visibility = Visibility.Visible;

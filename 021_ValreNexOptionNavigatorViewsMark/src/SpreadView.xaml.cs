@@ -961,7 +961,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         {
             try
             {
-                Alert alert = new SpreadAlert(Spread, Spread.Last, MetricAlert.MetricType.Underlying, CompareAlert.ComparerType.Equal);
+                Alert alert = new SpreadAlert(Spread, Spread.Last, MetricAlert.MetricType.Price, CompareAlert.ComparerType.Equal);
 
                 // An empty spread name falls back to the alert's own description text.
                 alert.Description = Spread.Name.Length > 0 ? Spread.Name : alert.AlertInfo();

@@ -65,10 +65,11 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
 
         private void d_lvFillHistory_Loaded(object sender, RoutedEventArgs e)
         {
-            // The list starts sorted by Symbol ascending with no arrow shown, and _CurSortCol
-            // stays null until a header is clicked. This handler is also hooked to the legs list,
-            // so each time either list loads another Symbol sort is added to the main list.
-            d_ListView.Items.SortDescriptions.Add(new SortDescription("Symbol", ListSortDirection.Ascending));
+            // The list starts sorted by symbol (the orders' BaseName) ascending with no arrow shown,
+            // and _CurSortCol stays null until a header is clicked. This handler is also hooked to
+            // the legs list, so each time either list loads another symbol sort is added to the
+            // main list.
+            d_ListView.Items.SortDescriptions.Add(new SortDescription("BaseName", ListSortDirection.Ascending));
 
         }
 
@@ -171,10 +172,10 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
 
                 OrderNewViewModel or = (OrderNewViewModel) d_ListView.SelectedItem;
 
-                // Only New and Parked orders show actions. A New order can be parked but not
-                // submitted; a Parked order can be submitted but not parked again. Every other
+                // Only Working and Parked orders show actions. A Working order can be parked but
+                // not submitted; a Parked order can be submitted but not parked again. Every other
                 // status hides the whole panel.
-                if (or.Status == OrderStatus.NEW)
+                if (or.Status == OrderStatus.Working)
                 {
                     d_stpActions.Visibility = Visibility.Visible;
                     d_btnCancel.Visibility = Visibility.Visible;
@@ -241,8 +242,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
         private void Sort_Click(object sender, RoutedEventArgs e)
         {
             GridViewColumnHeader currentHeader = sender as GridViewColumnHeader;
-            // Only the Symbol header carries a Tag, so for every other header sortBy is null and
-            // the SortDescription is built with no property name.
+            // Each header's Tag names the row member that its column shows.
             string sortBy = currentHeader.Tag as string;
             if (_CurSortCol != null)
             {

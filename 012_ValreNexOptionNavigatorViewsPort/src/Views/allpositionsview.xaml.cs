@@ -104,7 +104,7 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
         private void Sort_Click(object sender, RoutedEventArgs e)
         {
             GridViewColumnHeader currentHeader = sender as GridViewColumnHeader;
-            // Only the Symbol header has a Tag, so for other headers sortBy is null.
+            // Each header's Tag names the row member that its column shows.
             string sortBy = currentHeader.Tag as string;
             if (_CurSortCol != null)
             {

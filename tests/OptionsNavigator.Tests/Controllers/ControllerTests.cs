@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -7,6 +8,7 @@ using OptionsServer;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Controllers.DataProvider;
 using ValreNex.OptionNavigator.Controllers.TradeNavigator;
+using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
 using ValreNex.OptionNavigator.Models.MarketClasses.OptionFormulas;
 using ValreNex.OptionNavigator.Models.MarketClasses.Options;
@@ -112,7 +114,7 @@ namespace OptionsNavigator.Tests.Controllers
         }
 
         [Fact]
-        public void SubmittedSpreadReachesTheHostAndItsFillBecomesAPosition()
+        public void FilledSpreadFlattensInItsOwnSpreadCancelingItsWorkingOrder()
         {
             var accountMgr = new AccountMgr();
             accountMgr.Accounts.Add("SIM0001", new Account("SIM0001", "Sim", 1, 0m, AccountType.Real, AccountStatus.Active, FillMatchMode.FillSeries));
@@ -124,16 +126,47 @@ namespace OptionsNavigator.Tests.Controllers
             Option call = series.CallPutQuotes[series.IndexOfATM].Call;
 
             PortfolioMgr.Instance.SubmitSpread(SpreadFactory.CreateSingle(Direction.Buy, call));
-
             var posted = channel.Posted.Single();
             Assert.Equal(TradeNavMessages.SubmitOrder, posted.Key);
-            string brokerOrderId = posted.Value.Split(';')[0];
-            channel.Receive(TradeNavMessages.OrderFilled, brokerOrderId + ";" + call.Symbol + ";1;2.50");
+            channel.Receive(TradeNavMessages.OrderFilled, posted.Value.Split(';')[0] + ";" + call.Symbol + ";1;2.50");
+            SpreadNew spread = PortfolioMgr.Instance.SpreadsCopy.Single();
+            OrderNew filled = spread.Orders.Single();
+            Assert.Equal(OrderStatus.Filled, filled.Status);
+            Assert.Equal(1, spread.SpreadPositions.Single().Quantity);
 
-            SpreadPosition position = PortfolioMgr.Instance.Spreads.Single().SpreadPositions.Single();
-            Assert.Equal(call.Symbol, position.Symbol);
-            Assert.Equal(1, position.Quantity);
-            Assert.Equal(OrderStatus.Filled, PortfolioMgr.Instance.Spreads.Single().Orders.Single().Status);
+            OrderNew another = new OrderNew(filled);
+            PortfolioMgr.Instance.SubmitSpread(new SpreadNew(another, true), string.Empty);
+            PortfolioMgr.Instance.FlattenSpread(PortfolioMgr.Instance.SpreadsCopy.Single());
+            string flatten = channel.Posted.Last().Value.Split(';')[0];
+            channel.Receive(TradeNavMessages.OrderFilled, flatten + ";" + call.Symbol + ";1;2.60");
+
+            Assert.NotEqual(filled.BrokerOrderID, another.BrokerOrderID);
+            Assert.Equal(OrderStatus.Canceled, another.Status);
+            Assert.Contains(new KeyValuePair<int, string>(TradeNavMessages.CancelOrder, another.BrokerOrderID), channel.Posted);
+            SpreadNew flat = PortfolioMgr.Instance.Spreads.Single();
+            Assert.Equal(spread.GuidID, flat.GuidID);
+            Assert.Equal(0, flat.SpreadPositions.Single().Quantity);
+            Assert.Equal(OrderStatus.Filled, flat.Orders.Single(o => o.BrokerOrderID == flatten).Status);
+        }
+
+        [Fact]
+        public void SavedAlertIsRestoredOnTheLiveSecurityAndAnnounced()
+        {
+            TradeNavigatorSvc service = StartControllers(new AccountMgr());
+            AlertsMgr.Instance.Initialize(service);
+            var alert = new SecurityAlert(new Equity("XYZ"), 1m, MetricAlert.MetricType.Price, CompareAlert.ComparerType.GreaterThan) { Description = "XYZ up" };
+            AlertsMgr.Instance.AddAlert(alert);
+            var announced = new List<Alert>();
+            SingleEventArgHandler<Alert> added = (s, e) => announced.Add(e.ArgumentT);
+            AlertsMgr.Instance.AlertAdded += added;
+
+            AlertsMgr.Instance.Initialize(DataServiceTests.NewService(service.DataFolder));
+            AlertsMgr.Instance.AlertAdded -= added;
+
+            SecurityAlert restored = Assert.IsType<SecurityAlert>(Assert.Single(announced));
+            Assert.Equal("XYZ up", restored.Description);
+            Assert.Same(SecurityLibrary.Instance.GetSecurity("XYZ", false), restored.Security);
+            Assert.True(restored.Check());
         }
 
         [Fact]

@@ -35,9 +35,17 @@ namespace OptionsNavigator.Tests.Controllers
             Assert.Equal(new[] { order.NoteID, plain.NoteID }.OrderBy(g => g), loaded.Select(n => n.NoteID).OrderBy(g => g));
             Assert.Equal("SIM0001", loaded.OfType<OrderNote>().Single().Account);
 
+            // As JournalMgr joins them: a search asks for every saved note, which come back as notes loaded.
             JournalController controller = JournalController.Instance;
-            controller.RequestNotesByDateCallback(loaded, false);
-            controller.SearchNotes(new Dictionary<string, string[]> { { "keywords", new[] { "BREAKOUT", " GAP" } }, { "account", new[] { "SIM0001" } } });
+            EventHandler all = (s, e) => again.LoadNotes(DateTime.MinValue, DateTime.MaxValue);
+            controller.oJournalRequestAllNotes += all;
+            again.JournalNotesRetrieved += notes => controller.RequestNotesByDateCallback(notes, false);
+            controller.SearchNotes(new Dictionary<string, string[]> { { "keywords", new[] { "BREAKOUT", " GAP" } } });
+            List<Guid> found = controller.searchResults.Select(n => n.NoteID).ToList();
+            controller.SearchNotes(new Dictionary<string, string[]> { { "keywords", new[] { "BREAKOUT" } }, { "account", new[] { "SIM0001" } } });
+            controller.oJournalRequestAllNotes -= all;
+
+            Assert.Equal(new[] { order.NoteID, plain.NoteID, yesterday.NoteID }.OrderBy(g => g), found.OrderBy(g => g));
             Assert.Equal(order.NoteID, controller.searchResults.Single().NoteID);
         }
     }

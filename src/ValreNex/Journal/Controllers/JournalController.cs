@@ -16,6 +16,7 @@ namespace ValreNex.Journal.Controllers
     public class JournalController
     {
         private static readonly JournalController s_instance = new JournalController();
+        private Dictionary<string, string[]> m_search;
 
         private JournalController()
         {
@@ -32,6 +33,7 @@ namespace ValreNex.Journal.Controllers
         public event SingleEventArgHandler<JournalNote> oJournalSaveNote;
         public event SingleEventArgHandler<Guid> oJournalDeleteNote;
         public event SingleEventArgHandler<DateTime> oJournalRequestNotesByDate;
+        public event EventHandler oJournalRequestAllNotes;
         public event SingleEventArgHandler<Stream> oJournalRequestUiElementForImage;
 
         public event SingleEventArgHandler<JournalNote> iStartNewOrderNote;
@@ -61,10 +63,19 @@ namespace ValreNex.Journal.Controllers
 
         /// <summary>
         /// The notes of a date came: they are the notes by date (added to them with append) and
-        /// join the customer's notes.
+        /// join the customer's notes. While a search waits, the notes are every saved note, and
+        /// the search runs over them.
         /// </summary>
         public void RequestNotesByDateCallback(List<JournalNote> notes, bool append)
         {
+            Dictionary<string, string[]> search = m_search;
+            m_search = null;
+            if (search != null)
+            {
+                notes.ForEach(note => Keep(customerNotes, note));
+                Search(search);
+                return;
+            }
             if (!append)
             {
                 notesByDate.Clear();
@@ -118,10 +129,25 @@ namespace ValreNex.Journal.Controllers
         }
 
         /// <summary>
+        /// Searches every saved note: the program is asked for them all and the search runs when
+        /// they come (over the notes loaded so far when nothing answers).
+        /// </summary>
+        public void SearchNotes(Dictionary<string, string[]> parameters)
+        {
+            if (oJournalRequestAllNotes == null)
+            {
+                Search(parameters);
+                return;
+            }
+            m_search = parameters;
+            FireEvent.FireEventHandler(oJournalRequestAllNotes, this, EventArgs.Empty);
+        }
+
+        /// <summary>
         /// The customer's notes that match the search: "keywords" (any of them in the title or the
         /// text, ignoring case), "dates" (from, to), "account" and "tradeType" (order notes).
         /// </summary>
-        public void SearchNotes(Dictionary<string, string[]> parameters)
+        private void Search(Dictionary<string, string[]> parameters)
         {
             IEnumerable<JournalNote> found = customerNotes;
             string[] values;

@@ -35,27 +35,35 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
         public List<Alert> Alerts { get; private set; }
 
         /// <summary>
-        /// Reads the saved alerts; their securities become the library's live ones.
+        /// Reads the saved alerts and announces each; their securities become the library's live,
+        /// active ones.
         /// </summary>
         public void Initialize(IOptionApplication application)
         {
             m_application = application;
             string saved = application.GetKeyValue(Key);
             Alerts = saved.Length > 0 ? GenericSerializer.DeserializeObject<List<Alert>>(Convert.FromBase64String(saved)) : new List<Alert>();
-            if (SecurityLibrary.Instance != null)
+            foreach (Alert alert in Alerts)
             {
-                foreach (Alert alert in Alerts)
-                {
-                    alert.Relink(symbol => SecurityLibrary.Instance.GetSecurity(symbol));
-                }
+                Relink(alert);
+                FireEvent.FireSingleEventArg(AlertAdded, this, alert);
             }
         }
 
         public void AddAlert(Alert alert)
         {
+            Relink(alert);
             Alerts.Add(alert);
             Save();
             FireEvent.FireSingleEventArg(AlertAdded, this, alert);
+        }
+
+        private static void Relink(Alert alert)
+        {
+            if (SecurityLibrary.Instance != null)
+            {
+                alert.Relink(symbol => SecurityLibrary.Instance.GetSecurity(symbol));
+            }
         }
 
         public void RemoveAlert(Alert alert)

@@ -11,8 +11,8 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
         private decimal? m_last;
 
         /// <summary>
-        /// How the value is compared with the target: Above is GreaterThan, and Enter holds when
-        /// the value reaches the target, from either side.
+        /// How the value is compared with the target, as the alert editor lists them: Equal holds
+        /// when the value reaches the target, from either side.
         /// </summary>
         public enum ComparerType
         {
@@ -20,9 +20,7 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
             LessThan,
             Equal,
             GreaterThanOrEqual,
-            LessThanOrEqual,
-            Above,
-            Enter
+            LessThanOrEqual
         }
 
         protected CompareAlert(ComparerType comparison)
@@ -44,13 +42,11 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
                 case ComparerType.LessThan:
                     return "<";
                 case ComparerType.Equal:
-                    return "=";
+                    return "reaches";
                 case ComparerType.GreaterThanOrEqual:
                     return ">=";
                 case ComparerType.LessThanOrEqual:
                     return "<=";
-                case ComparerType.Enter:
-                    return "reaches";
                 default:
                     return ">";
             }
@@ -65,13 +61,11 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
                 case ComparerType.LessThan:
                     return value < target;
                 case ComparerType.Equal:
-                    return value == target;
+                    return value == target || (last.HasValue && Math.Sign(last.Value - target) != Math.Sign(value - target));
                 case ComparerType.GreaterThanOrEqual:
                     return value >= target;
                 case ComparerType.LessThanOrEqual:
                     return value <= target;
-                case ComparerType.Enter:
-                    return value == target || (last.HasValue && Math.Sign(last.Value - target) != Math.Sign(value - target));
                 default:
                     return value > target;
             }

@@ -10,8 +10,7 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
     public abstract class MetricAlert : CompareAlert
     {
         /// <summary>
-        /// The measure watched: MktVal and Equal are the market price (Price), MidPrice the middle
-        /// of bid and ask, Underlying the underlying's price.
+        /// The measure watched, as the alert editor lists them.
         /// </summary>
         public enum MetricType
         {
@@ -23,11 +22,7 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
             Price,
             TheoreticalPrice,
             Theta,
-            Vega,
-            MktVal,
-            MidPrice,
-            Underlying,
-            Equal
+            Vega
         }
 
         protected MetricAlert(decimal compareValue, MetricType metric, ComparerType comparison)

@@ -51,13 +51,17 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
             get { return m_spreads.Values; }
         }
 
+        /// <summary>
+        /// The spreads, each with its orders and copies of its positions (so that what a view does
+        /// to the positions leaves the portfolio's as they are).
+        /// </summary>
         public List<SpreadNew> SpreadsCopy
         {
             get
             {
                 lock (m_spreads)
                 {
-                    return m_spreads.Values.ToList();
+                    return m_spreads.Values.Select(Copy).ToList();
                 }
             }
         }
@@ -212,15 +216,25 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
         }
 
         /// <summary>
-        /// Closes the spread's positions at the market.
+        /// Cancels the spread's working and parked orders, then closes its positions that are not
+        /// flat at the market.
         /// </summary>
         public void FlattenSpread(SpreadNew spread)
         {
-            if (spread.SpreadPositions.Count == 0 || !CheckAccount())
+            if (!CheckAccount())
             {
                 return;
             }
-            OrderNew order = new OrderNew(spread.SpreadPositions, OrderType.Market, OrderDuration.Day, OrderStatus.NEW);
+            foreach (OrderNew working in spread.Orders.Where(o => o.Status == OrderStatus.Working || o.Status == OrderStatus.Parked).ToList())
+            {
+                CancelOrder(working);
+            }
+            List<SpreadPosition> open = spread.SpreadPositions.Where(position => position.Quantity != 0).ToList();
+            if (open.Count == 0)
+            {
+                return;
+            }
+            OrderNew order = new OrderNew(open, OrderType.Market, OrderDuration.Day, OrderStatus.NEW);
             foreach (OrderItem item in order.OrderItems)
             {
                 item.Direction = item.Direction == Direction.Buy ? Direction.Sell : Direction.Buy;
@@ -338,6 +352,14 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
             {
                 FireEvent.FireSingleEventArg(MissingSecurities, this, missing.Distinct().ToList());
             }
+        }
+
+        private static SpreadNew Copy(SpreadNew spread)
+        {
+            SpreadNew copy = new SpreadNew { GuidID = spread.GuidID, Name = spread.Name };
+            spread.Orders.ForEach(copy.AddOrder);
+            spread.SpreadPositions.ForEach(position => copy.AddSpreadPosition(new SpreadPosition(position), false));
+            return copy;
         }
 
         private static SpreadNew SpreadOf(Dictionary<Guid, SpreadNew> spreads, Guid id, string name)

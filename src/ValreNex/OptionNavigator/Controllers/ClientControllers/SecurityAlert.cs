@@ -41,10 +41,6 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
                     return Security.Ask;
                 case MetricType.Bid:
                     return Security.Bid;
-                case MetricType.MidPrice:
-                    return (Security.Bid + Security.Ask) / 2;
-                case MetricType.Underlying:
-                    return option != null ? option.Underlying.BestPrice : Security.BestPrice;
                 case MetricType.Delta:
                     return option != null ? (decimal)option.Delta : 1;
                 case MetricType.Gamma:

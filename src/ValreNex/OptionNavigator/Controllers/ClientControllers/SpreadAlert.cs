@@ -53,10 +53,6 @@ namespace ValreNex.OptionNavigator.Controllers.ClientControllers
                     return spread.Ask;
                 case MetricType.Bid:
                     return spread.Bid;
-                case MetricType.MidPrice:
-                    return (spread.Bid + spread.Ask) / 2;
-                case MetricType.Underlying:
-                    return spread.Underlying != null ? spread.Underlying.BestPrice : 0;
                 case MetricType.Delta:
                     return (decimal)spread.Delta;
                 case MetricType.Gamma:

@@ -30,12 +30,13 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
         }
 
         /// <summary>
-        /// A copy of an order with copies of its items.
+        /// A new order like another, with copies of its items, in its spread: it has ids of its own
+        /// and no fills.
         /// </summary>
         public OrderNew(OrderNew order)
-            : this(order.OrderItems.Select(item => new OrderItem(item.Quantity, item.Direction, item.Security, item.BrokerOrderID)).ToList(),
-                order.AccountNumber, order.OrderID, new List<FillNew>(order.Fills), order.LimitPrice, order.StopPrice, order.OrderType, order.Duration,
-                order.OrderExpiration, order.BrokerOrderID, order.GenesisID, order.SpreadID, order.SpreadName, order.Status, order.Quantity,
+            : this(order.OrderItems.Select(item => new OrderItem(item.Quantity, item.Direction, item.Security, string.Empty)).ToList(),
+                order.AccountNumber, Guid.Empty, null, order.LimitPrice, order.StopPrice, order.OrderType, order.Duration,
+                order.OrderExpiration, null, null, order.SpreadID, order.SpreadName, order.Status, order.Quantity,
                 order.LastModifiedTime, order.BuyOrSell, order.GroupId)
         {
         }
@@ -79,6 +80,9 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
         {
         }
 
+        /// <summary>
+        /// An order on the positions' securities, sides and quantities, in the positions' spread.
+        /// </summary>
         public OrderNew(List<SpreadPosition> positions, OrderType orderType, OrderDuration duration, OrderStatus status)
             : this()
         {
@@ -90,6 +94,11 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
                 AddOrderItem(position, false);
             }
             SpreadName = positions.Count > 0 ? positions[0].Name : string.Empty;
+            FillNew fill = positions.SelectMany(position => position.Fills).FirstOrDefault();
+            if (fill != null)
+            {
+                SpreadID = fill.SpreadID;
+            }
         }
 
         [field: NonSerialized]

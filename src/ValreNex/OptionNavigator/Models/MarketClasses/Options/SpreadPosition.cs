@@ -24,6 +24,17 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
             AddFill(fill, true);
         }
 
+        /// <summary>
+        /// A copy of a position: its fills booked again into a position of its own.
+        /// </summary>
+        public SpreadPosition(SpreadPosition position)
+        {
+            Fills = new List<FillNew>();
+            Name = position.Name;
+            Security = position.Security;
+            position.Fills.ForEach(fill => AddFill(fill, true));
+        }
+
         public List<FillNew> Fills { get; private set; }
         public string Name { get; set; }
         public Security Security { get; set; }
