@@ -81,10 +81,13 @@ namespace ValreNex.OptionNavigator.Server.Common
                 // Run the scan in this separate thread because it can take a while.
                 ScanSpreadType spreadType = ScanSpreadType.Single;
                 // Unlisted spread types stay Single. Ratio maps to Back when the direction is
-                // short.
+                // short. The scanner's strategy names (LongCall, CallDebitSpread, ...) map to
+                // their shapes.
                 switch (scan.Strategy.SpreadType)
                 {
                     case SpreadType.Single:
+                    case SpreadType.LongCall:
+                    case SpreadType.LongPut:
                         spreadType = ScanSpreadType.Single;
                         break;
                     case SpreadType.Straddle:
@@ -94,15 +97,21 @@ namespace ValreNex.OptionNavigator.Server.Common
                         spreadType = ScanSpreadType.Strangle;
                         break;
                     case SpreadType.Vertical:
+                    case SpreadType.CallDebitSpread:
+                    case SpreadType.PutCreditSpread:
                         spreadType = ScanSpreadType.Vertical;
                         break;
                     case SpreadType.Ratio:
                         spreadType = scan.Strategy.Direction == Direction.Buy ? ScanSpreadType.Ratio : ScanSpreadType.Back;
                         break;
                     case SpreadType.Butterfly:
+                    case SpreadType.CallDebitButterfly:
+                    case SpreadType.CallCreditButterfly:
                         spreadType = ScanSpreadType.Butterfly;
                         break;
                     case SpreadType.IronButterfly:
+                    case SpreadType.CallIronButterfly:
+                    case SpreadType.PutIronButterfly:
                         spreadType = ScanSpreadType.ButterflyIron;
                         break;
                     case SpreadType.Condor:
@@ -112,6 +121,8 @@ namespace ValreNex.OptionNavigator.Server.Common
                         spreadType = ScanSpreadType.CondorIron;
                         break;
                     case SpreadType.Calendar:
+                    case SpreadType.CalendarCallSpread:
+                    case SpreadType.CalendarPutSpread:
                         spreadType = ScanSpreadType.Calendar;
                         break;
                     case SpreadType.CoveredCall:

@@ -112,9 +112,10 @@ namespace OptionsServer
         }
 
         /// <summary>
-        /// Finds single options and verticals (others give no result) on the first expiration at
-        /// least a week out (later by the expiration span), by moneyness and width, that pass the
-        /// filters, the most expected profit first.
+        /// Finds single options and verticals (others give no result) of the symbols (every symbol
+        /// of the market when none is given) on the first expiration at least a week out (later by
+        /// the expiration span), by moneyness and width (E, in price), that pass the filters, the
+        /// most expected profit first.
         /// </summary>
         public ScanResult Scan2(ScanSpreadType type, Spread.SpreadSide direction, StrikeValues strikes, FilterSpecs filters, string[] symbols, int maxResults, int expirationSpan)
         {
@@ -122,7 +123,8 @@ namespace OptionsServer
             List<ScanSpread> found = new List<ScanSpread>();
             if (type == ScanSpreadType.Single || type == ScanSpreadType.Vertical)
             {
-                foreach (MarketModel.Underlying underlying in symbols.Select(m_market.Find).Where(u => u != null))
+                IEnumerable<string> scanned = symbols == null || symbols.Length == 0 ? m_market.Symbols : symbols;
+                foreach (MarketModel.Underlying underlying in scanned.Select(m_market.Find).Where(u => u != null))
                 {
                     found.AddRange(ScanUnderlying(underlying, type, direction, strikes, expirationSpan).Where(spread => Passes(spread, filters)));
                 }
@@ -137,7 +139,7 @@ namespace OptionsServer
             bool call = side == Spread.SpreadSide.Call || side == Spread.SpreadSide.CallShort;
             int sign = side == Spread.SpreadSide.Call || side == Spread.SpreadSide.Put ? 1 : -1;
             decimal price = series.Underlying.Last;
-            int width = Math.Max(1, (int)strikes.C);
+            decimal width = strikes.E > 0 ? strikes.E : series.MinimumStrikeDistance;
             List<Option> options = series.CallPutQuotes.Select(quote => call ? quote.Call : quote.Put).ToList();
             for (int i = 0; i < options.Count; i++)
             {
@@ -151,11 +153,15 @@ namespace OptionsServer
                 {
                     yield return Build(underlying, series, new[] { options[i] }, new[] { sign });
                 }
-                else if (i + width < options.Count)
+                else
                 {
-                    Option near = call ? options[i] : options[i + width];
-                    Option far = call ? options[i + width] : options[i];
-                    yield return Build(underlying, series, new[] { near, far }, new[] { sign, -sign });
+                    Option other = options.FirstOrDefault(option => option.StrikePrice >= options[i].StrikePrice + width);
+                    if (other != null)
+                    {
+                        Option near = call ? options[i] : other;
+                        Option far = call ? other : options[i];
+                        yield return Build(underlying, series, new[] { near, far }, new[] { sign, -sign });
+                    }
                 }
             }
         }
@@ -207,14 +213,14 @@ namespace OptionsServer
             scanned.HistoricalVolatility[20] = series.Underlying.HistoricVolatility[20];
             scanned.ProbabilityOfProfit = Math.Round((decimal)probability, 4);
             scanned.ExpectedProfit = Math.Round((decimal)expected, 2);
-            foreach (Option option in options)
+            for (int i = 0; i < options.Length; i++)
             {
-                option.CalculateDerivatives(OptionCalculator.CurrentCalculator);
-                scanned.Volume.Add(option.Volume);
-                scanned.OpenInterest.Add(option.OpenInterest);
-                scanned.Deltas.Add(option.Delta);
-                scanned.Thetas.Add(option.Theta);
-                scanned.Gammas.Add(option.Gamma);
+                options[i].CalculateDerivatives(OptionCalculator.CurrentCalculator);
+                scanned.Volume.Add(options[i].Volume);
+                scanned.OpenInterest.Add(options[i].OpenInterest);
+                scanned.Deltas.Add(quantities[i] * options[i].Delta);
+                scanned.Thetas.Add(quantities[i] * options[i].Theta);
+                scanned.Gammas.Add(quantities[i] * options[i].Gamma);
             }
             return scanned;
         }
@@ -229,39 +235,66 @@ namespace OptionsServer
 
         private static bool Passes(ScanSpread spread, FilterSpecs filters)
         {
-            foreach (FilterSpec filter in filters.Filters.Values)
+            return filters.Filters.Values.All(filter => Values(spread, filter.FilterType)
+                .All(value => !(filter.MinActive && value < filter.MinValue) && !(filter.MaxActive && value > filter.MaxValue)));
+        }
+
+        /// <summary>
+        /// What a scanned spread carries for a filter (nothing for Rho and Vega): a value for the
+        /// spread, or one a leg for the legs' quotes, liquidity and distance from the price. Percent
+        /// for the probability and the volatilities.
+        /// </summary>
+        private static IEnumerable<decimal> Values(ScanSpread spread, FilterType type)
+        {
+            Func<string, decimal> money = text => text == "999999999" ? decimal.MaxValue : decimal.Parse(text, CultureInfo.InvariantCulture);
+            Func<ScanLeg, decimal> days = leg => (decimal)(leg.Expiration - DateTime.Today).TotalDays;
+            decimal risk = money(spread.MaxRisk), reward = money(spread.MaxReward);
+            decimal deviation = spread.UnderlyingPrice * (decimal)(spread.ImpliedVolatility * Math.Sqrt(spread.ExpirationDays / 365.0));
+            switch (type)
             {
-                decimal? value = null;
-                switch (filter.FilterType)
-                {
-                    case FilterType.TradeCost:
-                        value = spread.TradePrice * 100;
-                        break;
-                    case FilterType.TradeRisk:
-                        value = spread.MaxRisk == "999999999" ? decimal.MaxValue : decimal.Parse(spread.MaxRisk, CultureInfo.InvariantCulture);
-                        break;
-                    case FilterType.TradeMaxReward:
-                        value = spread.MaxReward == "999999999" ? decimal.MaxValue : decimal.Parse(spread.MaxReward, CultureInfo.InvariantCulture);
-                        break;
-                    case FilterType.ProbabilityProfit:
-                        value = spread.ProbabilityOfProfit * 100;
-                        break;
-                    case FilterType.ExpectedProfit:
-                        value = spread.ExpectedProfit;
-                        break;
-                    case FilterType.Delta:
-                        value = (decimal)spread.Deltas.Sum();
-                        break;
-                    case FilterType.Expiration:
-                        value = spread.ExpirationDays;
-                        break;
-                }
-                if (value.HasValue && ((filter.MinActive && value < filter.MinValue) || (filter.MaxActive && value > filter.MaxValue)))
-                {
-                    return false;
-                }
+                case FilterType.TradeCost:
+                    return new[] { spread.TradePrice * 100 };
+                case FilterType.TradeRisk:
+                    return new[] { risk };
+                case FilterType.TradeMaxReward:
+                    return new[] { reward };
+                case FilterType.TradeRiskRewardRatio:
+                    return new[] { reward == decimal.MaxValue ? 0 : risk == decimal.MaxValue || reward == 0 ? decimal.MaxValue : risk / reward };
+                case FilterType.ProbabilityProfit:
+                    return new[] { spread.ProbabilityOfProfit * 100 };
+                case FilterType.ExpectedProfit:
+                    return new[] { spread.ExpectedProfit };
+                case FilterType.Delta:
+                    return new[] { (decimal)spread.Deltas.Sum() };
+                case FilterType.Gamma:
+                    return new[] { (decimal)spread.Gammas.Sum() };
+                case FilterType.Theta:
+                    return new[] { (decimal)spread.Thetas.Sum() };
+                case FilterType.Expiration:
+                    return new[] { (decimal)spread.ExpirationDays };
+                case FilterType.ExpirationShort:
+                    return new[] { spread.Legs.Min(days) };
+                case FilterType.ExpirationLong:
+                    return new[] { spread.Legs.Max(days) };
+                case FilterType.ImpliedVolatility:
+                    return new[] { (decimal)spread.ImpliedVolatility * 100 };
+                case FilterType.HistoricalVolatility:
+                    return spread.HistoricalVolatility.ContainsKey(20) ? new[] { (decimal)spread.HistoricalVolatility[20] * 100 } : new decimal[0];
+                case FilterType.OptionBid:
+                    return spread.Legs.Select(leg => leg.Bid);
+                case FilterType.OptionAsk:
+                    return spread.Legs.Select(leg => leg.Ask);
+                case FilterType.LiquidVolume:
+                    return spread.Volume;
+                case FilterType.LiquidOpenInterest:
+                    return spread.OpenInterest;
+                case FilterType.StandardDeviation:
+                    return deviation > 0 ? spread.Legs.Select(leg => Math.Abs(leg.Strike - spread.UnderlyingPrice) / deviation) : new decimal[0];
+                case FilterType.DaysToEarnings:
+                    return spread.UnderlyingNextEarnings > DateTime.MinValue ? new[] { (decimal)(spread.UnderlyingNextEarnings - DateTime.Today).TotalDays } : new decimal[0];
+                default:
+                    return new decimal[0];
             }
-            return true;
         }
 
         /// <summary>

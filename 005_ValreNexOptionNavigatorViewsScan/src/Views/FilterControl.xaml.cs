@@ -135,6 +135,22 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                     filterType = FilterType.StandardDeviation;
                     break;
 
+                case "Probability Of Profit":
+                    filterType = FilterType.ProbabilityProfit;
+                    break;
+
+                case "Historic Volatility":
+                    filterType = FilterType.HistoricalVolatility;
+                    break;
+
+                case "Volume":
+                    filterType = FilterType.LiquidVolume;
+                    break;
+
+                case "Open Interest":
+                    filterType = FilterType.LiquidOpenInterest;
+                    break;
+
                 default:
                     // Names outside the readable table go through ConvertToEnum, so an enum member
                     // name such as "TradeCost" also converts.
@@ -167,6 +183,10 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                 case FilterType.OptionBid:                      strName = "Bid Price";                    break;
                 case FilterType.OptionAsk:                      strName = "Ask Price";                    break;
                 case FilterType.StandardDeviation:          strName = "Number of Std. Deviations";    break;
+                case FilterType.ProbabilityProfit:          strName = "Probability Of Profit";        break;
+                case FilterType.HistoricalVolatility:       strName = "Historic Volatility";          break;
+                case FilterType.LiquidVolume:               strName = "Volume";                       break;
+                case FilterType.LiquidOpenInterest:         strName = "Open Interest";                break;
 
                 default:
                     strName                                        = filterType.ConvertToString();

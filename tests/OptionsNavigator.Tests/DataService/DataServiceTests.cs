@@ -12,6 +12,7 @@ using ValreNex.OptionNavigator.CoreResources;
 using ValreNex.OptionNavigator.CoreResources.EventHelpers;
 using ValreNex.OptionNavigator.Models.DataProvider;
 using ValreNex.OptionNavigator.Models.MarketClasses;
+using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using ValreNex.OptionNavigator.Server.Common;
 using Xunit;
 
@@ -103,6 +104,33 @@ namespace OptionsNavigator.Tests.DataService
 
             Assert.False(service.StreamingOn);
             Assert.Equal(TradeNavMessages.AppUnloaded, channel.Posted.Single().Key);
+        }
+
+        [Fact]
+        public void ScanOfAGroupFindsVerticalsOfItsSymbolsThatPassTheFilter()
+        {
+            TradeNavigatorSvc service = StartAggregator();
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GroupNames.txt"), Path.Combine(service.DataFolder, "GroupNames.txt"));
+            var scan = new Scan("verticals") { GroupId = "OPTNG", MaxResults = 50 };
+            scan.Strategy.SpreadType = SpreadType.CallDebitSpread;
+            scan.Strategy.OptionType = OptionType.Call;
+            scan.Strategy.Direction = Direction.Buy;
+            scan.Strategy.MidWidth = 5;
+            scan.Filters.Add(new Filter(FilterType.OptionAsk, decimal.MinValue, 3m));
+            List<ScanResultItem> items = null;
+            var done = new ManualResetEvent(false);
+
+            OptionDataAggregator.Instance.OptionScannerInterface.ScanAsync(scan, (results, errors) => { items = results; done.Set(); });
+
+            Assert.True(done.WaitOne(20000));
+            Assert.NotEmpty(items);
+            Assert.All(items, item =>
+            {
+                Assert.Contains(item.Spread.Symbol, new[] { "XYZ", "ABC", "QRS" });
+                Assert.Equal(2, item.Spread.LegCount);
+                Assert.Equal(5m, item.Spread.GetLegOption(1).StrikePrice - item.Spread.GetLegOption(0).StrikePrice);
+                Assert.True(item.Spread.GetLeg(0).Security.Ask <= 3m && item.Spread.GetLeg(1).Security.Ask <= 3m);
+            });
         }
 
         [Fact]

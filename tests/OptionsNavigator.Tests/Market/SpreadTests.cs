@@ -59,6 +59,10 @@ namespace OptionsNavigator.Tests.Market
             SpreadNew nakedCall = Spread.ConvertToSpreadNew(SpreadFactory.CreateSingle(Direction.Sell, Quote(OptionType.Call, 100, 2.9m, 3.1m)));
             Assert.Equal(decimal.MinValue, nakedCall.MaxRisk);
             Assert.Equal(300m, nakedCall.MaxReward);
+
+            Option far = new Option(OptionType.Call, 100, Stock, new DateTime(2030, 4, 19)) { Bid = 4.9m, Ask = 5.1m, ImpliedVolatility = 0.3 };
+            SpreadNew calendar = Spread.ConvertToSpreadNew(SpreadFactory.CreateCalendar(Direction.Buy, Quote(OptionType.Call, 100, 2.9m, 3.1m), far));
+            Assert.InRange(calendar.MaxRisk, -300m, 0m);
         }
 
         [Fact]

@@ -425,13 +425,14 @@ namespace ValreNex.OptionNavigator.Controllers.TradeNavigator
         }
 
         /// <summary>
-        /// The symbols of a group of GroupNames.txt in DataFolder: its lines are "id&lt;tab&gt;name" and
-        /// may carry the group's symbols in a third column, separated by commas.
+        /// The symbols of a group of GroupNames.txt in DataFolder: its lines are
+        /// "name&lt;tab&gt;id&lt;tab&gt;symbols", the symbols separated by commas (as the scanner's
+        /// group menu reads them).
         /// </summary>
         public List<string> GetGroupSymbols(string groupId)
         {
             string file = Path.Combine(DataFolder, "GroupNames.txt");
-            string[] group = File.Exists(file) ? File.ReadAllLines(file).Select(line => line.Split('\t')).FirstOrDefault(fields => fields[0].Trim() == groupId) : null;
+            string[] group = File.Exists(file) ? File.ReadAllLines(file).Select(line => line.Split('\t')).FirstOrDefault(fields => fields.Length > 2 && fields[1].Trim() == groupId) : null;
             return group != null && group.Length > 2 ? group[2].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToList() : new List<string>();
         }
 

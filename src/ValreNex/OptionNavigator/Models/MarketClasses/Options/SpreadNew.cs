@@ -138,8 +138,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
             get
             {
                 Spread spread = AsSpread();
-                decimal far = FarPrice(spread);
-                return spread.ProfitAtPrice(far * 2) > spread.ProfitAtPrice(far) ? decimal.MaxValue : ProfitPoints(spread).Max();
+                return Unbounded(spread, 1) ? decimal.MaxValue : ProfitPoints(spread).Max();
             }
         }
 
@@ -152,8 +151,7 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
             get
             {
                 Spread spread = AsSpread();
-                decimal far = FarPrice(spread);
-                return spread.ProfitAtPrice(far * 2) < spread.ProfitAtPrice(far) ? decimal.MinValue : ProfitPoints(spread).Min();
+                return Unbounded(spread, -1) ? decimal.MinValue : ProfitPoints(spread).Min();
             }
         }
 
@@ -217,6 +215,17 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
         {
             decimal highest = spread.GenerateGraph().Keys.DefaultIfEmpty(spread.Underlying != null ? spread.Underlying.BestPrice : 0).Max();
             return Math.Max(highest, 1) * 2;
+        }
+
+        /// <summary>
+        /// Whether the profit keeps growing (sign 1) or falling (sign -1) as the price rises: by at
+        /// least a share's worth a point from the far price to twice it (a later leg's time value
+        /// alone does not count).
+        /// </summary>
+        private static bool Unbounded(Spread spread, int sign)
+        {
+            decimal far = FarPrice(spread);
+            return sign * (spread.ProfitAtPrice(far * 2) - spread.ProfitAtPrice(far)) > far;
         }
 
         private static IEnumerable<decimal> ProfitPoints(Spread spread)
