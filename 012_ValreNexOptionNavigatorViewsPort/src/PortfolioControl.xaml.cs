@@ -496,9 +496,10 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                         combinedSpread.AddOrder(order);
                     }
 
+                    // Copies, as positions in one security are booked into one another.
                     foreach (SpreadPosition position in spreadView.Spread.SpreadPositions)
                     {
-                        combinedSpread.AddSpreadPosition(position, true);
+                        combinedSpread.AddSpreadPosition(new SpreadPosition(position), true);
                     }
                 }
             }

@@ -4,6 +4,8 @@ using System.Threading;
 using ValreNex.Journal;
 using ValreNex.OptionNavigator.Controllers.ClientControllers;
 using ValreNex.OptionNavigator.Models.MarketClasses;
+using ValreNex.OptionNavigator.Models.MarketClasses.Options;
+using ValreNex.OptionNavigator.Models.MarketInterfaces;
 using Xunit;
 
 namespace OptionsNavigator.Tests.Controllers
@@ -25,6 +27,29 @@ namespace OptionsNavigator.Tests.Controllers
             Assert.Equal(history.Implied.History.Length, history.Statistical.History.Length);
             Assert.All(history.Implied.History, e => Assert.True(e.FrontIV > 0 && e.BackIV > e.FrontIV));
             Assert.True(history.Implied.History.Last().Date <= DateTime.Today);
+        }
+
+        [Fact]
+        public void FlattenedSpreadBooksItsClosingFillsAndRealizesItsResult()
+        {
+            var stock = new Equity("XYZ") { Last = 100m };
+            DateTime day = new DateTime(2024, 3, 1);
+            var call = new Option(OptionType.Call, 100m, stock, new DateTime(2024, 4, 19)) { Bid = 4m, Ask = 4m };
+            var put = new Option(OptionType.Put, 95m, stock, new DateTime(2024, 4, 19)) { Bid = 1.5m, Ask = 1.5m };
+            var spread = new SpreadNew();
+            spread.AddSpreadPosition(new SpreadPosition(new FillNew(3m, 1, "", "", spread.GuidID, "", Direction.Buy, call.Symbol, day, 100), "Time Machine", call), true);
+            spread.AddSpreadPosition(new SpreadPosition(new FillNew(2m, 1, "", "", spread.GuidID, "", Direction.Sell, put.Symbol, day, 100), "Time Machine", put), true);
+
+            // As the history's Flatten books them: each leg's opposite fill at its price, while its positions are enumerated.
+            foreach (SpreadPosition position in spread.SpreadPositions)
+            {
+                Direction closing = position.Direction == Direction.Buy ? Direction.Sell : Direction.Buy;
+                spread.AddSpreadPosition(new SpreadPosition(new FillNew(position.Security.BestPrice, position.Quantity, "", "", spread.GuidID, spread.Name, closing, position.Symbol, day.AddDays(5), 100), "", position.Security), true);
+            }
+
+            Assert.Equal(new[] { 0, 0 }, spread.SpreadPositions.Select(p => p.Quantity));
+            Assert.Equal(new[] { 100m, 50m }, spread.SpreadPositions.Select(p => p.TotalEquity));
+            Assert.Equal(0m, spread.SpreadPositions.Sum(p => p.OpenEquity));
         }
 
         [Fact]

@@ -184,9 +184,21 @@ namespace ValreNex.OptionNavigator.Models.MarketClasses.Options
             Rename(rename);
         }
 
+        /// <summary>
+        /// Adds a position; one in a security that the spread already holds is booked into the
+        /// position held (its fills added there), so the list of positions stays as it is.
+        /// </summary>
         public void AddSpreadPosition(SpreadPosition position, bool rename)
         {
-            SpreadPositions.Add(position);
+            SpreadPosition held = SpreadPositions.FirstOrDefault(p => p.Symbol == position.Symbol);
+            if (held != null)
+            {
+                held.AddSpreadPosition(position);
+            }
+            else
+            {
+                SpreadPositions.Add(position);
+            }
             Rename(rename);
         }
 
