@@ -112,12 +112,13 @@ namespace OptionsServer
         }
 
         /// <summary>
-        /// The implied volatility of the front month on a day: between the underlying's own and the
-        /// walk's realized volatility of the 20 trading days up to it.
+        /// The implied volatilities on a day: the front month's between the underlying's own and the
+        /// walk's realized volatility of the 20 trading days up to it, the later months' a little higher.
         /// </summary>
-        public double ImpliedVolatility(Underlying underlying, DateTime date)
+        public IVEntry ImpliedVolatilities(Underlying underlying, DateTime date)
         {
-            return (underlying.Volatility + HistoricVolatility(underlying, date, 20)) / 2;
+            float iv = (float)((underlying.Volatility + HistoricVolatility(underlying, date, 20)) / 2);
+            return new IVEntry(date.Date, iv, iv * 1.02f, iv * 1.04f, iv * 1.06f, iv * 1.03f, 0, 0);
         }
 
         /// <summary>
@@ -137,8 +138,7 @@ namespace OptionsServer
             }
             Func<int, float> hv = days => (float)security.HistoricVolatility[days];
             security.StatisticalVol = new HVEntry(time.Date, hv(5), hv(10), hv(20), hv(40), hv(80), hv(160), hv(320), hv(20), hv(50), hv(100));
-            float iv = (float)ImpliedVolatility(underlying, time);
-            security.ImpliedVol = new IVEntry(time.Date, iv, iv * 1.02f, iv * 1.04f, iv * 1.06f, iv * 1.03f, 0, 0);
+            security.ImpliedVol = ImpliedVolatilities(underlying, time);
             return security;
         }
 

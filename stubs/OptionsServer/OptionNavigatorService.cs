@@ -422,8 +422,8 @@ namespace OptionsServer
             };
             ivHistory = new ValreNex.OptionNavigator.Server.Common.IVHistory
             {
-                History = days.Select(day => new { Day = day, Front = (float)m_market.ImpliedVolatility(underlying, day) })
-                    .Select(iv => new ValreNex.OptionNavigator.Server.Common.IVEntry(iv.Day, iv.Front, iv.Front * 1.02f, iv.Front * 1.04f, iv.Front * 1.06f, iv.Front * 1.03f)).ToArray()
+                History = days.Select(day => m_market.ImpliedVolatilities(underlying, day))
+                    .Select(iv => new ValreNex.OptionNavigator.Server.Common.IVEntry(iv.Date, iv.FrontIV, iv.BackIV, iv.Back1IV, iv.Back2IV, iv.CompositeIV)).ToArray()
             };
             return true;
         }
