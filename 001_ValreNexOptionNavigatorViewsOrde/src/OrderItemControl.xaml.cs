@@ -160,19 +160,21 @@ namespace ValreNex.OptionNavigator.Views.OrderControls
             if (!IsLoaded)
                 return;
 
-            if (Series != null && OrderItem != null &&
-                d_cboStrike.SelectedIndex > -1 &&
+            if (OrderItem != null &&
                 d_cboDirection.SelectedIndex > -1)
             {
-                // Strike index is used as an index into CallPutQuotes, so the strike items must
-                // have been added in the same order as the series quotes with nothing else added
-                // first.
-                var quote = Series.CallPutQuotes[d_cboStrike.SelectedIndex];
+                if (Series != null && d_cboStrike.SelectedIndex > -1)
+                {
+                    // Strike index is used as an index into CallPutQuotes, so the strike items must
+                    // have been added in the same order as the series quotes with nothing else added
+                    // first.
+                    var quote = Series.CallPutQuotes[d_cboStrike.SelectedIndex];
 
-                if (d_cboOptionType.SelectedIndex == 0)
-                    OrderItem.Security = quote.Call;
-                else
-                    OrderItem.Security = quote.Put;
+                    if (d_cboOptionType.SelectedIndex == 0)
+                        OrderItem.Security = quote.Call;
+                    else
+                        OrderItem.Security = quote.Put;
+                }
 
                 if (d_cboDirection.SelectedIndex == 0)
                     OrderItem.Direction = Direction.Buy;
