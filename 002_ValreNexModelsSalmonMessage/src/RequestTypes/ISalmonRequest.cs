@@ -627,6 +627,7 @@ namespace ValreNex.Models.SalmonMessage.RequestTypes
             requestString.Append(this._dataServiceId);
             requestString.Append(Environment.NewLine);;
             requestString.Append("ENTITLEMENTS: ");
+            requestString.Append(this._entitlements);
             requestString.Append(Environment.NewLine);
             requestString.Append(String.Format("MACHINEID: {0}{1}", this._machineId, Environment.NewLine));
             requestString.Append(String.Format("PASSWORD: {0}{1}", this._password, Environment.NewLine));
