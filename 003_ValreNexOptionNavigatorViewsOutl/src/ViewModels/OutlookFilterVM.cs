@@ -381,9 +381,15 @@ namespace ValreNex.OptionNavigator.Views.Outlook.ViewModels
         internal void Initialize()
         {
             // Assigns through the setters, so each value is also written back to settings and
-            // raises its change notification. MinIV, MaxIV, IsMinIV, IsMaxIV and the ATM/ITM/OTM
-            // exclusions are not restored here and keep the constructor defaults.
+            // raises its change notification. MinIV and MaxIV are restored in percentage form.
             Commissions = OESettings.OutlookIncludeTotalCommissions;
+            IsExcludeATM = OESettings.OutlookIsExcludeATMChecked;
+            IsExcludeITM = OESettings.OutlookIsExcludeITMChecked;
+            IsExcludeOTM = OESettings.OutlookIsExcludeOTMChecked;
+            IsMinIV = OESettings.OutlookIsMinIVChecked;
+            IsMaxIV = OESettings.OutlookIsMaxIVChecked;
+            MinIV = OESettings.OutlookMinIV;
+            MaxIV = OESettings.OutlookMaxIV;
             IsFilterEarningsBeforeExpiration = OESettings.OutlookIsFilterEarningsBeforeExpiration;
             IsIncludeCommissions = OESettings.OutlookIsIncludeTotalCommissionsChecked;
             IsMaxDaysUntilExpiration = OESettings.OutlookIsMaxDaysUntilExpirationChecked;
