@@ -251,11 +251,24 @@ namespace torteRex
         }
 
         /// <summary>
-        /// Only finalization is suppressed here. Helpers that are still advised stay connected
-        /// until their handlers are removed one by one.
+        /// Unadvises every helper that is still advised, releases the connection point and
+        /// suppresses finalization.
         /// </summary>
         public void Dispose()
         {
+            lock (this)
+            {
+                if (this.m_ConnectionPoint != null)
+                {
+                    foreach (__gdSelectIcon_SinkHelper helper in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
             GC.SuppressFinalize(this);
         }
 
