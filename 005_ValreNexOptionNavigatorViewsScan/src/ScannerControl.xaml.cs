@@ -179,6 +179,9 @@ namespace ValreNex.OptionNavigator.Views.Scanner
             catch (Exception ex)
             {
                 Log.Error(ex);
+                d_pleaseWait.Visibility = Visibility.Collapsed;
+                this.d_gridMain.IsEnabled = true;
+                this.d_gridMain.BeginAnimation(Grid.OpacityProperty, this.m_animOpacityFadeIn);
             }
         }
 
