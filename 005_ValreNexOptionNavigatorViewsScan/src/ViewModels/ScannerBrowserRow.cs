@@ -73,9 +73,9 @@ namespace ValreNex.OptionNavigator.Views.Scanner.ViewModels
         {
             try
             {
-                // The file path comes from the current scan name, so a scan renamed since its last
-                // save looks for a file under the new name.
-                string strSaveDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\ValreNex\\OptionsNavigator\\Scans\\" + m_scan.Name + ".xml";
+                // The file last loaded or saved is deleted; a scan never saved looks for a file
+                // under its current name.
+                string strSaveDir = m_strPath.Length > 0 ? m_strPath : Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\ValreNex\\OptionsNavigator\\Scans\\" + m_scan.Name + ".xml";
                 if (File.Exists(strSaveDir))
                 {
                     File.Delete(strSaveDir);
@@ -90,7 +90,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.ViewModels
         {
             try
             {
-                // Remembered so the next Save can remove this file before writing under the scan's
+                // Remembered so the next Save can remove this file after writing under the scan's
                 // current name.
                 m_strPath = filePath;
                 using (System.IO.Stream stream = File.OpenRead(filePath))
@@ -113,16 +113,13 @@ namespace ValreNex.OptionNavigator.Views.Scanner.ViewModels
             bool bStatus = false;
             try
             {
-                // Deleting the previous file first lets a renamed scan move to its new file name
+                // Deleting the previous file after writing lets a renamed scan move to its new file name
                 // instead of leaving the old one behind.
-                if (m_strPath.Length > 0 && File.Exists(m_strPath))
-                {
-                    File.Delete(m_strPath);
-                }
                 string strSaveDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\ValreNex\\OptionsNavigator\\Scans\\" + m_scan.Name + ".xml";
-                // If a file with the target name already exists, nothing is written and false is
-                // returned.
-                if (!File.Exists(strSaveDir))
+                bool bSameFile = string.Equals(m_strPath, strSaveDir, StringComparison.OrdinalIgnoreCase);
+                // If another file with the target name already exists, nothing is written and false
+                // is returned.
+                if (bSameFile || !File.Exists(strSaveDir))
                 {
                     using (System.IO.Stream stream = File.Create(strSaveDir))
                     {
@@ -131,10 +128,13 @@ namespace ValreNex.OptionNavigator.Views.Scanner.ViewModels
                     }
                     m_scan.IsChanged = false;
                     bStatus = true;
+                    if (!bSameFile && m_strPath.Length > 0 && File.Exists(m_strPath))
+                    {
+                        File.Delete(m_strPath);
+                    }
+                    // Set only when written, so the next Save deletes this scan's own file.
+                    m_strPath = strSaveDir;
                 }
-                // Set even when nothing was written, so the next Save deletes whatever file sits
-                // at this path.
-                m_strPath = strSaveDir;
             }
             catch (Exception ex)
             {
