@@ -57,11 +57,14 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
             get { return m_colItems; }
             set
             {
-                // Detaches from the old collection so its changes stop adding rows; items already
-                // shown stay on screen.
+                // Detaches from the old collection so its changes stop adding rows, then shows the
+                // new collection's items in place of the old rows.
                 Items.CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(Items_CollectionChanged);
+                d_stackMain.Children.Clear();
                 m_colItems = value;
                 m_colItems.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(Items_CollectionChanged);
+                foreach (DeepMenuItem item in m_colItems)
+                    AddMenuItem(item);
             }
         }
         #endregion
