@@ -246,8 +246,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                             {
                                 // Dictionary.Add throws if two entries share an id, which aborts
                                 // the whole load part way through. Groups in single-entry sectors
-                                // are never added here, so UpdateView cannot restore their name
-                                // from a saved GroupId.
+                                // are added in the branch below instead.
                                 _symbolGroupById.Add(symbolDescriptions[1], symbolDescriptions[0]);
 
                                 // Build the symbol group item.
@@ -283,6 +282,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                             MenuItem item = new MenuItem();
                             item.Header = subParts[0];
                             d_ctxFilterFrom.Items.Add(item);
+                            _symbolGroupById[subParts[1]] = subParts[0];
 
                             // Set its tag.
                             item.Tag = subParts[1];
@@ -531,9 +531,8 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         {
             try
             {
-                // The strategy control's current value is copied into the scan only on Run. Save
-                // does not copy it, and the strategy control does not write back to the scan as it
-                // changes.
+                // The strategy control's current value is copied into the scan on Run and on Save;
+                // the strategy control does not write back to the scan as it changes.
                 m_scan.Strategy = d_stratControl.Strategy;
 
                 // Clear the base symbols.
@@ -635,6 +634,8 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         {
             try
             {
+                m_scan.Strategy = d_stratControl.Strategy;
+
                 // Raise the event.
                 if (Save != null)
                 {
