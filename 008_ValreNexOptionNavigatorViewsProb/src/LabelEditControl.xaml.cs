@@ -74,8 +74,16 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
                 }
                 else
                 {
-                    SetToLabelStyle();
-                    d_txtInput.Text = m_strLabel;
+                    try
+                    {
+                        m_bNoUpdate = true;
+                        SetToLabelStyle();
+                        d_txtInput.Text = m_strLabel;
+                    }
+                    finally
+                    {
+                        m_bNoUpdate = false;
+                    }
                 }
             }
 
@@ -110,14 +118,14 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
 
         private bool ValidateInput(string input)
         {
-            bool bIsValid = false;
+            bool bIsValid = (Mask == MaskType.None);
             if ((Mask == MaskType.Decimal) || (Mask == MaskType.Currency))
             {
                 string rule = "(^\\d{1,10}\\.$)|(^\\d{1,10}$)|(^\\d{1,10}\\.\\d{1,5}$)|(^\\.\\d{1,5}$)|(\\.)";
                 string txt = d_txtInput.Text;
                 // Checks the text as it would read after the input replaces the current selection.
                 // For example, "12" with the caret at the end and "." typed gives "12.". Only the
-                // Decimal and Currency masks can return true.
+                // None mask accepts any input.
                 txt = txt.Remove(d_txtInput.SelectionStart, d_txtInput.SelectionLength).Insert(d_txtInput.SelectionStart, input);
                 if (Regex.IsMatch(txt, rule))
                     bIsValid = true;
@@ -135,7 +143,15 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
                     // Clears the placeholder so the pasted text is not mixed into the label.
                     if (!m_bEditMode)
                     {
-                        d_txtInput.Text = "";
+                        try
+                        {
+                            m_bNoUpdate = true;
+                            d_txtInput.Text = "";
+                        }
+                        finally
+                        {
+                            m_bNoUpdate = false;
+                        }
                         SetToTextStyle();
                     }
                 }
@@ -195,7 +211,15 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
                 // style. The key is left unhandled, so it lands in the emptied box.
                 if (!m_bEditMode)
                 {
-                    d_txtInput.Text = "";
+                    try
+                    {
+                        m_bNoUpdate = true;
+                        d_txtInput.Text = "";
+                    }
+                    finally
+                    {
+                        m_bNoUpdate = false;
+                    }
                     SetToTextStyle();
                 }
                 else
