@@ -478,10 +478,11 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
         {
             try
             {                
-                if (this.Price != 0)
+                if (this.Price > 0)
                 {
                     if ((GoState)d_cmdGo.Tag == GoState.Go)
                     {
+                        long days = long.Parse(d_txtDaysLeft.Text);
                         d_gridGraphs.Visibility = Visibility.Visible;
                         d_cmdGo.Content = "Cancel";
                         d_cmdGo.Tag = GoState.Cancel;
@@ -493,7 +494,7 @@ namespace ValreNex.OptionNavigator.Views.ProbabilityCalculator
                             price,
                             (double)d_txtUpsidePrice.Text.SafeParseDouble(double.NaN),
                             (double)d_txtDownsidePrice.Text.SafeParseDouble(double.NaN),
-                            long.Parse(d_txtDaysLeft.Text),
+                            days,
                             volatility,
                             new MonteCarloCalc.ProgressCallback(cb_CalculateProgress),
                             new AsyncCallback(cb_CalculateCompleted));
