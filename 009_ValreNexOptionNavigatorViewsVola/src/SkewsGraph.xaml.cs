@@ -98,15 +98,13 @@ namespace ValreNex.OptionNavigator.Views.Volatility
             }
         }
         /// <summary>
-        /// Does nothing until an expiration is selected. If a calculation is already running, this
-        /// waits up to one second on the UI thread and then drops the request instead of queueing
-        /// it.
+        /// Does nothing until an expiration is selected. If a calculation is already running, the
+        /// refresh is retried by the timer one second later, so the latest selection is shown.
         /// </summary>
         private void UpdateView()
         {
             if (d_lstSeries.SelectedItem == null) return;
-            if (m_wrkrCalcPoints.IsBusy) System.Threading.Thread.Sleep(1000);
-            if (m_wrkrCalcPoints.IsBusy) return;
+            if (m_wrkrCalcPoints.IsBusy) { m_timerUpdateUI.Start(); return; }
             // The descriptor stored in the item's Tag is passed to the worker, so the worker never
             // reads the ListView.
             m_wrkrCalcPoints.RunWorkerAsync(((ListViewItem)d_lstSeries.SelectedItem).Tag);
