@@ -29,12 +29,16 @@ namespace ValreNex.OptionNavigator.Views.Volatility
             m_graphCrosshairs.MousePositionChanged += new EventHandler(m_graphCrosshairs_MousePositionChanged);
 
             // Get quarter two years ago
-            int firstMonth = (DateTime.Now.Month / 3) * 3 + 1;
+            int firstMonth = ((DateTime.Now.Month - 1) / 3) * 3 + 4;
+            int firstYear = DateTime.Now.Year;
             if (firstMonth > 12)
+            {
                 firstMonth -= 12;
+                firstYear++;
+            }
             // The day is always 1, so the start stays valid whatever the current day of the month
             // is.
-            DateTime firstTime = new DateTime(DateTime.Now.Year, firstMonth, 1).AddYears(-2);
+            DateTime firstTime = new DateTime(firstYear, firstMonth, 1).AddYears(-2);
 
             // Set parameters of graph
             d_graph.Origin = new Point(firstTime.Ticks, 0);
@@ -552,11 +556,12 @@ namespace ValreNex.OptionNavigator.Views.Volatility
                 ClearAllGraphs();
 
                 List<Security> underlying = m_chainMgr.GetCurrentUnderlying();
+                int request = ++m_volRequest;
                 if (underlying.Count > 0)
                 {
                     // Get the implied volatilities for this symbol 
                     Action<String, Action<VolatilityHistory>> workerAsync = this.m_chainMgr.GetVolatilities;
-                    workerAsync.BeginInvoke(underlying[0].Symbol, OnGetVols, null, null);
+                    workerAsync.BeginInvoke(underlying[0].Symbol, history => OnGetVols(history, request), null, null);
                 }
             }
             catch (Exception err)
@@ -567,12 +572,12 @@ namespace ValreNex.OptionNavigator.Views.Volatility
 
 
 
-        // Called by th worker thread
-        private void OnGetVols(VolatilityHistory history)
+        // Called by th worker thread; an answer to an earlier request than the latest is dropped.
+        private void OnGetVols(VolatilityHistory history, int request)
         {
             try
             {
-                this.Dispatcher.BeginInvoke(new Action<VolatilityHistory>(this.OnMarshallGetVols), history);
+                this.Dispatcher.BeginInvoke(new Action(() => { if (request == m_volRequest) OnMarshallGetVols(history); }));
             }
             catch (Exception err)
             {
@@ -686,6 +691,7 @@ namespace ValreNex.OptionNavigator.Views.Volatility
 
         private ChainMgr m_chainMgr;
         private VolatilityHistory m_volHistory;
+        private int m_volRequest;
 
         // Create graphs for each line to be displays
         LineGraph m_graphFrontMonth = new LineGraph(new List<Point>(), Brushes.Black, 2.0);
