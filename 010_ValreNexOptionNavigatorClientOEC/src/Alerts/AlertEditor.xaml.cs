@@ -178,7 +178,7 @@ namespace ValreNex.OptionNavigator.Client.OEControl.Alerts
                 MetricAlert metricAlert = (MetricAlert)alert;
                 SelectComboBoxItem( (ComboBox)this.d_stkAlertType.Children[index], metricAlert.Metric );            // Metric
                 SelectComboBoxItem( (ComboBox)this.d_stkComparison.Children[index], metricAlert.Comparison );            // Comparison
-                ((TextBox)this.d_stkCompareValue.Children[index]).Text = metricAlert.CompareValue.ToString("F2"); // Value
+                ((TextBox)this.d_stkCompareValue.Children[index]).Text = metricAlert.CompareValue.ToString(); // Value
 
                 // Reset Bool to None if we don't have a parent.  Otherwise, select appropriate bool.
                 if( parentAlert == null )
