@@ -1307,10 +1307,11 @@ namespace ValreNex.OptionNavigator.Client.OEControl
                             Option option = security as Option;
                             if (option != null)
                             {
-                                // latestExpiration holds the expiration of the last option leg in
-                                // element order, not the greatest one. If no leg is an option it
-                                // stays at today, and the else branch sends an empty response.
-                                latestExpiration = option.Expiration.Date;
+                                // latestExpiration holds the greatest expiration among the option
+                                // legs. If no leg is an option it stays at today, and the else
+                                // branch sends an empty response.
+                                if (option.Expiration.Date > latestExpiration)
+                                    latestExpiration = option.Expiration.Date;
                                 option.CalculateDerivatives(OptionCalculator.CurrentCalculator);
                             }
                             spread.LegsDeprecated.Add(leg);
