@@ -86,7 +86,7 @@ namespace ValreNex.OptionNavigator.Controllers.AppMailLib
                 m_form.Visible = true;
                 m_form.Visible = false;
 
-                // Pumps messages for the hidden form on this thread until Application.Exit is
+                // Pumps messages for the hidden form on this thread until Application.ExitThread is
                 // called from Communicator_Dispose.
                 Application.Run();
             }
@@ -135,7 +135,7 @@ namespace ValreNex.OptionNavigator.Controllers.AppMailLib
                     _disposed = true;
                     m_appMail.Active = false;
                     m_appMail.Unload();
-                    Application.Exit();
+                    Application.ExitThread();
                 }
             }
             catch (Exception ex)
