@@ -461,8 +461,6 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                 lblStatus.Children.Add(imgAnalyze);
 
                 _spreadViews.Add(newSpreadView);
-                if (!isBatch)
-                    SortSpreads(_spreadViews);
 
                 if (!d_cboFilter.Items.Contains(spread.BaseName))
                     d_cboFilter.Items.Add(spread.BaseName);
@@ -479,6 +477,8 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                     if (!d_stkSpreadViews.Children.Contains(newSpreadView))
                         d_stkSpreadViews.Children.Add(newSpreadView);
                 }
+                if (!isBatch)
+                    SortSpreads(_spreadViews);
             }
         }
 
@@ -708,10 +708,6 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
 
         void InvokeOrderControl(OrderNew order, bool isNewOrder, bool isParkVisible = true)
         {
-            // The order's symbols are deactivated while the editor is open. Both editor-closed
-            // handlers reactivate them.
-            SecurityLibrary.Instance.DeactivateSymbols(order.GetSymbols());
-
             Option option = null;
             string symbol = order.BaseName;
             foreach (OrderItem oi in order.OrderItems )
@@ -743,6 +739,10 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
             // No editor opens for an order with an empty base name.
             if (symbol.Length > 0)
             {
+                // The order's symbols are deactivated while the editor is open. Both editor-closed
+                // handlers reactivate them.
+                SecurityLibrary.Instance.DeactivateSymbols(order.GetSymbols());
+
                 OrderEditorControl orderEditorControl = new OrderEditorControl();
                 orderEditorControl.SetOrder(order, selectedOptionSeries, DateTime.Today);
                 orderEditorControl.Width = 740;
@@ -751,11 +751,12 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
 
                 IWindowHost theWindowHost = null;
                 // The new-order flag only chooses which close handler runs. The editor itself is
-                // set up the same way in both cases.
+                // set up the same way in both cases. A cancel closes with another order than the
+                // one edited, so the symbols deactivated above are reactivated here.
                 if (isNewOrder)
-                    theWindowHost = WindowHostFactory.GetModalWindow(orderEditorControl, OnOrderEditorClosedNewOrder);
+                    theWindowHost = WindowHostFactory.GetModalWindow(orderEditorControl, (s, ev) => { if (ev.ArgumentT != order) SecurityLibrary.Instance.ActivateSymbols(order.GetSymbols()); OnOrderEditorClosedNewOrder(s, ev); });
                 else
-                    theWindowHost = WindowHostFactory.GetModalWindow(orderEditorControl, OnOrderEditorClosedExistingOrder);
+                    theWindowHost = WindowHostFactory.GetModalWindow(orderEditorControl, (s, ev) => { if (ev.ArgumentT != order) SecurityLibrary.Instance.ActivateSymbols(order.GetSymbols()); OnOrderEditorClosedExistingOrder(s, ev); });
 
                 theWindowHost.ShowHost();
             }
@@ -997,12 +998,14 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                 listSpreadViews.Sort(SortSpreadsBySymbol);
             else
                 listSpreadViews.Sort(SortSpreadsByStatus);
-            // The stack is rebuilt from the whole list, so every view in it is put back on screen
-            // whatever symbol filter is current.
+            // The stack is rebuilt in sorted order from the views that were already on screen,
+            // so the current filters are kept.
+            var shownViews = d_stkSpreadViews.Children.OfType<SpreadView>().ToList();
             d_stkSpreadViews.Children.Clear();
             foreach (SpreadView spreadView in listSpreadViews)
             {
-                d_stkSpreadViews.Children.Add(spreadView);
+                if (shownViews.Contains(spreadView))
+                    d_stkSpreadViews.Children.Add(spreadView);
             }
         }
 
@@ -1260,11 +1263,11 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                         break;
                     case 1:
                         d_stkSpreadViews.Children.Clear();
-                        foreach (var _spread  in  m_portfolioMgr.Spreads)
+                        foreach (var _view in _spreadViews)
                         {
-                            if (_spread.BaseName == (string)d_cboFilter.SelectedItem || (string)d_cboFilter.SelectedItem == "All")
+                            if (_view.Spread.BaseName == (string)d_cboFilter.SelectedItem || (string)d_cboFilter.SelectedItem == "All")
                             {
-                                d_stkSpreadViews.Children.Add( new SpreadView(_spread));
+                                d_stkSpreadViews.Children.Add(_view);
                             }
                         }
                         break;
@@ -1448,8 +1451,8 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
         {
             try
             {
-                // A null result is ignored for new orders. Closing without an order, therefore,
-                // neither reactivates symbols nor submits anything.
+                // A null result is ignored for new orders. A cancel submits nothing; the edited
+                // order's symbols are reactivated by the close callback in InvokeOrderControl.
                 if (e.ArgumentT != null)
                 {
                     OrderNew orderNew = e.ArgumentT as OrderNew;
