@@ -56,11 +56,10 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.ViewModels
                         for (int j = 0; j < sp.Fills.Count; j++)
                         {
                             SpreadPositions[i].AddFill(sp.Fills[j]);
-                            break;
                         }
-                        continue;
+                        break;
                     }
-                    else
+                    else if (i == SpreadPositions.Count - 1)
                     {
                         SpreadPositions.Add(new SpreadPositionViewModel(sp));
                         break;
