@@ -344,10 +344,12 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
 
         private void d_chkbxShowWorkingOrders_Click(object sender, RoutedEventArgs e)
         {
-            // This spread view checkbox saves to the spread setting but raises the classic view
-            // filtering event, not OnWorkingOrders.
+            // This spread view checkbox saves to the spread setting and raises OnWorkingOrders.
             OESettings.IsWorkingOrdersChecked = ((CheckBox) sender).IsChecked == true;
-            EventHelpers.FireEvent.FireEventHandler(OnClassicViewOrderFiltering, this, null);
+            SetWorkingOrdersLabel();
+            GenerateLabel(ViewChoice.Marquee);
+            if (OnWorkingOrders != null)
+                OnWorkingOrders(sender, null);
         }
 
         /// <summary>
