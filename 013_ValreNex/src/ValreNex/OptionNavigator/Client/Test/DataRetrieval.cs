@@ -82,7 +82,7 @@ namespace ValreNex.OptionNavigator.Client.Test
         public static decimal GetImpliedVolatility(string symbol, DateTime date)
         {
             decimal vol = 0;
-            using (FileStream fs = File.Open(Path.Combine(@"\\calc.example\x\CalcVol", date.ToString("yyMMdd") + "eq.iv"), FileMode.Open))
+            using (FileStream fs = File.Open(Path.Combine(@"\\calc.example\x\CalcVol", date.ToString("yyMMdd") + "eq.iv"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 StreamReader reader = new StreamReader(fs);
 
