@@ -154,7 +154,7 @@ namespace ValreNex.OptionNavigator.Client.Test
 
         /// <summary>
         /// Appends from the current length of the destination, which resumes a partial copy; if the
-        /// destination is longer it is deleted first and copied again.
+        /// destination is longer or dated differently it is deleted first and copied again.
         /// </summary>
         public void CopyFile(string sourceFile, string destinationFile)
         {
@@ -164,6 +164,7 @@ namespace ValreNex.OptionNavigator.Client.Test
 
             switch (compare)
             {
+                case Compare.DifferentDates:
                 case Compare.SourceShort:
                     {
                         File.Delete(destinationFile);
