@@ -176,12 +176,20 @@ namespace ValreNex.OptionNavigator.Client.Test
             {
                 d_lblStatus.Content = "Loading data...";
                 // Queued on the dispatcher so the status label can show before loading blocks the
-                // UI thread; exceptions thrown inside the action are not caught here.
+                // UI thread; a failure inside the action is logged and shown in the status label.
                 Action action = () =>
                 {
-                    this.LoadData();
-                    d_lblStatus.Content = "Running";
-                    m_timerTick.Start();
+                    try
+                    {
+                        this.LoadData();
+                        d_lblStatus.Content = "Running";
+                        m_timerTick.Start();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(ex);
+                        d_lblStatus.Content = ex.Message;
+                    }
                 };
                 Dispatcher.BeginInvoke(action);
             }
