@@ -51,18 +51,23 @@ namespace ValreNex.OptionNavigator.Server.Common
             ExpirationSpan = expirationSpan;
         }
 
+        [DataMember]
         public int ExpirationSpan { get; set; }
 
+        [DataMember]
         public List<FilterSpec> Filters { get; set; }
 
+        [DataMember]
         public int MaxResults { get; set; }
 
+        [DataMember]
         public ScanSpreadPosition SpreadPosition { get; set; }
 
         /// <summary>
         /// The setter keeps IsCall and IsLong in step. Call and CallShort count as calls, and Call
         /// and Put count as long.
         /// </summary>
+        [DataMember]
         public Spread.SpreadSide SpreadSide
         {
             get
@@ -92,10 +97,13 @@ namespace ValreNex.OptionNavigator.Server.Common
         }
         private Spread.SpreadSide m_spreadSide;
 
+        [DataMember]
         public ScanSpreadType SpreadType { get; set; }
 
+        [DataMember]
         public StrikeValues StrikeValues { get; set; }
 
+        [DataMember]
         public List<string> Symbols { get; set; }
 
         public bool IsShort
