@@ -145,7 +145,7 @@ namespace ValreNex.Journal.Views
                 // JournalNote", out of this branch.
                 if (myType is JournalNote && myDetailsControl is NoteEntries)
                 {
-                    txtTitlePreview.SetBinding(TextBox.TextProperty, ((NoteEntries)myDetailsControl).txtNoteTitle.Text);
+                    txtTitlePreview.SetBinding(TextBox.TextProperty, new Binding("Text") { Source = ((NoteEntries)myDetailsControl).txtNoteTitle });
                 }
                 else if (myType is OrderNote && myDetailsControl is OrderEntries)
                 {
@@ -393,6 +393,7 @@ namespace ValreNex.Journal.Views
             {
                 NoteEntries thisRegNote = this.myDetailsControl as NoteEntries;
                 myType.NoteTitle = thisRegNote.txtNoteTitle.Text;
+                myType.NoteDate = thisRegNote.dpNoteDate.Date;
                 // Unrecognised combo text falls back to Note.
                 switch (thisRegNote.cmbNoteType.Text)
                 {
@@ -446,6 +447,7 @@ namespace ValreNex.Journal.Views
                 TextRange textRange = new TextRange(thisOrderNote.rtNoteText.Document.ContentStart, thisOrderNote.rtNoteText.Document.ContentEnd);
                 thisOrderType.NoteText = textRange.Text;
                 thisOrderType.NoteTitle = thisOrderNote.txtNoteTitle.Text;
+                thisOrderType.NoteDate = thisOrderNote.dpNoteDate.Date;
             }
         }
 
