@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using ValreNex.Journal.Controllers;
+using ValreNex.OptionNavigator.CoreResources;
 
 namespace ValreNex.Journal.Views
 {
@@ -36,12 +37,14 @@ namespace ValreNex.Journal.Views
         {
             try
             {
-                // An exception here, such as a ticked filter with no selected item, ends the click
-                // without searching.
+                // An exception here, such as a ticked filter with no selected item, is logged and
+                // ends the click without searching, its partly built parameters cleared.
                 BuildParms(true);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                aParms.Clear();
+                Log.Error(ex);
             }
         }
 
