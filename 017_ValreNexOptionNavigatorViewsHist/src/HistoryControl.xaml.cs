@@ -38,6 +38,7 @@ namespace ValreNex.OptionNavigator.Views.History
     private List<SpreadQuoteControl.ColumnNames> m_listColumns = new List<SpreadQuoteControl.ColumnNames>();
     private DispatcherTimer m_timerActivate = new DispatcherTimer();
     private string m_strCurrentSymbol = "";
+    private DateTime m_dtCurrentDate = DateTime.MinValue;
 
     private SummaryControl m_summaryControl = new SummaryControl();
 
@@ -729,11 +730,16 @@ namespace ValreNex.OptionNavigator.Views.History
         // The timer is stopped first so it acts as a one-shot delay and cannot fire again while a
         // load is pending.
         m_timerActivate.Stop();
-        // m_strCurrentSymbol is set only in OnLoadChainForDate's finally block. Reselecting the
-        // symbol that is already loaded therefore skips the reload.
-        if (m_strCurrentSymbol != d_underlyingSelector.CurrentSymbol)
+        // m_strCurrentSymbol and m_dtCurrentDate are set only in OnLoadChainForDate's finally block.
+        // Reselecting the symbol and date that are already loaded therefore skips the reload.
+        if (m_strCurrentSymbol != d_underlyingSelector.CurrentSymbol ||
+          m_dtCurrentDate != d_underlyingSelector.CurrentDate.AddHours(12))
         {
           LoadChainForDate(d_underlyingSelector.CurrentSymbol, d_underlyingSelector.CurrentDate.AddHours(12));
+        }
+        else
+        {
+          StopWait();
         }
       }
       catch (Exception ex)
@@ -843,9 +849,10 @@ namespace ValreNex.OptionNavigator.Views.History
       finally
       {
         Cursor = Cursors.Arrow;
-        // This records the symbol even when the lookup threw, so the timer path will not retry the
-        // same symbol until the user changes it.
+        // This records the symbol and date even when the lookup threw, so the timer path will not
+        // retry the same symbol and date until the user changes one of them.
         m_strCurrentSymbol = symbol;
+        m_dtCurrentDate = date;
         StopWait();
       }
     }
