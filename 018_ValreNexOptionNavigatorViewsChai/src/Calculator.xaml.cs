@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -43,9 +44,9 @@ public partial class CalculatorSettings : UserControl
             if (d_txtPrice.Text.Length > 0)
             {
                 decimal price = -1;
-                // TryParse uses the current culture, so with a comma decimal separator a typed '.'
-                // may fail to parse or be read differently, and the getter then returns -1.
-                if (!decimal.TryParse(d_txtPrice.Text, out price))
+                // Parsed with the invariant culture so '.' is the decimal separator, matching the
+                // input filter; text that does not parse makes the getter return -1.
+                if (!decimal.TryParse(d_txtPrice.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out price))
                     price = -1;
                 return price;
             }
@@ -59,7 +60,7 @@ public partial class CalculatorSettings : UserControl
             // Setting 12.345 shows "12.35", because F2 rounds to two places.
             if (value >= 0)
             {
-                d_txtPrice.Text = value.ToString("F2");
+                d_txtPrice.Text = value.ToString("F2", CultureInfo.InvariantCulture);
                 return;
             }
 
@@ -78,7 +79,7 @@ public partial class CalculatorSettings : UserControl
             if (d_txtDividend.Text.Length > 0)
             {
                 decimal rate = -1;
-                if (!decimal.TryParse(d_txtDividend.Text, out rate))
+                if (!decimal.TryParse(d_txtDividend.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out rate))
                     rate = -1;
                 return rate;
             }
@@ -90,7 +91,7 @@ public partial class CalculatorSettings : UserControl
         {
             if (value >= 0)
             {
-                d_txtDividend.Text = value.ToString("F2");
+                d_txtDividend.Text = value.ToString("F2", CultureInfo.InvariantCulture);
                 return;
             }
 
@@ -109,7 +110,7 @@ public partial class CalculatorSettings : UserControl
             if (d_txtVolatility.Text.Length > 0)
             {
                 decimal volatility = -1;
-                if (!decimal.TryParse(d_txtVolatility.Text, out volatility))
+                if (!decimal.TryParse(d_txtVolatility.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out volatility))
                     volatility = -1;
                 return volatility;
             }
@@ -121,7 +122,7 @@ public partial class CalculatorSettings : UserControl
         {
             if (value >= 0)
             {
-                d_txtVolatility.Text = value.ToString("F2");
+                d_txtVolatility.Text = value.ToString("F2", CultureInfo.InvariantCulture);
                 return;
             }
 
@@ -140,7 +141,7 @@ public partial class CalculatorSettings : UserControl
             if (d_txtRiskFreeRate.Text.Length > 0)
             {
                 decimal rate = -1;
-                if (!decimal.TryParse(d_txtRiskFreeRate.Text, out rate))
+                if (!decimal.TryParse(d_txtRiskFreeRate.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out rate))
                     rate = -1;
                 return rate;
             }
@@ -153,7 +154,7 @@ public partial class CalculatorSettings : UserControl
             if (value >= 0)
             {
                 // Four decimals here instead of two, so 0.05 shows as "0.0500".
-                d_txtRiskFreeRate.Text = value.ToString("F4");
+                d_txtRiskFreeRate.Text = value.ToString("F4", CultureInfo.InvariantCulture);
                 return;
             }
 
