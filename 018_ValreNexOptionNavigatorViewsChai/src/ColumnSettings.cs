@@ -81,16 +81,58 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 case "Prob. Profit":
                     ct = ColumnType.ProbProfit;
                     break;
-                // Intrinsic and Time are matched only by their full names, which the short name
-                // method also returns for Time.
                 case "Intrinsic":
+                case "Intr":
                     ct = ColumnType.IntrinsicValue;
                     break;
                 case "Time":
                     ct = ColumnType.TimeValue;
                     break;
-                // Open Interest, the strike columns and the custom columns have no case here, so
-                // their names come back as Unknown and do not round-trip.
+                case "Open Interest":
+                case "OI":
+                    ct = ColumnType.OI;
+                    break;
+                case "Strike 1":
+                case "1":
+                    ct = ColumnType.Strike1;
+                    break;
+                case "Strike 2":
+                case "2":
+                    ct = ColumnType.Strike2;
+                    break;
+                case "Strike 3":
+                case "3":
+                    ct = ColumnType.Strike3;
+                    break;
+                case "Strike 4":
+                case "4":
+                    ct = ColumnType.Strike4;
+                    break;
+                case "Custom Delta":
+                case "Delta*":
+                    ct = ColumnType.CustomDelta;
+                    break;
+                case "Custom Gamma":
+                case "Gamma*":
+                    ct = ColumnType.CustomGamma;
+                    break;
+                case "Custom IV":
+                case "IV*":
+                    ct = ColumnType.CustomIV;
+                    break;
+                case "Custom Theta":
+                case "Theta*":
+                    ct = ColumnType.CustomTheta;
+                    break;
+                case "Custom T-Price":
+                case "T-Price*":
+                    ct = ColumnType.CustomTPrice;
+                    break;
+                case "Custom Vega":
+                case "Vega*":
+                    ct = ColumnType.CustomVega;
+                    break;
+                // Any other name comes back as Unknown.
                 default:
                     ct = ColumnType.Unknown;
                     break;
@@ -277,8 +319,6 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 case ColumnType.ProbProfit:
                     str = "PoP";
                     break;
-                // "Intr" is not accepted by GetColumnTypeFromName, so this short name parses as
-                // Unknown.
                 case ColumnType.IntrinsicValue:
                     str = "Intr";
                     break;
