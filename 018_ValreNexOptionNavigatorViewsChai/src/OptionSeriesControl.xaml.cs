@@ -129,6 +129,8 @@ namespace ValreNex.OptionNavigator.Views.Chain
             {
                 // Clearing the series here makes the next Expand load a series for the new
                 // descriptor instead of reusing the old one.
+                bool bWasExpanded = m_bExpanded;
+                Collapse();
                 OptionSeries = null;
                 m_descriptor = value;
                 if (m_descriptor == null) return;
@@ -165,6 +167,10 @@ namespace ValreNex.OptionNavigator.Views.Chain
                     d_bevRect.FaceBrush = ms_brushMonthly;
                     d_bevRect.EdgeColor = Color.FromRgb(22, 68, 94);
                     d_lblExpirationType.Content = "Monthly";
+                }
+                if (bWasExpanded)
+                {
+                    Expand();
                 }
             }
         }
@@ -532,7 +538,11 @@ namespace ValreNex.OptionNavigator.Views.Chain
             m_listStrikeDistances = strikeDistances;
             m_nStrikeCount = strikeCount;
             // The cached alternate is dropped so the next CreateContent loads it again for the new
-            // descriptor. A subscription to the old alternate is not released here.
+            // descriptor. A live subscription to the old alternate is released first.
+            if (m_bIsLive && IsExpanded && m_seriesAlternate != null)
+            {
+                ChainMgr.Instance().UnsubscribeOptionSeries(m_seriesAlternate);
+            }
             m_seriesAlternate = null;
 
             m_descriptorAlternate = alternateDescriptor;
@@ -545,6 +555,10 @@ namespace ValreNex.OptionNavigator.Views.Chain
             if (IsExpanded)
             {
                 CreateContent();
+                if (m_bIsLive && m_seriesAlternate != null)
+                {
+                    ChainMgr.Instance().SubscribeOptionSeries(m_seriesAlternate);
+                }
             }
             else
             {
@@ -562,8 +576,8 @@ namespace ValreNex.OptionNavigator.Views.Chain
                 return;
 	        double lower;
 	        double upper;
-            // Measured from the machine date, not the description date used for the DTE label.
-            int dte = (int)(m_descriptor.Expiration - System.DateTime.Today).TotalDays;
+            // Measured from the description date, as for the DTE label.
+            int dte = (int)(m_descriptor.Expiration - m_descriptor.DateOfDescription.Date).TotalDays;
             // The DTE is bucketed into a lookback length. For example, 45 DTE uses 40 days.
             // Anything 240 days or more uses 320.
             int days = 320;
@@ -866,8 +880,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                             case SpreadType.Collar:
                                 if (quote2 != null)
                                 {
-                                    // A collar yields only a call spread. spreadPut stays null,
-                                    // which the derivative loop below does not guard against.
+                                    // A collar yields only a call spread, so spreadPut stays null.
                                     spreadCall = SpreadFactory.CreateCollar(quote.Call.Underlying, quote.Put.UnderlyingCount, quote.Put, quote2.Call, 0);
                                 }
                                 break;
@@ -1003,6 +1016,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
                             ((Option)leg.Security).CalculateDerivatives(OptionCalculator.CurrentCalculator, m_descriptor.DateOfDescription.Date);
                         }
                     }
+                    if (row.SpreadPut != null)
                     foreach (Leg leg in row.SpreadPut.LegsDeprecated)
                     {
                         if (leg.Security is Option)
