@@ -1154,12 +1154,14 @@ namespace ValreNex.OptionNavigator.Views.Chain
         }
 
         /// <summary>
-        /// Header widths are synced once the control is in the visual tree.
+        /// The columns are rebuilt for the current strategy, which SetStrategy leaves alone before
+        /// Loaded, and header widths are synced once the control is in the visual tree.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             try
             {
+                UpdateColumns();
                 StartLayoutUpdates();
             }
             catch(Exception)
