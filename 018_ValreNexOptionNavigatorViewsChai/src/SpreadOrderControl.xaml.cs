@@ -229,10 +229,11 @@ namespace ValreNex.OptionNavigator.Views.Chain
         /// </summary>
         public void ClearOrder()
         {
-            // Only the analyzer and the model are reset. Leg rows already in d_mmMain stay until
-            // the next SetSpread clears them.
+            // The analyzer, the model and the leg rows in d_mmMain are all reset.
             d_analyzer.Spread = null;
             m_spread = new Spread();
+            d_mmMain.ClearItems();
+            UpdateCost();
         }
 
         /// <summary>
@@ -791,10 +792,9 @@ namespace ValreNex.OptionNavigator.Views.Chain
         {
             try
             {
-                // The handler is detached first; otherwise Close would be cancelled by it and the
-                // window would only be hidden, staying alive after the control unloads.
-                d_wndAnalyzer.Closing -= new System.ComponentModel.CancelEventHandler(d_wndAnalyzer_Closing);
-                d_wndAnalyzer.Close();
+                // The window is only hidden and the analyzer put back in the side panel, so the
+                // same window can be shown again when the control is loaded again.
+                d_wndAnalyzer_Closing(d_wndAnalyzer, new System.ComponentModel.CancelEventArgs());
             }
             catch (Exception ex)
             {
