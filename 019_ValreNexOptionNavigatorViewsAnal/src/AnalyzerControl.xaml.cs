@@ -438,10 +438,11 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
                 MathRoutines.GetPriceRange((double)this.m_spread.Underlying.BestPrice, dVolatility, 365d, 10d, out dStart, out dEnd);
             }
 
-            // Only a NaN start is replaced; a NaN end would still make the step NaN and every
-            // sampled price NaN.
+            // A NaN start is replaced with 0, and a NaN end collapses the range onto the start.
             if (Double.IsNaN(dStart))
                 dStart = 0;
+            if (Double.IsNaN(dEnd))
+                dEnd = dStart;
 
             // Break the range down to 100 equal intervals.
             double dPriceAddAmt = (dEnd - dStart) / 100;
