@@ -427,7 +427,7 @@ namespace ValreNex.OptionNavigator.Views.Analyzer
             }
             else if (d_dynamicChart.IsVisible)
             {
-                d_dynamicChart.SetData(d_priceChart.Bars, Spread);
+                d_dynamicChart.SetData(d_priceChart.Bars, spread);
             }
 
             if (this.IsPriceLinesVisible)
