@@ -593,9 +593,9 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
                  Console.WriteLine(string.Format("Date={0}", d.Expiration));
               }
 
-              if (args.Series.Count > 0)
+              if (args.Series.Count > 1)
               {
-                  // Reads the second series, so a result with exactly one series throws here.
+                  // Reads the second series, so a result with fewer than two series is skipped.
                   foreach (CallPutQuote cp in args.Series[1].CallPutQuotes)
                   {
                       chainList.Add(cp.Call.Symbol);
