@@ -1436,7 +1436,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
         {
             get
             {
-                IOptApp.GetKeyValue("TNSpreadID");
+                _TNSpreadID = IOptApp.GetKeyValue("TNSpreadID");
                 if (string.IsNullOrEmpty(_TNSpreadID))
                 {
                     _TNSpreadID = "100";
