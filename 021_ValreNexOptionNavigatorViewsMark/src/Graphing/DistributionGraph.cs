@@ -161,11 +161,13 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.Graphing {
 			}
 			// The last area built is still open at the top; this returns it to the baseline at the
 			// final price before closing.
-			if(m_geoMid.Figures.Count == 0) {
+			if(m_geoMid.Figures.Count == 0 && m_geoLower.Figures.Count > 0) {
 				m_geoLower.Figures[0].Segments.Add(new LineSegment(new Point(finalPrice, 0), true));
+				m_listLowerPoints.Add(new Point(finalPrice, 0));
 			}
 			else if(m_geoUpper.Figures.Count == 0 && m_geoMid.Figures.Count > 0) {
 				m_geoMid.Figures[0].Segments.Add(new LineSegment(new Point(finalPrice, 0), true));
+				m_listMidPoints.Add(new Point(finalPrice, 0));
 			}
 			double firstPrice = sortedPrices.Keys.First();
 			// Example: prices from 80 to 120 give a width of 40 and an origin of (80, 0).
