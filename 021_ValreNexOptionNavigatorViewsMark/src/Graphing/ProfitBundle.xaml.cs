@@ -208,9 +208,13 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.Graphing
             {
                 DateTime date = pricePair.Key;
                 double price = pricePair.Value;
-                // Throws KeyNotFoundException if a price date has no volatility; equal counts
-                // alone do not guarantee matching dates.
-                double vlt = m_dctVolatilities[date];
+                // Nothing is drawn if a price date has no volatility; equal counts alone do not
+                // guarantee matching dates.
+                double vlt;
+                if (!m_dctVolatilities.TryGetValue(date, out vlt))
+                {
+                    return;
+                }
                 Point pt = new Point(TradingDaysAxis.GetOffset(date), (double)CalculateTheoreticalProfit(date, (decimal)price, vlt));
                 points.Add(pt);
                 if (pt.Y > high)
