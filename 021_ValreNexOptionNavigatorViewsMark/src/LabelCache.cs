@@ -415,6 +415,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                         label.FontWeight = FontWeights.Normal;
                         removeList.Add(label);
                     }
+                    else if (label.Ticks < 0)
+                    {
+                        // A reissued cell keeps its new styling and only leaves the list.
+                        removeList.Add(label);
+                    }
                 }
                 foreach (CacheLabel label in removeList)
                 {
