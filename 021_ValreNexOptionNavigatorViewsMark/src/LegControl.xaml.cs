@@ -207,7 +207,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 Log.Error(e);
             }
 
-            // UpdateView only redraws once Save and Submit are hidden, so the button reset above
+            // UpdateView only redraws once the editing buttons are hidden, so the button reset above
             // must come first.
             UpdateView();
         }
@@ -289,6 +289,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 StackPanel stackEntryPrice = combo.Items[0] as StackPanel;
                 TextBox textEntryPrice = ((StackPanel)stackEntryPrice.Children[0]).Children[1] as TextBox;
                 decimal limitPrice = 0M;
+                decimal stopPrice = 0M;
                 if (Leg.OrderStatusDeprecated == OrderStatus.Parked)
                 {
                     // Text that cannot be parsed becomes -1.
@@ -302,9 +303,13 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 }
                 else
                 {
-                    // For working orders and positions, the first box is kept and applied below,
-                    // either as the limit price or as the stop price depending on the order type.
+                    // The first box is kept and applied below. Positions apply it as the limit or
+                    // stop price depending on the order type. Working orders also read the stop box.
                     limitPrice = textEntryPrice.Text.SafeParseDecimal(-1M);
+                    if (Leg.OrderStatusDeprecated == OrderStatus.Working)
+                    {
+                        stopPrice = (((StackPanel)stackEntryPrice.Children[1]).Children[1] as TextBox).Text.SafeParseDecimal(-1M);
+                    }
                 }
                 int tempQty;
                 if (d_lblQuantity.Content is TextBox)
@@ -362,7 +367,8 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                         case OrderType.StopLimit:
                         case OrderType.StopCloseOnly:
                         case OrderType.StopWithLimitCloseOnly:
-                            Leg.Order.StopPrice = limitPrice;
+                            Leg.Order.LimitPrice = limitPrice;
+                            Leg.Order.StopPrice = stopPrice;
                             break;
                     }
                 }
@@ -411,6 +417,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 StackPanel stackEntryPrice = combo.Items[0] as StackPanel;
                 TextBox textEntryPrice = ((StackPanel)stackEntryPrice.Children[0]).Children[1] as TextBox;
                 decimal limitPrice = 0M;
+                decimal stopPrice = 0M;
                 if (Leg.OrderStatusDeprecated == OrderStatus.Parked)
                 {
                     Leg.Order.LimitPrice = textEntryPrice.Text.SafeParseDecimal(-1M);
@@ -424,6 +431,10 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 else
                 {
                     limitPrice = textEntryPrice.Text.SafeParseDecimal(-1M);
+                    if (Leg.OrderStatusDeprecated == OrderStatus.Working)
+                    {
+                        stopPrice = (((StackPanel)stackEntryPrice.Children[1]).Children[1] as TextBox).Text.SafeParseDecimal(-1M);
+                    }
                 }
                 int tempQty;
                 if (d_lblQuantity.Content is TextBox)
@@ -477,7 +488,8 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                         case OrderType.StopLimit:
                         case OrderType.StopCloseOnly:
                         case OrderType.StopWithLimitCloseOnly:
-                            Leg.Order.StopPrice = limitPrice;
+                            Leg.Order.LimitPrice = limitPrice;
+                            Leg.Order.StopPrice = stopPrice;
                             break;
                     }
                 }
@@ -498,9 +510,9 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         /// </summary>
         public void UpdateView()
         {
-            // While Save or Submit is visible, the labels may hold edit controls. Redrawing here
+            // While the cancel-edits button is visible, the labels may hold edit controls. Redrawing here
             // would replace them and lose the user's input.
-            if (this.d_cmdSave.Visibility == Visibility.Visible || this.d_cmdSubmit.Visibility == Visibility.Visible)
+            if (this.d_cmdCancelEdits.Visibility == Visibility.Visible)
             {
                 return;
             }
@@ -701,7 +713,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             {
                 // Without a direction combo, the reversed direction is written as fixed text. This
                 // is used by the exit path to sell a long or buy a short.
-                d_lblDirection.Content = d_lblDirection.Content.ToString() == "Long" ? "Sell" : "Buy";
+                d_lblDirection.Content = Leg.Direction == Models.MarketInterfaces.Direction.Buy ? "Sell" : "Buy";
             }
             else
             {
@@ -1188,7 +1200,10 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                              this.Leg.Order.OrderType == OrderType.StopLimit ||
                              this.Leg.Order.OrderType == OrderType.StopWithLimitCloseOnly)
                     {
-                        textEntryPrice = ((StackPanel)stackEntryPrice.Children[1]).Children[1] as TextBox;
+                        if (stackEntryPrice.Children.Count > 1)
+                        {
+                            textEntryPrice = ((StackPanel)stackEntryPrice.Children[1]).Children[1] as TextBox;
+                        }
                         strEntry = textEntryPrice.Text;
                     }
                     else
