@@ -74,16 +74,28 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             d_txtDelta.Text = _orderItemViewModel.Delta.ToString("#.00");
         }
 
+        /// <summary>
+        /// Compares two formatted prices by value, falling back to their text when either does
+        /// not parse.
+        /// </summary>
+        internal static int ComparePrices(string oldText, string newText)
+        {
+            decimal oldValue, newValue;
+            if (decimal.TryParse(oldText, out oldValue) && decimal.TryParse(newText, out newValue))
+                return oldValue.CompareTo(newValue);
+            return String.Compare(oldText, newText);
+        }
+
         internal void UpdatePrices()
         {
             // The colour comes from comparing the text still on screen with the newly formatted
             // text. This must run before the text is replaced below.
-            if (String.Compare(d_txtAsk.Text, OrderItemViewModel.Ask.ToString("#.00")) < 0)
+            if (ComparePrices(d_txtAsk.Text, OrderItemViewModel.Ask.ToString("#.00")) < 0)
             {
                 // DarkGreen and Red here differ from the Green and DarkRed used by LabelCache.
                 d_txtAsk.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.DarkGreen);
             }
-            else if (String.Compare(d_txtAsk.Text, OrderItemViewModel.Ask.ToString("#.00")) > 0)
+            else if (ComparePrices(d_txtAsk.Text, OrderItemViewModel.Ask.ToString("#.00")) > 0)
             {
                 d_txtAsk.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Red);
             }
@@ -92,11 +104,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 d_txtAsk.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black);
             }
 
-            if (String.Compare(d_txtBid.Text, OrderItemViewModel.Bid.ToString("#.00")) < 0)
+            if (ComparePrices(d_txtBid.Text, OrderItemViewModel.Bid.ToString("#.00")) < 0)
             {
                 d_txtBid.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.DarkGreen);
             }
-            else if (String.Compare(d_txtBid.Text, OrderItemViewModel.Bid.ToString("#.00")) > 0)
+            else if (ComparePrices(d_txtBid.Text, OrderItemViewModel.Bid.ToString("#.00")) > 0)
             {
                 d_txtBid.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Red);
             }
