@@ -204,15 +204,15 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             {
                 orderItemView.UpdatePrices();
             }
-            // The old label text is compared, as a string, with the new price formatted the same
-            // way. If the old text sorts lower the label turns green, if it sorts higher it turns
+            // The old label text is compared, as a number, with the new price formatted the same
+            // way. If the old price is lower the label turns green, if it is higher it turns
             // pink, and if they are equal it turns white. For example, "1.50" against "1.75" gives
             // green. The comparison must run before the label is overwritten.
-            if (String.Compare(d_lblAsk.Content.ToString(), OrderNewViewModel.Ask.ToString("#.00")) < 0)
+            if (OrderItemView.ComparePrices(d_lblAsk.Content.ToString(), OrderNewViewModel.Ask.ToString("#.00")) < 0)
             {
                 d_lblAsk.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGreen);
             }
-            else if (String.Compare(d_lblAsk.Content.ToString(), OrderNewViewModel.Ask.ToString("#.00")) > 0)
+            else if (OrderItemView.ComparePrices(d_lblAsk.Content.ToString(), OrderNewViewModel.Ask.ToString("#.00")) > 0)
             {
                 d_lblAsk.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightPink);
             }
@@ -221,11 +221,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 d_lblAsk.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.White);
             }
             // The same rule as for the ask is applied to the bid.
-            if (String.Compare(d_lblBid.Content.ToString(), OrderNewViewModel.Bid.ToString("#.00")) < 0)
+            if (OrderItemView.ComparePrices(d_lblBid.Content.ToString(), OrderNewViewModel.Bid.ToString("#.00")) < 0)
             {
                 d_lblBid.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightGreen);
             }
-            else if (String.Compare(d_lblBid.Content.ToString(), OrderNewViewModel.Bid.ToString("#.00")) > 0)
+            else if (OrderItemView.ComparePrices(d_lblBid.Content.ToString(), OrderNewViewModel.Bid.ToString("#.00")) > 0)
             {
                 d_lblBid.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.LightPink);
             }
