@@ -171,10 +171,13 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     m_lineUpperProb.Visibility = Visibility.Hidden;
                     m_lineLowerProb.Visibility = Visibility.Hidden;
                     m_graphComment.ClearComments();
-                    // When a run is already busy, this spread's bands are not computed. The
-                    // earlier run's result is what gets shown.
+                    // When a run is already busy, this spread is kept and its bands are computed
+                    // once the earlier run completes.
                     if( !m_workerProbability.IsBusy ) {
+                        m_spreadPendingProbability = null;
                         m_workerProbability.RunWorkerAsync( m_spread );
+                    } else {
+                        m_spreadPendingProbability = m_spread;
                     }
                 }
             }
@@ -192,6 +195,8 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 m_dSetVolatility = value;
                 if( m_dSetVolatility == 0 ) {
                     CalcVolatility ();
+                } else {
+                    m_dVolatility = m_dSetVolatility;
                 }
                 UpdateCalculatedViews ();
             }
@@ -222,18 +227,20 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             decimal targetPercent = .002M;
             decimal price = 0;
             double dAvgVol = 0;
+            int unexpiredCount = 0;
             for( int i = 0; i < spread.LegCount; i++ ) {
                 Option leg = spread.GetLegOption( i );
                 if( leg.Expiration > DateTime.Today ) {
                     dAvgVol += (double) spread.GetLegOption( i ).ImpliedVolatility;
                     price += spread.GetLegOption( i ).StrikePrice;
+                    unexpiredCount++;
                 }
             }
-            // The sums above skip expired legs, but the divisor is still the full leg count, so
-            // expired legs pull both averages toward zero. A spread with no legs would give NaN
-            // here.
-            dAvgVol /= spread.LegCount;
-            price /= spread.LegCount;
+            // Both averages are over the unexpired legs summed above.
+            if( unexpiredCount > 0 ) {
+                dAvgVol /= unexpiredCount;
+                price /= unexpiredCount;
+            }
             if( v == 0 ) {
                 v = dAvgVol;
             }
@@ -350,11 +357,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             // The walk stops once the price has moved 20% away from startPrice in either
             // direction, so increment may be positive or negative. With startPrice 100 and
             // increment 0.2 the prices tried are 100, 100.2, ... up to just under 120.
+            double dLastProfit = double.NaN;
             for( decimal percentDiff = startPrice; percentDiff < startPrice + startPrice * 0.2M && percentDiff > startPrice - startPrice * 0.2M; percentDiff += increment ) {
 
-                // dLastProfit is reset on every pass, so the crossing test below only ever
-                // compares against zero rather than the previous step's profit.
-                double dLastProfit = 0;
+                // dLastProfit holds the previous step's profit. It starts as NaN, so the first
+                // step only records its profit and later steps compare against the previous one.
                 double dProfit = 0;
 
                 foreach( Leg leg in spread.LegsDeprecated ) {
@@ -534,14 +541,16 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 int lastLowProfit = 0;
                 int lastHighProfit = 0;
                 decimal price = 0;
+                int unexpiredCount = 0;
                 for( int i = 0; i < m_spread.LegCount; i++ ) {
                     Option leg = m_spread.GetLegOption( i );
                     if( leg.Expiration > DateTime.Today ) {
                         price += m_spread.GetLegOption( i ).StrikePrice;
+                        unexpiredCount++;
                     }
                 }
-                if( m_spread.LegCount > 0 ) {
-                    price /= m_spread.LegCount;
+                if( unexpiredCount > 0 ) {
+                    price /= unexpiredCount;
                 }
                 for( int days = 0; days < numDays; days += 2 ) {
                     decimal priceLow = 0, priceHigh = 0;
@@ -552,19 +561,19 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                     // The direction is taken from the first day that finds a crossing. Days
                     // without a crossing keep overwriting it until one does.
                     if( priceLow != 0 ) {
-                        if( lastLowProfit == 0 ) {
+                        if( breakevenLowPts.Count == 0 ) {
                             lastLowProfit = tempProfLow;
                         }
                         breakevenLowPts.Add( new Point( date.Ticks, (double) priceLow ) );
-                    } else {
+                    } else if( breakevenLowPts.Count == 0 ) {
                         lastLowProfit = tempProfLow;
                     }
                     if( priceHigh != 0 ) {
-                        if( lastHighProfit == 0 ) {
+                        if( breakevenHighPts.Count == 0 ) {
                             lastHighProfit = tempProfHigh;
                         }
                         breakevenHighPts.Add( new Point( date.Ticks, (double) priceHigh ) );
-                    } else {
+                    } else if( breakevenHighPts.Count == 0 ) {
                         lastHighProfit = tempProfHigh;
                     }
                 }
@@ -728,6 +737,12 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         void m_workerProbability_RunWorkerCompleted ( object sender, RunWorkerCompletedEventArgs e )
         {
             try {
+                if( m_spreadPendingProbability != null ) {
+                    Spread pending = m_spreadPendingProbability;
+                    m_spreadPendingProbability = null;
+                    m_workerProbability.RunWorkerAsync( pending );
+                    return;
+                }
                 RangePoints points = e.Result as RangePoints;
                 if( points != null && points.UpperPoints != null && points.LowerPoints != null ) {
                     m_lineUpperProb.Points = points.UpperPoints;
@@ -747,6 +762,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         private Brush m_brushGreen;
         private Brush m_brushRed;
         private BackgroundWorker m_workerProbability;
+        private Spread m_spreadPendingProbability;
 
         /// <summary>
         /// Runs on a worker thread and touches no UI objects. For every fifth day until the first
@@ -816,6 +832,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
                 // below.
                 if( m_spread.LegsDeprecated.Count > 0 ) {
                     SetupGraphs();
+                    UpdateCalculatedViews();
                 }
             } catch( Exception err ) {
                 CoreResources.Log.Error( err );
