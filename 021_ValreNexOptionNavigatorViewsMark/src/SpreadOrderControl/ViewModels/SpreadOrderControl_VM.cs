@@ -26,6 +26,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.SpreadOrderControl.ViewM
         private Visibility m_vizLimit;
         private Visibility m_vizPrice;
         private Visibility m_vizStop;
+        private OrderType m_orderType;
         #endregion
 
         #region Constructors
@@ -153,6 +154,7 @@ public bool IsPlaceOrderEnabled
             // Each order type shows exactly the price columns it needs: market shows Price, limit
             // shows Limit, stop shows Stop, and stop limit shows both Limit and Stop.
             OrderType oType = (OrderType)value;
+            m_orderType = oType;
             switch (oType)
             {
                 case OrderType.Market:
@@ -253,6 +255,7 @@ public bool IsPlaceOrderEnabled
             {
                 // Building a Position_VM resets each leg to a limit order at its best price.
                 position_VM = new Position_VM(position);
+                position_VM.OrderType = m_orderType;
                 position_VM.PropertyChanged += Position_VM_PropertyChanged;
                 m_colPositions.Add(position_VM);
             }
@@ -337,6 +340,7 @@ public event PropertyChangedEventHandler PropertyChanged;
         // stay in the same order.
         m_spread.LegsDeprecated.Add(position);
         Position_VM position_VM = new Position_VM(position);
+        position_VM.OrderType = m_orderType;
         position_VM.PropertyChanged += Position_VM_PropertyChanged;
         m_colPositions.Add(position_VM);
 
