@@ -42,7 +42,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             m_listSpreads.Add(SpreadFactory.CreateSingle(Direction.Buy, new Option(OptionType.Put, 10m, security, DateTime.Now), 0));
             // The Strip entry has no legs, so width and ratio code that indexes legs finds nothing
             // for it.
-            m_listSpreads.Add(new Spread(SpreadType.Custom, Direction.Buy, new List<Leg>(), @"Strip"));
+            m_listSpreads.Add(new Spread(SpreadType.Strip, Direction.Buy, new List<Leg>(), @"Strip"));
             m_listSpreads.Add(SpreadFactory.CreateCoveredCall(security, new Option(OptionType.Put, 10m, security, DateTime.Now), 0));
             m_listSpreads.Add(SpreadFactory.CreateVertical(Direction.Buy, new Option(OptionType.Put, 10m, security, DateTime.Now), new Option(OptionType.Put, 20m, security, DateTime.Now), 0));
             m_listSpreads.Add(SpreadFactory.CreateCondor(Direction.Buy, new Option(OptionType.Put, 10m, security, DateTime.Now), new Option(OptionType.Put, 20m, security, DateTime.Now), new Option(OptionType.Put, 30m, security, DateTime.Now), new Option(OptionType.Put, 40m, security, DateTime.Now), 0));
