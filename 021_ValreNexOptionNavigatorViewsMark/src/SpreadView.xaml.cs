@@ -274,6 +274,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
             m_bCollapsed = false;
 
             d_grdOrders.Height = Double.NaN;
+            d_stkOrderViews.Height = Double.NaN;
             d_grdPositions.Height = Double.NaN;
 
             d_brdOrders.BorderThickness = new Thickness(3);
