@@ -210,9 +210,9 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
         {
             get
             {
-                // IsVisible is false until the control is actually displayed, even when Visibility
-                // is set to Visible.
-                return d_stkTimeMachine.IsVisible;
+                // Visibility is read rather than IsVisible, which stays false until the control is
+                // actually displayed.
+                return d_stkTimeMachine.Visibility == Visibility.Visible;
             }
             set
             {
