@@ -193,10 +193,11 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.ViewModels
                 {
                     _duration = Order.Duration;
                     // Only DurationString reads the order's duration, and it formats it on each
-                    // read. Setting Duration raises no change for DurationString.
+                    // read. Setting Duration also raises a change for DurationString.
                     _durationString = Order.Duration.ToString();
 
                     OnPropertyChanged("Duration");
+                    OnPropertyChanged("DurationString");
                 }
             }
         }
@@ -369,6 +370,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.ViewModels
                     _statusString = Order.Status.ToString();
 
                     OnPropertyChanged("Status");
+                    OnPropertyChanged("StatusString");
 
                     // Parked orders can be submitted but not parked again. Working orders can be
                     // parked but not submitted. Every other status hides all actions and the
@@ -406,7 +408,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.ViewModels
         }
 
         /// <summary>
-        /// Formatted from Status on each read. Setting Status raises no change for StatusString.
+        /// Formatted from Status on each read. Setting Status also raises a change for StatusString.
         /// </summary>
         public string StatusString
         {
