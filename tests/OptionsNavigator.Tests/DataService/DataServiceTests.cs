@@ -134,6 +134,35 @@ namespace OptionsNavigator.Tests.DataService
         }
 
         [Fact]
+        public void ScanRenamedOntoATakenNameKeepsItsFileAndLeavesTheOther()
+        {
+            // The scanner's folder as ScannerControl makes it and the rows name their files.
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\ValreNex\\OptionsNavigator\\Scans\\";
+            Directory.CreateDirectory(Path.GetDirectoryName(folder + "x"));
+            string[] names = { Guid.NewGuid().ToString("N"), Guid.NewGuid().ToString("N"), Guid.NewGuid().ToString("N") };
+            var mine = new ValreNex.OptionNavigator.Views.Scanner.ViewModels.ScannerBrowserRow(new Scan(names[0]));
+            var other = new ValreNex.OptionNavigator.Views.Scanner.ViewModels.ScannerBrowserRow(new Scan(names[1]));
+            try
+            {
+                Assert.True(mine.Save() && other.Save());
+
+                mine.Scan.Name = names[1];
+                Assert.False(mine.Save());
+                Assert.True(File.Exists(folder + names[0] + ".xml"));
+
+                mine.Scan.Name = names[2];
+                Assert.True(mine.Save());
+                Assert.False(File.Exists(folder + names[0] + ".xml"));
+                Assert.True(File.Exists(folder + names[1] + ".xml"));
+                Assert.True(File.Exists(folder + names[2] + ".xml"));
+            }
+            finally
+            {
+                Array.ForEach(names, name => File.Delete(folder + name + ".xml"));
+            }
+        }
+
+        [Fact]
         public void RequestChainFromTheHostIsAnsweredByChainBuilt()
         {
             TradeNavigatorSvc service = NewService(NewFolder());
