@@ -10,7 +10,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.Controllers
 {
-    /// <summary>J10, J11: volatility history of the current underlying, and a past date's chain.</summary>
+    /// <summary>Volatility history of the current underlying, and a past date's chain.</summary>
     public class ChainHistoryTests
     {
         [Fact]

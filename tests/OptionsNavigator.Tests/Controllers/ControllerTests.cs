@@ -18,7 +18,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.Controllers
 {
-    /// <summary>J3, J4, J6, J12: the client controllers over the data service, as MainControl creates them.</summary>
+    /// <summary>The client controllers over the data service, as MainControl creates them.</summary>
     public class ControllerTests
     {
         internal static TradeNavigatorSvc StartControllers(AccountMgr accountMgr)

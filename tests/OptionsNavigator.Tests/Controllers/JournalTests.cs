@@ -9,7 +9,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.Controllers
 {
-    /// <summary>J13: journal notes kept by the data service and found by the journal's controller.</summary>
+    /// <summary>Journal notes kept by the data service and found by the journal's controller.</summary>
     public class JournalTests
     {
         [Fact]

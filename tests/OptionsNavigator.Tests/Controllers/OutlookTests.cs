@@ -8,7 +8,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.Controllers
 {
-    /// <summary>J7: the Outlook matrix and an analysis of the current underlying.</summary>
+    /// <summary>The Outlook matrix and an analysis of the current underlying.</summary>
     public class OutlookTests
     {
         [Fact]

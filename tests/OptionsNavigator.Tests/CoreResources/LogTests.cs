@@ -6,7 +6,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.CoreResources
 {
-    /// <summary>J1, start-up logging: the log folder is rolled and lines are kept by level.</summary>
+    /// <summary>Start-up logging: the log folder is rolled and lines are kept by level.</summary>
     public class LogTests
     {
         [Fact]

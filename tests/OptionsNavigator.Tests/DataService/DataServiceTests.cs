@@ -18,7 +18,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.DataService
 {
-    /// <summary>J1's data side, J16, J17: the data service over the Options Server stand-in.</summary>
+    /// <summary>The data service over the Options Server stand-in.</summary>
     public class DataServiceTests
     {
         public static TradeNavigatorSvc NewService(string folder)

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.Market
 {
-    /// <summary>J3, J9, J10: option prices and greeks, implied volatility, symbols, expirations, Monte Carlo ranges, price formats.</summary>
+    /// <summary>Option prices and greeks, implied volatility, symbols, expirations, Monte Carlo ranges, price formats.</summary>
     public class PricingTests
     {
         private readonly OptionPricingModel m_model = OptionCalculator.CurrentCalculator;

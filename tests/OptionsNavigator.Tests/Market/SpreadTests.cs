@@ -14,7 +14,7 @@ using SpreadSide = ValreNex.Utility.InstrumentLib.Options.Spreads.Spread.SpreadS
 
 namespace OptionsNavigator.Tests.Market
 {
-    /// <summary>J4, J6, J8: spreads from the factory, order quantities, positions and scans.</summary>
+    /// <summary>Spreads from the factory, order quantities, positions and scans.</summary>
     public class SpreadTests
     {
         private static readonly Equity Stock = new Equity("XYZ") { Last = 100m };

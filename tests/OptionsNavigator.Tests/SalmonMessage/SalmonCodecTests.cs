@@ -7,7 +7,7 @@ using Xunit;
 
 namespace OptionsNavigator.Tests.SalmonMessage
 {
-    /// <summary>J19: the Salmon message codec, request out, parsed back, response built.</summary>
+    /// <summary>The Salmon message codec, request out, parsed back, response built.</summary>
     public class SalmonCodecTests
     {
         private static ClientRequestInfo Parse(params byte[][] chunks)
