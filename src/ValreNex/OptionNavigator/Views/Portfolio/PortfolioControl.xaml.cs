@@ -740,7 +740,8 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
             if (symbol.Length > 0)
             {
                 // The order's symbols are deactivated while the editor is open. Both editor-closed
-                // handlers reactivate them.
+                // handlers reactivate them when the editor closes with the order; after a cancel
+                // the close callback below does.
                 SecurityLibrary.Instance.DeactivateSymbols(order.GetSymbols());
 
                 OrderEditorControl orderEditorControl = new OrderEditorControl();
@@ -749,14 +750,13 @@ namespace ValreNex.OptionNavigator.Views.Portfolio
                 orderEditorControl.Height = 260;
                 orderEditorControl.IsParkVisible = isParkVisible;
 
-                IWindowHost theWindowHost = null;
                 // The new-order flag only chooses which close handler runs. The editor itself is
                 // set up the same way in both cases. A cancel closes with another order than the
                 // one edited, so the symbols deactivated above are reactivated here.
+                SingleEventArgHandler<object> onClosed = OnOrderEditorClosedExistingOrder;
                 if (isNewOrder)
-                    theWindowHost = WindowHostFactory.GetModalWindow(orderEditorControl, (s, ev) => { if (ev.ArgumentT != order) SecurityLibrary.Instance.ActivateSymbols(order.GetSymbols()); OnOrderEditorClosedNewOrder(s, ev); });
-                else
-                    theWindowHost = WindowHostFactory.GetModalWindow(orderEditorControl, (s, ev) => { if (ev.ArgumentT != order) SecurityLibrary.Instance.ActivateSymbols(order.GetSymbols()); OnOrderEditorClosedExistingOrder(s, ev); });
+                    onClosed = OnOrderEditorClosedNewOrder;
+                IWindowHost theWindowHost = WindowHostFactory.GetModalWindow(orderEditorControl, (s, ev) => { if (ev.ArgumentT != order) SecurityLibrary.Instance.ActivateSymbols(order.GetSymbols()); onClosed(s, ev); });
 
                 theWindowHost.ShowHost();
             }
