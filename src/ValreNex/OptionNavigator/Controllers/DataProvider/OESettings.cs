@@ -524,7 +524,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
                 string val = IOptApp.GetKeyValue("OutlookIsExcludeATMChecked");
                 if (string.IsNullOrEmpty(val))
                 {
-                    _outlookIsExcludeATMChecked = true;
+                    _outlookIsExcludeATMChecked = false;
                     IOptApp.SetKeyValue("OutlookIsExcludeATMChecked", "False");
                 }
                 else
@@ -551,7 +551,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
                 string val = IOptApp.GetKeyValue("OutlookIsExcludeITMChecked");
                 if (string.IsNullOrEmpty(val))
                 {
-                    _outlookIsExcludeITMChecked = true;
+                    _outlookIsExcludeITMChecked = false;
                     IOptApp.SetKeyValue("OutlookIsExcludeITMChecked", "False");
                 }
                 else
@@ -579,7 +579,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
 
                 if (string.IsNullOrEmpty(val))
                 {
-                    _outlookIsExcludeOTMChecked = true;
+                    _outlookIsExcludeOTMChecked = false;
                     IOptApp.SetKeyValue("OutlookIsExcludeOTMChecked", "False");
                 }
                 else
@@ -660,7 +660,7 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
                 string val = IOptApp.GetKeyValue("OutlookIsMaxIVChecked");
                 if (string.IsNullOrEmpty(val))
                 {
-                    _outlookIsMaxIVChecked = true;
+                    _outlookIsMaxIVChecked = false;
                     IOptApp.SetKeyValue("OutlookIsMaxIVChecked", "False");
                 }
                 else
