@@ -48,7 +48,8 @@ namespace OptionsNavigator.Tests.Controllers
         public void ChainStrategiesIndexTheirOptionLegsAndAServerMoveReachesTheOptions()
         {
             StartControllers(new AccountMgr());
-            OptionSeries series = ChainMgr.Instance().GetCurrentSeries(ChainMgr.Instance().GetCurrentDescriptors().First());
+            // A week out at least: nearer, the cent-rounded quote of the strike above gives no steady volatility.
+            OptionSeries series = ChainMgr.Instance().GetCurrentSeries(ChainMgr.Instance().GetCurrentDescriptors().First(d => d.Expiration >= DateTime.Today.AddDays(7)));
             ChainMgr.Instance().SubscribeOptionSeries(series);
             CallPutQuote atm = series.CallPutQuotes[series.IndexOfATM];
             var strategies = new[]
