@@ -94,6 +94,25 @@ namespace OptionsNavigator.Tests.DataService
         }
 
         [Fact]
+        public void SpreadCreatedTwiceLeavesTheQuotesAfterTwoRemoves()
+        {
+            var debug = new DebugOutputFake();
+            StartAggregator(debug);
+            IRTQuotes quoting = OptionDataAggregator.Instance.QuotingInterface;
+            var legs = new List<SpreadInfo> { new SpreadInfo { Symbol = "ABC", Quantity = 1 }, new SpreadInfo { Symbol = "XYZ", Quantity = -1 } };
+
+            quoting.CreateSpreadSymbol("ABC-XYZ", legs, null, null);
+            quoting.CreateSpreadSymbol("ABC-XYZ", legs, null, null);
+            quoting.RemoveSpreadSymbol("ABC-XYZ", legs);
+            debug.Commands["SubscriptionList"]("SubscriptionList");
+            quoting.RemoveSpreadSymbol("ABC-XYZ", legs);
+            debug.Commands["SubscriptionList"]("SubscriptionList");
+
+            Assert.Contains("'ABC-XYZ' refCount=1", debug.Output[0]);
+            Assert.DoesNotContain("'ABC-XYZ'", debug.Output[1]);
+        }
+
+        [Fact]
         public void StopAfterStartReturnsAndTellsTheHost()
         {
             TradeNavigatorSvc service = StartAggregator();

@@ -133,13 +133,14 @@ namespace ValreNex.OptionNavigator.Controllers.DataProvider
 
 			UnsubscribeSymbols( symbols );
 
-			// The entry is left in the dictionary at 0, so a later create starts again from 1
-			// through the increment branch.
+			// The quotes manager counts every create, so each remove releases one of them. The
+			// entry is left in the dictionary at 0, so a later create starts again from 1 through
+			// the increment branch.
+			_quotesManager.RemoveSpreadSymbol( spreadSymbol );
 			_spreadReferenceCount[spreadSymbol] -= 1;
 			if ( _spreadReferenceCount[spreadSymbol] == 0 )
 			{
 				_svc.RemoveSpreadSymbol( spreadSymbol );
-				_quotesManager.RemoveSpreadSymbol( spreadSymbol );
 			}
 		}
 
