@@ -182,6 +182,29 @@ namespace OptionsNavigator.Tests.DataService
         }
 
         [Fact]
+        public void ScanFileThatDoesNotReadIsLeftOutOfTheBrowser()
+        {
+            // The folder that the browser reads, as it names it.
+            string folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\ValreNex\\OptionsNavigator\\Scans";
+            string file = Path.Combine(Directory.CreateDirectory(folder).FullName, Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, "<Scan><Name>");
+            Type browserType = typeof(ValreNex.OptionNavigator.Views.Scanner.ViewModels.ScannerBrowserRow).Assembly.GetType("ValreNex.OptionNavigator.Views.Scanner.ViewModels.ScannerBrowser_VM");
+            object browser = Activator.CreateInstance(browserType);
+            try
+            {
+                browserType.GetMethod("Load").Invoke(browser, null);
+
+                var rows = (ICollection<ValreNex.OptionNavigator.Views.Scanner.ViewModels.ScannerBrowserRow>)browserType.GetProperty("Rows").GetValue(browser);
+                Assert.NotEmpty(rows);
+                Assert.All(rows, row => Assert.NotNull(row.Scan));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void RequestChainFromTheHostIsAnsweredByChainBuilt()
         {
             TradeNavigatorSvc service = NewService(NewFolder());

@@ -54,14 +54,16 @@ namespace ValreNex.OptionNavigator.Views.Scanner.ViewModels
         {
             try
             {
-                // Every file with an .xml extension in this folder is treated as a scan; a missing
-                // folder throws and is only logged, leaving the list unchanged.
+                // Every file with an .xml extension in this folder is read as a scan, and one that
+                // does not read is left out; a missing folder throws and is only logged, leaving
+                // the list unchanged.
                 string strcSaveDir = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\ValreNex\\OptionsNavigator\\Scans";
                 foreach (string strFile in Directory.GetFiles(strcSaveDir, "*.xml"))
                 {
                     ScannerBrowserRow row = new ScannerBrowserRow();
                     row.Load(strFile);
-                    Rows.Add(row);
+                    if (row.Scan != null)
+                        Rows.Add(row);
                 }
                 // Guarantees the browser never starts empty, including when the folder holds no
                 // scans.
