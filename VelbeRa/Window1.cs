@@ -55,8 +55,8 @@ namespace VelbeRa
                 // Shut-time comparisons are made in this zone's wall-clock time, not the machine's
                 // local time.
                 this.timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById("Mountain Standard Time");
-                // nowTime is fixed once at construction, so a window left open past the cut-off
-                // still passes TimeIsGood on a later recalculation.
+                // nowTime is taken again on each recalculation, so a window left open past the
+                // cut-off no longer passes TimeIsGood.
                 this.nowTime = TimeZoneInfo.ConvertTime(DateTime.Now, this.timeZoneInfo).ToShortTimeString();
                 this.InitializeComponent();
                 if (startArg.Count() >= 2)
@@ -383,13 +383,22 @@ namespace VelbeRa
             }
             else if (this.txtAccVal.Text != string.Empty && this.txtRiskVal.Text != string.Empty)
             {
-                if (enablement.ToUpper() == "DCFOREX" || enablement.ToUpper() == "DCFUTURE" || enablement.ToUpper() == "DCPLUS")
+                try
                 {
-                    this.RenderTotalValueSold();
+                    if (enablement.ToUpper() == "DCFOREX" || enablement.ToUpper() == "DCFUTURE" || enablement.ToUpper() == "DCPLUS")
+                    {
+                        this.RenderTotalValueSold();
+                    }
+                    else if (enablement.ToUpper() == "DCPROFX" || enablement.ToUpper() == "DCPROFUT" || enablement.ToUpper() == "GMAJPRO")
+                    {
+                        this.RenderGmajTotalValueSold();
+                    }
                 }
-                else if (enablement.ToUpper() == "DCPROFX" || enablement.ToUpper() == "DCPROFUT" || enablement.ToUpper() == "GMAJPRO")
+                catch (Exception ex)
                 {
-                    this.RenderGmajTotalValueSold();
+                    // A zero or non-numeric account value gives no risk percentage.
+                    this.WriteErrorLog("Calculate Total Value Sold: " + ex.Message);
+                    MessageBox.Show(string.Format("Please enter an Account Value and Risk Value"));
                 }
             }
             else
@@ -462,7 +471,7 @@ namespace VelbeRa
             decimal temp;
 
             // Throws on a non-numeric account value. With "$0" the division below throws
-            // DivideByZeroException, and neither is caught here.
+            // DivideByZeroException; the Calculate click catches both.
             temp = decimal.Parse(this.txtAccVal.Text.TrimStart(tmpTxtAccVal));
             // Risk as a percentage of the account value. Example: 1500 against 50000 gives 3.00,
             // shown as "3.00%".
@@ -515,7 +524,7 @@ namespace VelbeRa
             char tmpTxtAccVal = '$';
             decimal temp;
 
-            // Throws on a non-numeric or zero account value, and nothing here catches it.
+            // Throws on a non-numeric or zero account value; the Calculate click catches it.
             temp = decimal.Parse(this.txtAccVal.Text.TrimStart(tmpTxtAccVal));
             this.txtTotRiskPerc.Text = Math.Round((tolTrvs / temp) * 100, 2).ToString();
             this.ConvertToRisk(this.txtTotRiskPerc);
@@ -526,6 +535,7 @@ namespace VelbeRa
         /// </summary>
         public void RenderGMAJGrid()
         {
+            this.nowTime = TimeZoneInfo.ConvertTime(DateTime.Now, this.timeZoneInfo).ToShortTimeString();
             bool timeCheck = this.TimeIsGood(this.nowTime);
             this.gmajDataList = this.retData.getGmajTrades();
             try
@@ -534,9 +544,10 @@ namespace VelbeRa
                 {
                     if (gmajDataList != null)
                     {
-                        // Fails only when both buy and Sell of the first row contain 'P'. An
-                        // empty, non-null list throws on index 0, and the catch only logs it.
-                        if (!this.gmajDataList[0].buy.Contains('P') || !this.gmajDataList[0].Sell.Contains('P'))
+                        // Fails when buy or Sell of the first row contains 'P', as the pending
+                        // check below. An empty, non-null list throws on index 0, and the catch
+                        // only logs it.
+                        if (!this.gmajDataList[0].buy.Contains('P') && !this.gmajDataList[0].Sell.Contains('P'))
                         {
                             if (timeCheck)
                             {
@@ -666,6 +677,7 @@ namespace VelbeRa
         /// </summary>
         public void RenderContractsAtRiskGrid()
         {
+            this.nowTime = TimeZoneInfo.ConvertTime(DateTime.Now, this.timeZoneInfo).ToShortTimeString();
             bool timeCheck = this.TimeIsGood(this.nowTime);
             this.dataList = this.retData.GetTrades();
             // dataList[0] throws on an empty, non-null list; the catch below only logs it, so the
@@ -676,9 +688,9 @@ namespace VelbeRa
                 {
                     if (dataList != null)
                     {
-                        // This test only fails when both dailyBuy and dailySell of the first row
-                        // contain 'P'; one pending side alone still renders the grid.
-                        if (!this.dataList[0].dailyBuy.Contains('P') || !this.dataList[0].dailySell.Contains('P'))
+                        // This test fails when dailyBuy or dailySell of the first row contains
+                        // 'P'; one pending side alone is reported as pending below.
+                        if (!this.dataList[0].dailyBuy.Contains('P') && !this.dataList[0].dailySell.Contains('P'))
                         {
                             if (timeCheck)
                             {
