@@ -53,6 +53,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
             VerticalAlignment = VerticalAlignment.Bottom
         };
         private ScanStrategy m_strategy = new ScanStrategy();
+        private bool m_isUpdatingView;
         private readonly List<SpreadType> m_listSpreadTypes = new List<SpreadType>();
 
         /// <summary>
@@ -341,10 +342,11 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         /// <summary>
         /// Pushes m_strategy into the controls. Changing a combo index here fires its
         /// SelectionChanged handler, and those handlers write back into m_strategy and may raise
-        /// StrategyChanged.
+        /// StrategyChanged; the width spinners and the strategy combo keep the stored widths.
         /// </summary>
         private void UpdateView() {
-            if (!IsInitialized) return;
+            if (!IsInitialized || m_isUpdatingView) return;
+            m_isUpdatingView = true;
 
             if (m_strategy.OptionType == OptionType.Call)
                 d_cboOptionType.SelectedIndex = 0;
@@ -410,6 +412,7 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
             // update graph
             SelectStrategyByType(m_strategy.SpreadType);
             DrawRiskGraph();
+            m_isUpdatingView = false;
         }
 
         private void SelectStrategyByType(SpreadType spreadType) {
@@ -536,13 +539,15 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
                     m_strategy.IsChanged = true;
                 }
 
-                // clear values
-                var incrementValue = ExtensionMethods.SafeParseDecimal(
-                    ((ComboBoxItem) d_cboDefaultIncrement.SelectedItem).Content as string);
-                m_spnLeft.Value = incrementValue;
-                m_spnMid.Value = incrementValue;
-                m_spnRight.Value = incrementValue;
-                UpdateData_Widths();
+                // clear values, unless UpdateView is showing the strategy's own widths
+                if (!m_isUpdatingView) {
+                    var incrementValue = ExtensionMethods.SafeParseDecimal(
+                        ((ComboBoxItem) d_cboDefaultIncrement.SelectedItem).Content as string);
+                    m_spnLeft.Value = incrementValue;
+                    m_spnMid.Value = incrementValue;
+                    m_spnRight.Value = incrementValue;
+                    UpdateData_Widths();
+                }
                 m_spnLeft.Visibility = Visibility.Hidden;
                 m_spnMid.Visibility = Visibility.Hidden;
                 m_spnRight.Visibility = Visibility.Hidden;
@@ -742,10 +747,11 @@ namespace ValreNex.OptionNavigator.Views.Scanner.Views
         }
 
         /// <summary>
-        /// Any width spinner change stores widths for the current shape and marks the strategy
-        /// changed, even when that shape takes no widths.
+        /// Any width spinner change by the user stores widths for the current shape and marks the
+        /// strategy changed, even when that shape takes no widths.
         /// </summary>
         private void SpinnerWidths_ValueChanged(object sender, EventArgs e) {
+            if (m_isUpdatingView) return;
             try {
                 UpdateData_Widths();
                 m_strategy.IsChanged = true;
