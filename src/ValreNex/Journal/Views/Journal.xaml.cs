@@ -634,11 +634,15 @@ namespace ValreNex.Journal.Views
         }
 
         /// <summary>
-        /// The success flag is not read. The view reloads from customerNotes and then switches to
-        /// All Notes either way.
+        /// A failed save leaves the panels, and the note being edited, as they are. Once saved,
+        /// the view reloads from customerNotes and then switches to All Notes.
         /// </summary>
         private void SaveNotesHandler(bool success)
         {
+            if (!success)
+            {
+                return;
+            }
             ReloadNotes(false);
             // Each child of the order panel is cast to NoteClip, so only NoteClips may be placed
             // there.
@@ -795,7 +799,10 @@ namespace ValreNex.Journal.Views
             searchPop.SetValue(Grid.RowSpanProperty, 2);
             searchPop.SetValue(Grid.ColumnSpanProperty, 2);
 
-            grdMain.Children.Add(searchPop);
+            if (!grdMain.Children.Contains(searchPop))
+            {
+                grdMain.Children.Add(searchPop);
+            }
         }
 
         private void Calendar1_DateSelected(object sender, EventArgs e)

@@ -195,8 +195,8 @@ namespace ValreNex.OptionNavigator.Views.Chain
         }
 
         /// <summary>
-        /// This raises the same ContentClosed event as the buttons, with this control as sender and
-        /// argument.
+        /// This raises the same ContentClosed event as the OK button, with this control as sender
+        /// and argument.
         /// </summary>
         public void CloseContent()
         {
@@ -365,8 +365,8 @@ namespace ValreNex.OptionNavigator.Views.Chain
         {
             try
             {
-                // OK and Cancel raise the same event with the same sender. Any exception from a
-                // handler is logged, not propagated.
+                // OK gives this control as the result and Cancel none, with the same sender. Any
+                // exception from a handler is logged, not propagated.
                 FireEvent.FireSingleEventArg<object>(ContentClosed, this, this); 
             }
             catch (Exception ex)
@@ -379,7 +379,7 @@ namespace ValreNex.OptionNavigator.Views.Chain
         {
             try
             {
-                FireEvent.FireSingleEventArg<object>(ContentClosed, this, this);
+                FireEvent.FireSingleEventArg<object>(ContentClosed, this, null);
             }
             catch (Exception ex)
             {

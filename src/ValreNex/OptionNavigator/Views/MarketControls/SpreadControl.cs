@@ -335,6 +335,9 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 				d_txtName.Text = m_spread.Name;
 
 			bool isOpen = false;
+			// Buttons are reset once, so after the loop each shows if any leg's status offers it.
+			// The two checks after the loop then add Delete and Flatten back.
+			this.CollapseAllButtons();
 			// Every child of the marquee is cast to LegControl, so any other item type would throw
 			// here.
 			foreach (LegControl ctrl in d_mmContent.Children)
@@ -343,12 +346,6 @@ namespace ValreNex.OptionNavigator.Views.MarketControls
 
 				if (ctrl.Leg.Fills.Count > 0)
 					d_cmdDelete.Visibility = Visibility.Collapsed;
-
-
-                // Buttons are reset for each leg, so after the loop their visibility reflects only
-                // the last leg's status. The two checks after the loop then add Delete and Flatten
-                // back.
-                this.CollapseAllButtons();
 
                 // show only some of the buttons, in various combinations,
                 // based upon the particular status of each leg.

@@ -86,14 +86,12 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.Graphing
 
 		public bool RunCalcs(double currentPrice, double volatility, double offset = 0.0)
 		{
-            // The offset is stored before the busy check, so a rejected call still shifts the x
-            // position of the run in flight when it draws.
-            m_dOffset = offset;
-
 		    if (m_worker.IsBusy)
 		        return false;
 
-		    // Snapshot for the worker so later property changes do not affect a run in progress.
+		    // Snapshot for the worker so later property changes do not affect a run in progress;
+		    // the offset too, which places the run's band when it draws.
+		    m_dOffset = offset;
 		    mt_dProbability = Probability;
 		    mt_dCurrentPrice = currentPrice;
 		    mt_dVolatility = volatility;

@@ -322,7 +322,7 @@ namespace ValreNex.OptionNavigator.Views.MarketControls.Graphing
             m_graphPrior.Points = points;
 
             // Determine Height of Graph
-            d_bundleMain.VerticalAxis.AxisLength = (decimal)(high - low) * (decimal).14;
+            d_bundleMain.VerticalAxis.AxisLength = (decimal)(high - low) * (decimal)1.4;
             d_bundleMain.VerticalAxis.MajorIncrement = (decimal)(high - low) / (decimal)4.0;
             d_bundleMain.VerticalAxis.ApplyChanges();
 

@@ -156,8 +156,8 @@ namespace ValreNex.OptionNavigator.Views.Outlook.Views
             if (_curSortCol != null)
             {
                 AdornerLayer.GetAdornerLayer(_curSortCol).Remove(_curAdorner);
-                lstvOutlookResults.Items.SortDescriptions.Clear();
             }
+            lstvOutlookResults.Items.SortDescriptions.Clear();
 
             // By default, set the sort direction to ascending
             System.ComponentModel.ListSortDirection newDir = System.ComponentModel.ListSortDirection.Ascending;

@@ -53,8 +53,9 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
 			{
 				// Removes the old column's arrow before a new one is drawn.
 				AdornerLayer.GetAdornerLayer(_CurSortCol).Remove(_CurAdorner);
-				d_ListView.Items.SortDescriptions.Clear();
 			}
+			// The initial entry-time sort goes too, so the clicked column is the only key.
+			d_ListView.Items.SortDescriptions.Clear();
 			
 			ListSortDirection lsd = ListSortDirection.Ascending;
 			// A repeat click on an ascending column flips it to descending; any other click,

@@ -249,8 +249,8 @@ namespace ValreNex.OptionNavigator.Views.Portfolio.Views
                 // The old arrow and sort are removed before the new ones are added, so at most one
                 // column ever shows an arrow and sorts the list.
                 AdornerLayer.GetAdornerLayer(_CurSortCol).Remove(_CurAdorner);
-                d_ListView.Items.SortDescriptions.Clear();
             }
+            d_ListView.Items.SortDescriptions.Clear();
 
             ListSortDirection newDir = ListSortDirection.Ascending;
             // Only a second click on the same header that is already ascending flips to
